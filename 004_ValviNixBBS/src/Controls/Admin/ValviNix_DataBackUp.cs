@@ -1,0 +1,75 @@
+using System;
+using System.Web;
+using System.IO;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using ValviNix.BBS.Globals;
+using ValviNix.BBS.Enum;
+using ValviNix.BBS.Data;
+using ValviNix.BBS.Components;
+
+namespace ValviNix.BBS.Controls.Admin
+{
+	public class ValviNix_DataBackUp : AdminBase
+	{
+		string skinFileName = "ValviNix_DataBackUp.ascx";
+		System.Web.HttpRequest Request = System.Web.HttpContext.Current.Request;
+		System.Web.HttpResponse Response = System.Web.HttpContext.Current.Response;
+
+		TextBox DataBase = null;
+		Button Submit = null;
+
+		public ValviNix_DataBackUp()
+		{
+		}
+		protected override void CreateChildControls()
+		{
+			if(Globals.Action.ActionType() == ActionType.BackUp)
+			{
+				if(this.SkinFileName == null)
+					this.SkinFileName = skinFileName;
+				base.CreateChildControls();
+			}
+			else
+				this.Visible = false;
+		}
+
+		protected override void InitializeSkin(Control skin)
+		{
+			DataBase = (TextBox)skin.FindControl("DataBase");
+			Submit = (Button)skin.FindControl("Submit");
+			Submit.Click +=new EventHandler(Submit_Click);
+		}
+
+		private void Submit_Click(object sender, EventArgs e)
+		{
+			if(DataBase.Text.Trim() == "")
+				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的备份数据库名称。");
+			if(!IsBackUpFileName(DataBase.Text))
+				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的备份数据库名称。");
+			try
+			{
+				string SystemRoot = XML.ValviNixXML.AppSettings("SystemRoot");
+				if(!SystemRoot.EndsWith("/"))
+					SystemRoot +="/";
+				if(File.Exists(Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + DataBase.Text)))				
+					File.Delete(Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + DataBase.Text));
+
+				File.Copy(
+					Config.Config.MapPath(XML.ValviNixXML.AppSettings("SystemRoot") + XML.ValviNixXML.AppSettings("DataBase")),
+					Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + DataBase.Text),true);
+				Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=备份系统数据库成功。");
+			}
+			catch(Exception err)
+			{
+				throw err;
+			}
+		}
+
+		private static bool IsBackUpFileName(string FileName)
+		{
+			string Name = FileName.Trim();
+			return Name != "." && Name != ".." && Name.IndexOfAny(new char[] { '/', '\\', ':' }) < 0;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ValviNix.BBS.Enum
+{
+	/// <summary>
+	/// SortDataRow的Mode
+	/// </summary>
+	public enum DataMoveMode
+	{
+		/// <summary>
+		/// 往上移动一行
+		/// </summary>
+		Top,
+		/// <summary>
+		/// 往下移动一行
+		/// </summary>
+		End
+	}
+}

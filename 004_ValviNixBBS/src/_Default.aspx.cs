@@ -1,0 +1,52 @@
+using System;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using System.Data.SqlClient;
+using ValviNix.BBS.Globals;
+
+namespace ValviNix.BBS
+{
+	/// <summary>
+	/// _Default
+	/// </summary>
+	public class _Default : System.Web.UI.Page
+	{
+		
+		/// <summary>
+		/// Page_Load
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Server.Transfer serves ValviNixBBS.aspx within this same request. The browser keeps
+			// this page's URL, and nothing after this call runs.
+			Server.Transfer("ValviNixBBS.aspx");
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+
+	}
+}
