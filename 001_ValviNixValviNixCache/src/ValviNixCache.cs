@@ -122,7 +122,7 @@ namespace ValviNix.ValviNixCache
 		/// <returns>
 		/// 返回Cache中保存的对象
 		/// </returns>
-		public static object ReadObject(string Key,byte type)
+		public static object ReadObject(string Key,byte type=0)
 		{
 			System.Web.Caching.Cache objCache = HttpContext.Current.Cache;
 			if (objCache[Key]!=null) 
