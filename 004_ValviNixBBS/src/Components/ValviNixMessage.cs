@@ -1,4 +1,3 @@
-using ValviNix.Edit;
 
 namespace ValviNix.BBS.Components
 {

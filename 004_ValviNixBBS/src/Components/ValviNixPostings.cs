@@ -1,6 +1,5 @@
 using ValviNix.BBS.Enum;
 using ValviNix.Config;
-using ValviNix.BBS.Components.Enum;
 
 
 namespace ValviNix.BBS.Components {

@@ -34,9 +34,9 @@ namespace ValviNix.BBS.Controls
 		#endregion
 
 		// 论坛实例
-		private ValviNixForum valvinixForum		 = null;
+		private Components.ValviNixForum valvinixForum		 = null;
 		// 用户实例
-		private ValviNixUser user				= null;
+		private Components.ValviNixUser user				= null;
 
 		// 论坛广告内容
 		#region Form Controls
@@ -172,7 +172,7 @@ namespace ValviNix.BBS.Controls
 			strAds = strAds.Replace("'","");
 
 			// 论坛广告数据
-			ValviNixBBSInfo valvinixBBSInfo = new ValviNixBBSInfo() ;
+			Data.Admin.ValviNixBBSInfo valvinixBBSInfo = new Data.Admin.ValviNixBBSInfo() ;
 			Boolean result = false ;
 
 			//如果当前在版面中，那么设置的广告为版面的广告

@@ -8,7 +8,6 @@ namespace ValviNix.BBS.Controls
 	using ValviNix.BBS.Data;
 	using ValviNix.BBS.Components ;
 	using ValviNix.Config ;
-	using ValviNix.Cache ;
 
 
 	/// <summary>

@@ -59,11 +59,11 @@ namespace ValviNix.BBS.Controls
 		#endregion
 
 		// 虚拟参数
-		private ValviNixForum valvinixForum		 = null;
+		private Components.ValviNixForum valvinixForum		 = null;
 		private int forumID					= 0;
 		private byte topicMode				= 0;
 		private int currentPage				= 1;
-		private ValviNixUser user				= null;
+		private Components.ValviNixUser user				= null;
 		private Boolean CanTopicMode		= false;
 		private Boolean CanLockTopic		= false;
 		private Boolean CanMoveTopic		= false;

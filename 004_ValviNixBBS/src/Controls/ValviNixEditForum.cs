@@ -36,7 +36,7 @@ namespace ValviNix.BBS.Controls
 		/*============================================================*/
 		protected override void CreateChildControls()
 		{
-			if (Action.ActionType()==ActionType.Edit)
+			if (Globals.Action.ActionType()==ActionType.Edit)
 			{
 				ForumContext Context=new ForumContext();
 				valvinixForum=Context.ValviNixForum;

@@ -49,7 +49,7 @@ namespace ValviNix.BBS.Controls
 			if (Request.QueryString["Action"]==null || Request.QueryString["Action"]=="")
 			{
 				CheckRequest();
-				ValviNixFavList favs=Globals.Globals.IHDLabBBS.ValviNixFavList(user.UserID,currentPage,Int32.Parse(Globals.Globals.ValviNixBBSInfo[32,1]));
+				Components.ValviNixFavList favs=Globals.Globals.IHDLabBBS.ValviNixFavList(user.UserID,currentPage,Int32.Parse(Globals.Globals.ValviNixBBSInfo[32,1]));
 				Repeater repeater=(Repeater)skin.FindControl(controlName);
 				repeater.DataSource=favs;
 				repeater.DataBind();
@@ -68,7 +68,7 @@ namespace ValviNix.BBS.Controls
 				if (Action=="add")
 				{
 					TopicContext Context=new TopicContext();
-					ValviNixTopicList valvinixTopic=Context.ValviNixTopic;
+					Components.ValviNixTopicList valvinixTopic=Context.ValviNixTopic;
 					Context=null;
 					if(valvinixTopic==null)  
 						Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=请指定正确的参数，您要查找的主题在系统暂时不存在！");

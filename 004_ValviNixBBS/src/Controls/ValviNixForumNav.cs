@@ -67,7 +67,7 @@ namespace ValviNix.BBS.Controls
 			string navStr="";
 			
 			if(this.navPic!="")
-				navStr="<img border=\"0\" src=\""+ValviNixSkin.GetImages()+this.navPic+"\" align=\"absmiddle\"> ";
+				navStr="<img border=\"0\" src=\""+Globals.ValviNixSkin.GetImages()+this.navPic+"\" align=\"absmiddle\"> ";
 
 			#region 导航构造
 

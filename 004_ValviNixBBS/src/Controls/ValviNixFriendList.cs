@@ -226,12 +226,12 @@ namespace ValviNix.BBS.Controls
 				if(hdf.QQ=="")
 					hdf.QQ="没有";
 				else
-					hdf.QQ="<a href=\"http://search.tencent.com/cgi-bin/friend/user_show_info?ln="+HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(hdf.QQ))+"\" target=_blank><img src=\""+ValviNixSkin.GetImages()+this.qq+"\" alt=\"查看 QQ:"+HttpUtility.HtmlAttributeEncode(hdf.QQ)+" 的资料\" border=0 ></a>";
+					hdf.QQ="<a href=\"http://search.tencent.com/cgi-bin/friend/user_show_info?ln="+HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(hdf.QQ))+"\" target=_blank><img src=\""+Globals.ValviNixSkin.GetImages()+this.qq+"\" alt=\"查看 QQ:"+HttpUtility.HtmlAttributeEncode(hdf.QQ)+" 的资料\" border=0 ></a>";
 
 				if(hdf.HomePage=="")
 					hdf.HomePage="没有";
 				else if(IsLinkableUrl(hdf.HomePage))
-					hdf.HomePage="<a href=\""+HttpUtility.HtmlAttributeEncode(hdf.HomePage)+"\" target=_blank><img src=\""+ValviNixSkin.GetImages()+this.homePage+"\" border=0 ></a>";
+					hdf.HomePage="<a href=\""+HttpUtility.HtmlAttributeEncode(hdf.HomePage)+"\" target=_blank><img src=\""+Globals.ValviNixSkin.GetImages()+this.homePage+"\" border=0 ></a>";
 				else
 					hdf.HomePage=HttpUtility.HtmlEncode(hdf.HomePage);
 

@@ -222,19 +222,19 @@ namespace ValviNix.BBS.Controls
 
 				switch(Globals.Globals.IHDLabBBS.ValviNixLogin(hdu,1))
 				{
-					case LoginStatus.Success:
+					case BBS.Enum.LoginStatus.Success:
 						messtype=1;
 						Messages="登陆成功，"+Globals.Globals.ValviNixBBSInfo[0,0]+"欢迎你的到来。";
 						break;
-					case LoginStatus.PasswordError:
+					case BBS.Enum.LoginStatus.PasswordError:
 						messtype=0;
 						Messages="密码错误，请输入正确的密码登陆论坛。";
 						break;
-					case LoginStatus.UserIsLocked:
+					case BBS.Enum.LoginStatus.UserIsLocked:
 						messtype=0;
 						Messages="您的用户名已经被锁定，请联系管理员解除锁定。";
 						break;
-					case LoginStatus.UserIsNotFound:
+					case BBS.Enum.LoginStatus.UserIsNotFound:
 						messtype=0;
 						Messages="系统中不存在此用户名，请到注册页面注册此ID。";
 						break;

@@ -7,9 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using ValviNix.BBS.Components;
 using ValviNix.BBS.Globals;
-using ValviNix.BBS.Security;
 using ValviNix.BBS.Enum;
-using ValviNix.BBS.Operations;
 
 namespace ValviNix.BBS.Controls
 {

@@ -92,7 +92,7 @@ namespace ValviNix.BBS.Controls
 		{
 			// Outside the List action the control hides itself, but the Submit handler is still
 			// wired below.
-			if (Globals.Action.ActionType() == BBS.Enum.ValviNixAction.List)
+			if (Globals.Action.ActionType() == BBS.Enum.ActionType.List)
 			{
 				Repeater repeater = (Repeater) skin.FindControl (controlName);
 				repeater.DataSource = DataSource ();
@@ -111,11 +111,11 @@ namespace ValviNix.BBS.Controls
 		private ArrayList DataSource ()
 		{
 			ArrayList arrayList = new ArrayList ();
-			ValviNixNotice valvinixNotice = null;
+			Components.ValviNixNotice valvinixNotice = null;
 			ArrayList noticeCollection = Globals.Globals.ValviNixNoticeCollection;
             foreach (Object o in noticeCollection)
 			{
-				valvinixNotice = (ValviNixNotice) o;
+				valvinixNotice = (Components.ValviNixNotice) o;
 				if ( valvinixNotice.ForumID == forumID )
 					arrayList.Add (valvinixNotice);
 			}

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
-using System.Web.UI.Design.WebControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Security.Cryptography;
@@ -40,7 +39,7 @@ namespace ValviNix.BBS.Controls
         private string skinFileName = "ValviNixPost.ascx";
         private ValviNixForum valvinixForum = null;
         private ValviNixUser user = null;
-        private ValviNixTopicList valvinixTopic = null;
+        private Components.ValviNixTopicList valvinixTopic = null;
         private PostMode postMode = PostMode.Post;
         private int postID = 0;
         private ValviNixSavePost editPost = null;
@@ -482,22 +481,22 @@ namespace ValviNix.BBS.Controls
                     switch (Globals.Globals.IHDLabBBS.ValviNixLogin(user, 1))
                     {
                         //成功登陆
-                        case LoginStatus.Success:
+                        case BBS.Enum.LoginStatus.Success:
                             ValviNixUsers checkUser = new ValviNixUsers();
                             checkUser.CheckUserTure();
                             user = checkUser.GetUser;
                             checkUser = null;
                             break;
                         //此用户名不存在
-                        case LoginStatus.UserIsNotFound:
+                        case BBS.Enum.LoginStatus.UserIsNotFound:
                             HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&MessageType=0&Messages=系统中不存在此用户名，请到注册页面注册此ID。");
                             break;
                         //密码错误
-                        case LoginStatus.PasswordError:
+                        case BBS.Enum.LoginStatus.PasswordError:
                             HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&MessageType=0&Messages=密码错误，请输入正确的密码登陆论坛。");
                             break;
                         //用户被锁定
-                        case LoginStatus.UserIsLocked:
+                        case BBS.Enum.LoginStatus.UserIsLocked:
                             HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&MessageType=0&Messages=您的用户名已经被锁定，请联系管理员解除锁定。");
                             break;
                     }

@@ -23,7 +23,7 @@ namespace ValviNix.BBS.Controls
 	{
 		private string skinFileName="ValviNixPostings.ascx";
 		private	ValviNixUser user=null;
-		private ValviNixTopicList valvinixTopic=null;
+		private Components.ValviNixTopicList valvinixTopic=null;
 		private ValviNixSavePost valvinixPost=null;
 		private ValviNixForum valvinixForum=null;
 		private HttpRequest Request=HttpContext.Current.Request;

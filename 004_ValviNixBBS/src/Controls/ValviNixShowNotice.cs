@@ -33,14 +33,14 @@ namespace ValviNix.BBS.Controls
 		protected override void CreateChildControls()
 		{
 			int count = 0;
-			ValviNixNotice valvinixNotice = null;
+			Components.ValviNixNotice valvinixNotice = null;
 			ArrayList notice = Globals.Globals.ValviNixNoticeCollection;
 			StringBuilder sb = new StringBuilder();
 			sb.Append("<script language=\"JavaScript\">\n");
 			sb.Append("var messages=new Array()\n");
 			foreach(object reg in notice)
 			{
-				valvinixNotice = (ValviNixNotice)reg;
+				valvinixNotice = (Components.ValviNixNotice)reg;
 				sb.Append("messages[" +  count + "] = \"<a href=javascript:openScript('ValviNixReadNotice.aspx?NoticeID=" + valvinixNotice.NoticeID + "',500,400)>");
 				sb.Append(valvinixNotice.NTitle);
 				sb.Append("</a>\"\n");

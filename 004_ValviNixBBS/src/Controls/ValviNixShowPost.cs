@@ -18,7 +18,7 @@ namespace ValviNix.BBS.Controls
 	public class ValviNixShowPost : ChildControls
 	{
 		private ValviNixForum valvinixForum = null;
-		private ValviNixTopicList valvinixTopic= null;
+		private Components.ValviNixTopicList valvinixTopic= null;
 		private ValviNixUser user = null;
 		private int topicID=0;
 		private int postID=0;
@@ -198,12 +198,12 @@ namespace ValviNix.BBS.Controls
 				ParentTemplateUrl = ParentTemplateUrl + "/";
 			if(skinType == 1)
 			{
-				HyTreeShow.ImageUrl = ParentTemplateUrl+ValviNixSkin.GetImages() +pTreeImg[0];
+				HyTreeShow.ImageUrl = ParentTemplateUrl+Globals.ValviNixSkin.GetImages() +pTreeImg[0];
 				HyTreeShow.NavigateUrl = ParentTemplateUrl+"ValviNixShowPost.aspx?ForumID="+valvinixForum.ForumID.ToString()+"&TopicID="+topicID +"&PostID="+postID +"&SkinType=0";
 			}
 			else
 			{
-				HyTreeShow.ImageUrl = ParentTemplateUrl+ValviNixSkin.GetImages() + pTreeImg[1];
+				HyTreeShow.ImageUrl = ParentTemplateUrl+Globals.ValviNixSkin.GetImages() + pTreeImg[1];
 				HyTreeShow.NavigateUrl = ParentTemplateUrl+"ValviNixShowPost.aspx?ForumID="+valvinixForum.ForumID.ToString()+"&TopicID="+topicID +"&PostID="+postID +"&SkinType=1";
 			}
 
@@ -227,8 +227,8 @@ namespace ValviNix.BBS.Controls
 		#region 分页贴显示相关
 		protected void ValviNixShowPost_ItemCreated(object sender,RepeaterItemEventArgs e)
 		{
-			ValviNixPost post = null;
-			post = (ValviNixPost)e.Item.DataItem;
+			Components.ValviNixPost post = null;
+			post = (Components.ValviNixPost)e.Item.DataItem;
 
 			if( post != null )
 			{
@@ -240,16 +240,16 @@ namespace ValviNix.BBS.Controls
 					onLineTimeSpan.TotalSeconds>int.Parse(Globals.Globals.ValviNixBBSInfo[37,1])*60)
 				{//离开
 					if(post.UserSex ==1)
-						post.UserOnlinePic = "<img src=\""+ValviNixSkin.GetImages() +offFeMale+"\" align=\"absmiddle\" border=\"0\" alt=\"美女呀，离线，快来找我吧！\">";
+						post.UserOnlinePic = "<img src=\""+Globals.ValviNixSkin.GetImages() +offFeMale+"\" align=\"absmiddle\" border=\"0\" alt=\"美女呀，离线，快来找我吧！\">";
 						else
-						post.UserOnlinePic = "<img src=\""+ValviNixSkin.GetImages() +offMale+"\" align=\"absmiddle\" border=\"0\" alt=\"帅哥哟，离线，有人找我吗？\">";
+						post.UserOnlinePic = "<img src=\""+Globals.ValviNixSkin.GetImages() +offMale+"\" align=\"absmiddle\" border=\"0\" alt=\"帅哥哟，离线，有人找我吗？\">";
 				}
 				else
 				{//在线
 					if(post.UserSex ==1)
-						post.UserOnlinePic = "<img src=\""+ValviNixSkin.GetImages() +feMale+"\" align=\"absmiddle\" border=\"0\" alt=\"美女呀，在线，快来找我吧！\">";
+						post.UserOnlinePic = "<img src=\""+Globals.ValviNixSkin.GetImages() +feMale+"\" align=\"absmiddle\" border=\"0\" alt=\"美女呀，在线，快来找我吧！\">";
 						else
-						post.UserOnlinePic = "<img src=\""+ValviNixSkin.GetImages() +male+"\" align=\"absmiddle\" border=\"0\" alt=\"帅哥哟，在线，有人找我吗？\">";
+						post.UserOnlinePic = "<img src=\""+Globals.ValviNixSkin.GetImages() +male+"\" align=\"absmiddle\" border=\"0\" alt=\"帅哥哟，在线，有人找我吗？\">";
 				}
 				#endregion
 				#region 签名

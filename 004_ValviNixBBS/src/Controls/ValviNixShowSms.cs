@@ -54,10 +54,10 @@ namespace ValviNix.BBS.Controls
 			{
 				if(int.Parse(user.UserSmsList[0])>0)
 				{/*收件箱有信息*/
-					this.Text ="<img src=\""+ValviNixSkin.GetImages() +haveNew+"\" align=\"absmiddle\" border=\"0\"> <a href=\"ValviNixSmsList.aspx?Action=InBox\">我的收件箱</a> (<a href=\"javascript:openScript('ValviNixSms.aspx?Action=Read&SmsID="+user.UserSmsList[1]+"&Sender="+user.UserSmsList[2]+"',500,400)\"><font color=#FF0000>"+user.UserSmsList[0]+"</font></a>)";
+					this.Text ="<img src=\""+Globals.ValviNixSkin.GetImages() +haveNew+"\" align=\"absmiddle\" border=\"0\"> <a href=\"ValviNixSmsList.aspx?Action=InBox\">我的收件箱</a> (<a href=\"javascript:openScript('ValviNixSms.aspx?Action=Read&SmsID="+user.UserSmsList[1]+"&Sender="+user.UserSmsList[2]+"',500,400)\"><font color=#FF0000>"+user.UserSmsList[0]+"</font></a>)";
 					if(Globals.Globals.ValviNixBBSInfo[72,1] == "1")
 					{/*有新消息是否播放声音*/
-						this.Text += "<bgsound src=\""+ValviNixSkin.GetImages() +Globals.Globals.ValviNixBBSInfo[73,1] +"\" border=0>";
+						this.Text += "<bgsound src=\""+Globals.ValviNixSkin.GetImages() +Globals.Globals.ValviNixBBSInfo[73,1] +"\" border=0>";
 					}
 					if(Globals.Globals.ValviNixBBSInfo[49,1] == "1")
 					{/*是否立刻弹出消息窗口*/
@@ -66,7 +66,7 @@ namespace ValviNix.BBS.Controls
 				}
 				else
 				{/*收件箱无信息*/
-					this.Text = "<img src=\""+ValviNixSkin.GetImages() +noNew+"\" align=\"absmiddle\" border=\"0\"> <a href=\"ValviNixSmsList.aspx?Action=InBox\">我的收件箱</a> (0)";
+					this.Text = "<img src=\""+Globals.ValviNixSkin.GetImages() +noNew+"\" align=\"absmiddle\" border=\"0\"> <a href=\"ValviNixSmsList.aspx?Action=InBox\">我的收件箱</a> (0)";
 				}
 			}
 			user = null;

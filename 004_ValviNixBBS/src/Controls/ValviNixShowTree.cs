@@ -38,7 +38,7 @@ namespace ValviNix.BBS.Controls
 		private string controlName = "ValviNixTreeList";
 
 		private ValviNixForum valvinixForum = null;
-		private ValviNixTopicList valvinixTopic= null;
+		private Components.ValviNixTopicList valvinixTopic= null;
 		private int currentPage=1;
 		private int pageSize = int.Parse(Globals.Globals.ValviNixBBSInfo[32,1]);
 		private int nowPostID=0;
@@ -119,7 +119,7 @@ namespace ValviNix.BBS.Controls
 				}
 				else
 				{
-					jsStr = "<script language=\"javascript\">\r\n if(document.all)\r\n {\r\n parentfollow.style.display=\"none\";\r\n }\r\n parentfollowTd.style.display=\"none\";\r\n parentfollowImg.innerHTML='<a href=\"ValviNixShowTree.aspx?ForumID="+valvinixForum.ForumID+"&TopicID="+valvinixTopic.TopicID+"&Action=TopicList&ReAction=1\" target=\"OnlineHiddenFrame\"  title=\"展开帖子列表\"><img src=\""+ValviNixSkin.GetImages()+"plus.gif\" border=\"0\" ></a>';</script>";
+					jsStr = "<script language=\"javascript\">\r\n if(document.all)\r\n {\r\n parentfollow.style.display=\"none\";\r\n }\r\n parentfollowTd.style.display=\"none\";\r\n parentfollowImg.innerHTML='<a href=\"ValviNixShowTree.aspx?ForumID="+valvinixForum.ForumID+"&TopicID="+valvinixTopic.TopicID+"&Action=TopicList&ReAction=1\" target=\"OnlineHiddenFrame\"  title=\"展开帖子列表\"><img src=\""+Globals.ValviNixSkin.GetImages()+"plus.gif\" border=\"0\" ></a>';</script>";
 				}
 				Page.RegisterStartupScript("Script1",jsStr);
 			}
@@ -134,7 +134,7 @@ namespace ValviNix.BBS.Controls
 		#region 列表显示相关
 		private void repeater_ItemCreated(object sender,RepeaterItemEventArgs e)
 		{
-			ValviNixPost post = (ValviNixPost)e.Item.DataItem;
+			Components.ValviNixPost post = (Components.ValviNixPost)e.Item.DataItem;
 			if(post != null)
 			{
 				if(post.PostID == nowPostID)
@@ -152,7 +152,7 @@ namespace ValviNix.BBS.Controls
 
 		private void Topicrepeater_ItemCreated(object sender,RepeaterItemEventArgs e)
 		{
-			ValviNixPost post = (ValviNixPost)e.Item.DataItem;
+			Components.ValviNixPost post = (Components.ValviNixPost)e.Item.DataItem;
 			if(post != null)
 				post.Topic = post.Topic.Replace("\\","\\\\").Replace("'","\\'").Replace("\r","").Replace("\n","");
 			post = null;

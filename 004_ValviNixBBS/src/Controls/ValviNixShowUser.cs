@@ -5,16 +5,14 @@ namespace ValviNix.BBS.Controls
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using ValviNix.Config;
-	using ValviNix.Data;
     using ValviNix.BBS.Globals;
     using ValviNix.BBS.Enum;
     using ValviNix.BBS.Components;
-	using ValviNix.BBS.IGlobals;
 
 	/// <summary>
 	/// ValviNixShowUser 控件
 	/// </summary>
-	public class ValviNixShowUser : ValviNix.BBS.Globals.ChildControls
+	public class ValviNixShowUser : ValviNix.BBS.Controls.ChildControls
 	{
 		private string skinFileName = "ValviNixShowUser.ascx";
 		private ValviNixUser user = null;
@@ -226,7 +224,7 @@ namespace ValviNix.BBS.Controls
 			bool isItemMaster = false;
 			if(user.Master || user.SuperForumMaster || user.ForumMaster)
 				isItemMaster = true;
-			ValviNixOnline valvinixOnline = Globals.IHDLabBBS.GetUserStats(user.UserID,isItemMaster);
+			Components.ValviNixOnline valvinixOnline = Globals.IHDLabBBS.GetUserStats(user.UserID,isItemMaster);
 
 			if(null == valvinixOnline)
 			{

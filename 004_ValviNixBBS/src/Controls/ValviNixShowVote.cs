@@ -13,16 +13,12 @@ namespace ValviNix.BBS.Controls
     using ValviNix.BBS.Components;
     using ValviNix.BBS.Enum;
     using ValviNix.BBS.Globals;
-	using ValviNix.BBS.IGlobals;
 	using ValviNix.Config;
-	using ValviNix.Mail;
-	using ValviNix.Data;
-	using ValviNix.Cache;
 
 	/// <summary>
 	/// ValviNixShowVote 控件
 	/// </summary>
-	public class ValviNixShowVote : ValviNix.BBS.Globals.ChildControls
+	public class ValviNixShowVote : ValviNix.BBS.Controls.ChildControls
 	{
         public string ControlName
         {
@@ -30,7 +26,7 @@ namespace ValviNix.BBS.Controls
         }
 
         private HttpRequest Request = HttpContext.Current.Request;
-		private ValviNixTopicList valvinixTopic = null;
+		private Components.ValviNixTopicList valvinixTopic = null;
 		private ValviNixVote valvinixVote = null;
 		private ValviNixUser user = null;
 		private ValviNixForum valvinixForum = null;

@@ -236,12 +236,12 @@ namespace ValviNix.BBS.Controls
 					case ReadSmsMode.InBox:
 						if(sms.IsRead == 1) 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + oldMsg + "\" border=0 alt=\"" + smsFlag[1] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + oldMsg + "\" border=0 alt=\"" + smsFlag[1] + "\">";
 							sms.CssClass = cssClass_Old;
 						}
 						else 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + newMsg + "\" border=0 alt=\"" + smsFlag[0] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + newMsg + "\" border=0 alt=\"" + smsFlag[0] + "\">";
 							sms.CssClass = cssClass_New;
 						}
 						// Usernames and titles are HTML-encoded for display and URL-encoded in
@@ -250,7 +250,7 @@ namespace ValviNix.BBS.Controls
 						sms.SmsTitle = "<a href=\"JavaScript:openScript('ValviNixSms.aspx?Action=Read&SmsID=" + sms.SmsID + "&Sender=" + UrlParam(sms.Author) + "',500,400)\"> " + HttpUtility.HtmlEncode(sms.SmsTitle) + "</a>";
 						break;
 					case ReadSmsMode.OutBox:
-						sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + notSend + "\" border=0 alt=\"" + smsFlag[2] + "\">";
+						sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + notSend + "\" border=0 alt=\"" + smsFlag[2] + "\">";
 						sms.CssClass = cssClass_New;
 						sms.UserName = "<a href=\"ValviNixShowUser.aspx?UserName=" + UrlParam(sms.Incept) + "\" target=_blank>" + HttpUtility.HtmlEncode(sms.Incept) + "</a>";
 						// A draft opens in Edit mode rather than Read.
@@ -259,12 +259,12 @@ namespace ValviNix.BBS.Controls
 					case ReadSmsMode.IsSend:
 						if(sms.IsRead == 1) 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + isSend_Old + "\" border=0 alt=\"" + smsFlag[4] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + isSend_Old + "\" border=0 alt=\"" + smsFlag[4] + "\">";
 							sms.CssClass = cssClass_Old;
 						}
 						else 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + isSend_New + "\" border=0 alt=\"" + smsFlag[3] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + isSend_New + "\" border=0 alt=\"" + smsFlag[3] + "\">";
 							sms.CssClass = cssClass_New;
 						}
 						sms.UserName = "<a href=\"ValviNixShowUser.aspx?UserName=" + UrlParam(sms.Incept) + "\" target=_blank>" + HttpUtility.HtmlEncode(sms.Incept) + "</a>";
@@ -273,12 +273,12 @@ namespace ValviNix.BBS.Controls
 					case ReadSmsMode.Recycle:
 						if(sms.IsRead == 1) 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + oldMsg + "\" border=0 alt=\"" + smsFlag[1] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + oldMsg + "\" border=0 alt=\"" + smsFlag[1] + "\">";
 							sms.CssClass = cssClass_Old;
 						}
 						else 
 						{
-							sms.SmsFlag = "<img src=\"" + ValviNixSkin.GetImages() + newMsg + "\" border=0 alt=\"" + smsFlag[0] + "\">";
+							sms.SmsFlag = "<img src=\"" + Globals.ValviNixSkin.GetImages() + newMsg + "\" border=0 alt=\"" + smsFlag[0] + "\">";
 							sms.CssClass = cssClass_New;
 						}
 						sms.UserName = "<a href=\"ValviNixShowUser.aspx?UserName=" + UrlParam(sms.Author) + "\" target=_blank>" + HttpUtility.HtmlEncode(sms.Author) + "</a>";

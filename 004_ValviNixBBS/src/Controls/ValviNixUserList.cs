@@ -46,7 +46,7 @@ namespace ValviNix.BBS.Controls
 
 		protected override void CreateChildControls()
 		{
-			if (Action.ActionType() == ActionType.UserSearch)
+			if (Globals.Action.ActionType() == ActionType.UserSearch)
 			{
 				// The skin file is set only when none was assigned beforehand, so a skin chosen
 				// elsewhere takes precedence over the default.
@@ -76,7 +76,7 @@ namespace ValviNix.BBS.Controls
 			if (!Page.IsPostBack)
 			{
 
-				ValviNixUser myData = new ValviNixUser();
+				Data.Admin.ValviNixUser myData = new Data.Admin.ValviNixUser();
 				ValviNixCollection myValviNixCollection = myData.User_List(userSearch);
 				myData = null;
 				

@@ -39,7 +39,7 @@ namespace ValviNix.BBS.Controls
 		/// </summary>
 		protected override void CreateChildControls()
 		{
-			if (Action.ActionType() == ActionType.FindUser || Action.ActionType() == ActionType.UserSearch)
+			if (Globals.Action.ActionType() == ActionType.FindUser || Globals.Action.ActionType() == ActionType.UserSearch)
 			{
 				// A skin file assigned earlier is kept; the default is used only when none was
 				// set.

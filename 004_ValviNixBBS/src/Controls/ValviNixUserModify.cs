@@ -4,7 +4,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using ValviNix.Cache;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Components;

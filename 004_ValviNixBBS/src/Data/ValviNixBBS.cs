@@ -10,10 +10,8 @@ namespace ValviNix.BBS.Data
 	using System.Security.Cryptography;
 
 	using ValviNix.Config;
-	using ValviNix.Globals;
 	using ValviNix.BBS.Globals;
 	using ValviNix.BBS.Enum;
-	using ValviNix.BBS.Util;
 	using ValviNix.UBB;
 	using ValviNix.BBS.Components;
 	using ValviNix.ValviNixCache;
@@ -699,6 +697,1033 @@ namespace ValviNix.BBS.Data
 			}
 			return PostCollections;
 		}//方法END		
+
+		#region 论坛信息、版面、皮肤（缓存）
+
+		///	<summary>
+		///	读取论坛基本信息（缓存键 GetDefaultInfo）
+		///	</summary>
+		public ValviNixBBSInfo GetDefaultInfo()
+		{
+			ValviNixBBSInfo info=(ValviNixBBSInfo)ValviNix.ValviNixCache.ValviNixCache.ReadObject("GetDefaultInfo",0);
+			if(info==null)
+			{
+				Globals.SQLQuery++;
+				info=new ValviNixBBSInfo();
+				string sSQL="Select BBS_Setting,BBS_Ads,BBS_UserSetting,BBS_BadWords,BBS_LockIP,BBS_Cookies,SkinID,StyleID,DefaultTable,TopicCount,PostCount,TodayCount,UserCount"+
+					",LastUser,TopTopicList,LastPostInfo,MaxOnline,MaxOnlineDate,MaxPostCount,MaxPostCountDate From [ValviNixBBSInfo]";
+				IDataReader sReader=this.ExecuteReader(sSQL);
+				if(sReader.Read())
+				{
+					info.BBS_Setting=Convert.ToString(sReader[0]);
+					info.BBS_Ads=Convert.ToString(sReader[1]).Split('$');
+					info.BBS_UserSetting=Convert.ToString(sReader[2]).Split(',');
+					info.BBS_BadWords=Convert.ToString(sReader[3]);
+					info.BBS_LockIP=Convert.ToString(sReader[4]);
+					info.BBS_Cookies=Convert.ToString(sReader[5]);
+					info.SkinID=sReader.GetInt32(6);
+					info.StyleID=sReader.GetInt32(7);
+					info.DefaultTable=Convert.ToString(sReader[8]);
+					info.TopicCount=sReader.GetInt32(9);
+					info.PostCount=sReader.GetInt32(10);
+					info.TodayCount=sReader.GetInt32(11);
+					info.UserCount=sReader.GetInt32(12);
+					info.LastUser=Convert.ToString(sReader[13]);
+					info.TopTopicList=Convert.ToString(sReader[14]);
+					info.LastPostInfo=Convert.ToString(sReader[15]).Split('$');
+					info.MaxOnline=sReader.GetInt32(16);
+					if(!sReader.IsDBNull(17)) info.MaxOnlineDate=sReader.GetDateTime(17);
+					info.MaxPostCount=sReader.GetInt32(18);
+					if(!sReader.IsDBNull(19)) info.MaxPostCountDate=sReader.GetDateTime(19);
+				}
+				sReader.Close();
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(info,1,(byte)7,"GetDefaultInfo");
+			}
+			return info;
+		}
+
+		///	<summary>
+		///	读取全部版面，按分类及版面顺序排列（缓存键 LoadAllForum，由 ForumContext.UpdateCache 清除）
+		///	</summary>
+		public ValviNixForumCollection LoadAllForum()
+		{
+			ValviNixForumCollection forums=(ValviNixForumCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllForum",0);
+			if(forums==null)
+			{
+				Globals.SQLQuery++;
+				forums=new ValviNixForumCollection();
+				ValviNixForum forum=null;
+				string sSQL="Select ForumID,ForumName,ForumReadme,ClassParentID,ParentID,ParentStr,ForumDepth,ForumOrders,ForumChild,ForumMaster,ForumUsers,ForumPic,AreaTopList"+
+					",SkinID,StyleID,TodayPost,TotalPost,TotalTopic,LastDate,Forum_Setting,Forum_UserSetting,ForumAds From ValviNixForum Order By ClassOrders,ForumOrders,ForumID";
+				IDataReader sReader=this.ExecuteReader(sSQL);
+				while(sReader.Read())
+				{
+					forum=new ValviNixForum();
+					forum.ForumID=sReader.GetInt32(0);
+					forum.ForumName=Convert.ToString(sReader[1]);
+					forum.ForumReadme=Convert.ToString(sReader[2]);
+					forum.ClassParentID=sReader.GetInt32(3);
+					forum.ParentID=sReader.GetInt32(4);
+					forum.ParentStr=Convert.ToString(sReader[5]);
+					forum.ForumDepth=sReader.GetInt32(6);
+					forum.ForumOrders=sReader.GetInt32(7);
+					forum.ForumChild=sReader.GetInt32(8);
+					forum.ForumMaster=Convert.ToString(sReader[9]);
+					forum.ForumUsers=Convert.ToString(sReader[10]);
+					forum.ForumPic=Convert.ToString(sReader[11]);
+					forum.AreaTopList=Convert.ToString(sReader[12]);
+					forum.SkinID=sReader.GetInt32(13);
+					forum.StyleID=sReader.GetInt32(14);
+					forum.TodayPost=sReader.GetInt32(15);
+					forum.TotalPost=sReader.GetInt32(16);
+					forum.TotalTopic=sReader.GetInt32(17);
+					if(!sReader.IsDBNull(18)) forum.LastDate=sReader.GetDateTime(18);
+					forum.Forum_Setting=Convert.ToString(sReader[19]).Split(',');
+					forum.Forum_UserSetting=Convert.ToString(sReader[20]).Split(',');
+					forum.ForumAds=Convert.ToString(sReader[21]).Split('$');
+					// 版主名以 '|' 分隔，每个名字链接到其资料页
+					foreach(string master in forum.ForumMaster.Split('|'))
+						if(master.Trim()!="")
+							forum.ShowForumMaster+="<a href=\"ValviNixShowUser.aspx?UserName="+HttpUtility.UrlEncode(master.Trim())+"\" target=\"_blank\">"+HttpUtility.HtmlEncode(master.Trim())+"</a> ";
+					if(forum.ForumPic!="")
+						forum.ShowForumPic="<img src=\""+HttpUtility.HtmlAttributeEncode(forum.ForumPic)+"\" border=\"0\">";
+					forums.Add(forum);
+				}
+				sReader.Close();
+				forum=null;
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(forums,1,(byte)7,"LoadAllForum");
+			}
+			return forums;
+		}
+
+		///	<summary>
+		///	读取全部皮肤：SkinID 对应该行（键为小写列名，另有 hdlabjs 同 valvinixjs）（缓存键 LoadAllSkin）
+		///	</summary>
+		public ValviNixSkinCollection LoadAllSkin()
+		{
+			ValviNixSkinCollection skins=(ValviNixSkinCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllSkin",0);
+			if(skins==null)
+			{
+				Globals.SQLQuery++;
+				skins=new ValviNixSkinCollection();
+				IDataReader sReader=this.ExecuteReader("Select * From ValviNixSkin Order By SkinID");
+				while(sReader.Read())
+				{
+					Hashtable skin=new Hashtable(StringComparer.OrdinalIgnoreCase);
+					for(int I=0;I < sReader.FieldCount;I++)
+						skin[sReader.GetName(I).ToLower()]=(I==0)?(object)sReader.GetInt32(0):Convert.ToString(sReader[I]);
+					skin["hdlabjs"]=skin["valvinixjs"];
+					skins[sReader.GetInt32(0)]=skin;
+				}
+				sReader.Close();
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,(byte)7,"LoadAllSkin");
+			}
+			return skins;
+		}
+
+		///	<summary>
+		///	皮肤下拉列表：每项为 {SkinID,SkinName,风格名称以'|'连接}（缓存键 DropDownSkin）
+		///	</summary>
+		public ArrayList DropDownSkin()
+		{
+			ArrayList skins=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("DropDownSkin",0);
+			if(skins==null)
+			{
+				Globals.SQLQuery++;
+				skins=new ArrayList();
+				IDataReader sReader=this.ExecuteReader("Select SkinID,SkinName,SkinCSS From ValviNixSkin Order By SkinID");
+				while(sReader.Read())
+				{
+					// SkinCSS 为 "风格名@图片目录@Css|..."，只取风格名；名字写进脚本的单引号字符串，故去掉引号和反斜杠
+					string[] styles=Convert.ToString(sReader[2]).Split('|');
+					for(int I=0;I < styles.Length;I++)
+						styles[I]=styles[I].Split('@')[0].Replace("'","").Replace("\\","");
+					skins.Add(new string[3]{sReader.GetInt32(0).ToString(),Convert.ToString(sReader[1]),String.Join("|",styles)});
+				}
+				sReader.Close();
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,(byte)7,"DropDownSkin");
+			}
+			return skins;
+		}
+
+		#endregion
+
+		#region 用户及会员组
+
+		///	<summary>
+		///	读取登录用户的完整资料，保留登录时选择的 Cookie 期限
+		///	</summary>
+		public ValviNixUser ValviNixGetUser(ValviNixUser user)
+		{
+			Globals.SQLQuery++;
+			ValviNixUser fullUser=new Admin.ValviNixUser().GetUser(user.UserID);
+			if(fullUser!=null)
+				fullUser.UserCookies=user.UserCookies;
+			return fullUser;
+		}
+
+		///	<summary>
+		///	读取用户资料，不存在时为 null
+		///	</summary>
+		public ValviNixUser ValviNixUserModify(int userID)
+		{
+			Globals.SQLQuery++;
+			return new Admin.ValviNixUser().GetUser(userID);
+		}
+
+		///	<summary>
+		///	全部会员组的权限设置：UserGroupID 对应 UserGroupSetting 字符串（缓存键 UserGroupCollection）
+		///	</summary>
+		public Hashtable UserGroupSetting()
+		{
+			Hashtable groups=(Hashtable)ValviNix.ValviNixCache.ValviNixCache.ReadObject("UserGroupCollection",0);
+			if(groups==null)
+			{
+				Globals.SQLQuery++;
+				groups=new Hashtable();
+				IDataReader sReader=this.ExecuteReader("Select UserGroupID,UserGroupSetting From ValviNixUserGroups");
+				while(sReader.Read())
+					groups[sReader.GetInt32(0)]=Convert.ToString(sReader[1]);
+				sReader.Close();
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(groups,1,(byte)7,"UserGroupCollection");
+			}
+			return groups;
+		}
+
+		///	<summary>
+		///	显示的会员组（IsShow=1），按 UserGroupID 排列，系统组 1..7 在前。不缓存：调用者会改写列表项
+		///	</summary>
+		public ArrayList ValviNixUserGroups()
+		{
+			Globals.SQLQuery++;
+			ArrayList groups=new ArrayList();
+			BaseUserGroup group=null;
+			IDataReader sReader=this.ExecuteReader("Select UserGroupID,UserGroupName,UserGroupPic,UserGradePic From ValviNixUserGroups Where IsShow=1 Order By UserGroupID");
+			while(sReader.Read())
+			{
+				group=new BaseUserGroup();
+				group.UserGroupID=sReader.GetInt32(0);
+				group.UserGroupName=Convert.ToString(sReader[1]);
+				group.UserGroupPic=Convert.ToString(sReader[2]);
+				group.UserGradePic=Convert.ToString(sReader[3]);
+				groups.Add(group);
+			}
+			sReader.Close();
+			return groups;
+		}
+
+		///	<summary>
+		///	用户（SpecilType.User）或会员组（SpecilType.Group）在版面上的特殊权限，没有时为 ""
+		///	</summary>
+		public string GetUserSpecil(int UserID,int ForumID,SpecilType SpecilType)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@UserID",OleDbType.Integer,4,UserID),
+									   MakeInParam("@ForumID",OleDbType.Integer,4,ForumID),
+									   MakeInParam("@SpecilType",OleDbType.Char,1,(byte)SpecilType)
+								   };
+			return Convert.ToString(ExecuteScalar(param,"Select Specil_Setting From ValviNixSpecil Where UserID=@UserID And ForumID=@ForumID And SpecilType=@SpecilType",false));
+		}
+
+		///	<summary>
+		///	注册新用户，返回新的 UserID
+		///	</summary>
+		public int NewUser(ValviNixUser user)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@UserName",OleDbType.VarChar,50,user.UserName),
+									   MakeInParam("@UserPassword",OleDbType.VarChar,50,user.UserPassword),
+									   MakeInParam("@UserEmail",OleDbType.VarChar,255,user.UserEmail),
+									   MakeInParam("@UserSex",OleDbType.Char,1,user.UserSex),
+									   MakeInParam("@UserQuestion",OleDbType.VarChar,50,user.UserQuestion),
+									   MakeInParam("@UserAnswer",OleDbType.VarChar,50,user.UserAnswer),
+									   MakeInParam("@UserLastIP",OleDbType.VarChar,50,user.UserLastIP),
+									   MakeInParam("@UserIsLocked",OleDbType.Char,1,user.UserIsLocked),
+									   MakeInParam("@UserFace",OleDbType.VarChar,255,user.UserFace),
+									   MakeInParam("@FaceWidth",OleDbType.Char,1,user.FaceWidth),
+									   MakeInParam("@FaceHeight",OleDbType.Char,1,user.FaceHeight),
+									   MakeInParam("@UserBirthday",OleDbType.VarChar,50,user.UserBirthday),
+									   MakeInParam("@UserGroup",OleDbType.VarChar,50,user.UserGroup),
+									   MakeInParam("@UserGroupID",OleDbType.Integer,4,user.UserGroupID),
+									   MakeInParam("@UserGradePic",OleDbType.VarChar,50,user.UserGradePic),
+									   MakeInParam("@UserGrade",OleDbType.VarChar,50,user.UserGrade),
+									   MakeInParam("@UserIM",OleDbType.LongVarChar,10000,String.Join("|",user.UserIM)),
+									   MakeInParam("@UserClassName",OleDbType.VarChar,50,user.UserClassName),
+									   MakeInParam("@UserMoney",OleDbType.Integer,4,user.UserMoney),
+									   MakeInParam("@UserExperience",OleDbType.Integer,4,user.UserExperience),
+									   MakeInParam("@UserCP",OleDbType.Integer,4,user.UserCP),
+									   MakeInParam("@UserFriendGroup",OleDbType.VarChar,255,user.UserFriendGroup),
+									   // 资料 15 项、设置 3 项、短信 "未读数|最新短信ID|用户名"、今日 "0|0|0"
+									   MakeInParam("@UserInfo",OleDbType.LongVarChar,10000,String.Join("|",user.UserInfo==null?new string[15]:user.UserInfo)),
+									   MakeInParam("@UserSetting",OleDbType.VarChar,255,user.UserSetting==null?"1|1|1":String.Join("|",user.UserSetting)),
+									   MakeInParam("@UserSmsList",OleDbType.VarChar,255,"0|0|"+user.UserName)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixUser (UserName,UserPassword,UserEmail,UserSex,UserQuestion,UserAnswer,UserRegTime,UserLastLogin,UserLoginNum,UserLastIP,UserIsLocked"+
+				",UserFace,FaceWidth,FaceHeight,UserBirthday,UserGroup,UserGroupID,UserGradePic,UserGrade,UserIM,UserSign,UserTitle,UserClassName,UserTopicNum,UserPostNum,UserBestTopic"+
+				",UserDelTopic,UserMoney,UserExperience,UserPower,UserCP,UserPhoto,UserFriendGroup,UserInfo,UserSetting,UserHidden,UserSmsList,UserToday,UserIsVIP,UserVIPOver,UserViews)"+
+				" Values (@UserName,@UserPassword,@UserEmail,@UserSex,@UserQuestion,@UserAnswer,Now(),Now(),0,@UserLastIP,@UserIsLocked"+
+				",@UserFace,@FaceWidth,@FaceHeight,@UserBirthday,@UserGroup,@UserGroupID,@UserGradePic,@UserGrade,@UserIM,'','',@UserClassName,0,0,0"+
+				",0,@UserMoney,@UserExperience,0,@UserCP,'',@UserFriendGroup,@UserInfo,@UserSetting,0,@UserSmsList,'0|0|0',0,Now(),'')",false);
+			int UserID=(int)ExecuteScalar(MakeInParam("@UserName",OleDbType.VarChar,50,user.UserName),"Select UserID From ValviNixUser Where UserName=@UserName",false);
+			this.ExecuteNonQuery(MakeInParam("@UserName",OleDbType.VarChar,50,user.UserName),"Update [ValviNixBBSInfo] Set UserCount=UserCount+1,LastUser=@UserName",false);
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
+			return UserID;
+		}
+
+		///	<summary>
+		///	用户名（CheckUserMode.Both 时用户名或 Email）已被注册时为 true
+		///	</summary>
+		public bool CheckUserVoid(string UserName,string UserEmail,CheckUserMode userMode)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@UserName",OleDbType.VarChar,50,UserName),
+									   MakeInParam("@UserEmail",OleDbType.VarChar,255,UserEmail)
+								   };
+			string sSQL="Select Count(*) From ValviNixUser Where UserName=@UserName";
+			if(userMode==CheckUserMode.Both)
+				sSQL+=" Or UserEmail=@UserEmail";
+			return (int)ExecuteScalar(param,sSQL,false)>0;
+		}
+
+		///	<summary>
+		///	发送（IsSend=1）或保存（IsSend=0）一条短消息。发出的短消息刷新收件人的未读摘要 UserSmsList；
+		///	每次调用都刷新，所以 smsMode 不影响结果
+		///	</summary>
+		public void SendSms(ValviNixSms valvinixSms,SmsMode smsMode)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@Author",OleDbType.VarChar,50,valvinixSms.Author),
+									   MakeInParam("@Incept",OleDbType.VarChar,50,valvinixSms.Incept),
+									   MakeInParam("@SmsTitle",OleDbType.VarChar,255,valvinixSms.SmsTitle),
+									   MakeInParam("@SmsContent",OleDbType.LongVarChar,10000,valvinixSms.SmsContent),
+									   MakeInParam("@IsRead",OleDbType.Char,1,valvinixSms.IsRead),
+									   MakeInParam("@IsSend",OleDbType.Char,1,valvinixSms.IsSend),
+									   MakeInParam("@IsDel",OleDbType.Char,1,valvinixSms.IsDel)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixSms (Author,Incept,SmsTitle,SmsContent,SendTime,IsRead,IsSend,IsDel) Values (@Author,@Incept,@SmsTitle,@SmsContent,Now(),@IsRead,@IsSend,@IsDel)",false);
+			if(valvinixSms.IsSend==1)
+			{
+				Admin.ValviNixSms adminSms=new Admin.ValviNixSms();
+				string userSmsList=adminSms.CountUserSms(valvinixSms.Incept).ToString()+"|"+adminSms.NewSmsID(valvinixSms.Incept).ToString()+"|"+valvinixSms.Author;
+				adminSms=null;
+				OleDbParameter[] param2={
+											MakeInParam("@UserSmsList",OleDbType.VarChar,255,userSmsList),
+											MakeInParam("@UserName",OleDbType.VarChar,50,valvinixSms.Incept)
+										};
+				ExecuteNonQuery(param2,"Update ValviNixUser Set UserSmsList=@UserSmsList Where UserName=@UserName",false);
+				Components.ValviNixUsers.UpdateCacheUser(valvinixSms.Incept,CacheUserMode.Add);
+			}
+		}
+
+		#endregion
+
+		#region 在线用户
+
+		///	<summary>
+		///	记录当前访问者的在线状态：删除超时（[37,1] 分钟）的记录，以本会话或本用户的新记录替换旧记录
+		///	</summary>
+		public void UserActiveOnline(ValviNixOnline valvinixOnline)
+		{
+			Globals.SQLQuery++;
+			string sessionID=HttpContext.Current.Session.SessionID;
+			this.ExecuteNonQuery(MakeInParam("@Minutes",OleDbType.Integer,4,int.Parse(Globals.ValviNixBBSInfo[37,1])),"Delete From ValviNixOnline Where DateDiff('n',LastTime,Now())>@Minutes",false);
+
+			// 同一会话（游客登录后）或同一用户（另一会话）的旧记录合为一条，来访时间和来源沿用旧记录
+			string sWhere=" Where SessionID=@SessionID Or (UserID>0 And UserID=@UserID)";
+			bool isNew=true;
+			DateTime comeTime=DateTime.Now;
+			string realFrom="";
+			IDataReader sReader=this.ExecuteReader(OnlineKeys(sessionID,valvinixOnline.UserID),"Select Top 1 ComeTime,RealFrom From ValviNixOnline"+sWhere+" Order By ComeTime");
+			if(sReader.Read())
+			{
+				isNew=false;
+				comeTime=sReader.GetDateTime(0);
+				realFrom=Convert.ToString(sReader[1]);
+			}
+			sReader.Close();
+			if(!isNew)
+				this.ExecuteNonQuery(OnlineKeys(sessionID,valvinixOnline.UserID),"Delete From ValviNixOnline"+sWhere,false);
+			else if(Globals.ValviNixBBSInfo[40,1]=="1")
+				realFrom=new ValviNixIPAddress().ShowUserFrom(valvinixOnline.UserIP);
+
+			OleDbParameter[] param={
+									   MakeInParam("@SessionID",OleDbType.VarChar,50,sessionID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixOnline.UserID),
+									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixOnline.UserName),
+									   MakeInParam("@UserGroup",OleDbType.VarChar,50,valvinixOnline.UserGroup),
+									   MakeInParam("@UserGroupPic",OleDbType.VarChar,255,valvinixOnline.UserGroupPic),
+									   MakeInParam("@UserIP",OleDbType.VarChar,50,valvinixOnline.UserIP),
+									   MakeInParam("@RealFrom",OleDbType.VarChar,255,realFrom),
+									   MakeInParam("@UserStats",OleDbType.VarChar,255,valvinixOnline.UserStats),
+									   MakeInParam("@Browser",OleDbType.VarChar,255,valvinixOnline.Browser),
+									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixOnline.ForumID),
+									   MakeInParam("@ComeTime",OleDbType.Date,8,comeTime),
+									   MakeInParam("@UserHidden",OleDbType.Char,1,valvinixOnline.UserHidden)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixOnline (SessionID,UserID,UserName,UserGroup,UserGroupPic,UserIP,RealFrom,UserStats,Browser,ForumID,ComeTime,LastTime,UserHidden)"+
+				" Values (@SessionID,@UserID,@UserName,@UserGroup,@UserGroupPic,@UserIP,@RealFrom,@UserStats,@Browser,@ForumID,@ComeTime,Now(),@UserHidden)",false);
+
+			// 新来的访问者可能刷新最高在线纪录
+			if(isNew)
+			{
+				int allOnline=(int)ExecuteScalar("Select Count(*) From ValviNixOnline");
+				if(allOnline > Globals.ValviNixBBSInfo.MaxOnline)
+				{
+					this.ExecuteNonQuery(MakeInParam("@MaxOnline",OleDbType.Integer,4,allOnline),"Update [ValviNixBBSInfo] Set MaxOnline=@MaxOnline,MaxOnlineDate=Now()",false);
+					ValviNix.ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
+				}
+			}
+		}
+
+		private OleDbParameter[] OnlineKeys(string sessionID,int userID)
+		{
+			OleDbParameter[] param={
+									   MakeInParam("@SessionID",OleDbType.VarChar,50,sessionID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,userID)
+								   };
+			return param;
+		}
+
+		///	<summary>
+		///	在线人数：全部、会员、游客，forumID 大于 0 时另计该版面的会员和游客（只用到 OnlineAction.Count）
+		///	</summary>
+		public ValviNixOnlineCollection Online(OnlineAction onlineAction,int Num,int forumID)
+		{
+			Globals.SQLQuery++;
+			ValviNixOnlineCollection online=new ValviNixOnlineCollection();
+			IDataReader sReader=this.ExecuteReader("Select UserID,ForumID From ValviNixOnline");
+			while(sReader.Read())
+			{
+				bool isUser=sReader.GetInt32(0)>0;
+				online.AllOnline++;
+				if(isUser) online.UserOnline++; else online.GuestOnline++;
+				if(forumID>0 && sReader.GetInt32(1)==forumID)
+				{
+					if(isUser) online.ForumUserOnline++; else online.ForumGuestOnline++;
+				}
+			}
+			sReader.Close();
+			return online;
+		}
+
+		///	<summary>
+		///	在线列表脚本的数据：OnlineStr 每行以 '|' 分隔，各项以 ',' 分隔，依次为 UserID,UserName,UserGroupPic,UserHidden，
+		///	之后是页面 Selectlist 中打开的项（UserIP,RealFrom,UserStats,ComeTime,LastTime,Browser），各项已 HTML 编码；隐身会员只给出 UserGroupPic 和 UserHidden，UserID 为 0
+		///	</summary>
+		public ValviNixShowOnline ValviNixShowOnline(int forumID,int currentPage,int pageSize)
+		{
+			Globals.SQLQuery++;
+			ValviNixShowOnline showOnline=new ValviNixShowOnline();
+			string sWhere=(forumID>0)?" Where ForumID="+forumID:"";
+			string sColumns="UserID,UserName,UserGroupPic,UserHidden";
+			if(Globals.ValviNixBBSInfo[39,1]=="1") sColumns+=",UserIP";
+			if(Globals.ValviNixBBSInfo[40,1]=="1") sColumns+=",RealFrom";
+			if(Globals.ValviNixBBSInfo[41,1]=="1") sColumns+=",UserStats";
+			if(Globals.ValviNixBBSInfo[42,1]=="1") sColumns+=",ComeTime,LastTime";
+			if(Globals.ValviNixBBSInfo[43,1]=="1") sColumns+=",Browser";
+			DataSet OnlineData=this.DataSet("Select "+sColumns+" From ValviNixOnline"+sWhere+" Order By UserID Desc,LastTime Desc","TempOnlineList",currentPage,pageSize);
+			StringBuilder sb=new StringBuilder();
+			DataRow theRow=null;
+			for(int I=0;I < OnlineData.Tables["TempOnlineList"].Rows.Count;I++)
+			{
+				theRow=OnlineData.Tables["TempOnlineList"].Rows[I];
+				bool hidden=Convert.ToInt32(theRow[3])==1;
+				if(I>0) sb.Append("|");
+				for(int x=0;x < theRow.ItemArray.Length;x++)
+				{
+					if(x>0) sb.Append(",");
+					if(!hidden || x==2 || x==3)
+						sb.Append(HttpUtility.HtmlEncode(Convert.ToString(theRow[x])).Replace(",","&#44;").Replace("|","&#124;").Replace("\\","&#92;").Replace("\r","").Replace("\n",""));
+					else if(x==0)
+						sb.Append("0");
+				}
+			}
+			showOnline.OnlineStr=sb.ToString();
+			showOnline.OnlineCount=(int)ExecuteScalar("Select Count(*) From ValviNixOnline"+sWhere);
+			theRow=null;OnlineData.Dispose();sb=null;
+			return showOnline;
+		}
+
+		///	<summary>
+		///	在线用户列表（一页），UserOnline 为全部记录数；隐身会员显示为 UserID 0
+		///	</summary>
+		public ValviNixOnlineCollection ValviNixOnlineList(int forumID,int currentPage,int pageSize)
+		{
+			Globals.SQLQuery++;
+			ValviNixOnlineCollection onlineList=new ValviNixOnlineCollection();
+			ValviNixOnline online=null;
+			string sWhere=(forumID>0)?" Where ForumID="+forumID:"";
+			DataSet OnlineData=this.DataSet("Select UserID,UserName,UserGroup,UserGroupPic,UserIP,UserStats,Browser,ComeTime,LastTime,ForumID,UserHidden From ValviNixOnline"+sWhere+" Order By UserID Desc,LastTime Desc","TempOnlineList",currentPage,pageSize);
+			foreach(DataRow theRow in OnlineData.Tables["TempOnlineList"].Rows)
+			{
+				online=new ValviNixOnline();
+				online.UserHidden=(byte)theRow[10];
+				online.UserID=(online.UserHidden==1)?0:(int)theRow[0];
+				online.UserName=(online.UserHidden==1)?"隐身会员":Convert.ToString(theRow[1]);
+				online.UserGroup=Convert.ToString(theRow[2]);
+				online.UserGroupPic=Convert.ToString(theRow[3]);
+				online.UserIP=Convert.ToString(theRow[4]);
+				online.UserStats=Convert.ToString(theRow[5]);
+				online.Browser=Convert.ToString(theRow[6]);
+				online.ComeTime=(DateTime)theRow[7];
+				online.LastTime=(DateTime)theRow[8];
+				online.ForumID=(int)theRow[9];
+				onlineList.Add(online);
+			}
+			onlineList.UserOnline=(int)ExecuteScalar("Select Count(*) From ValviNixOnline"+sWhere);
+			OnlineData.Dispose();online=null;
+			return onlineList;
+		}
+
+		#endregion
+
+		#region 主题、投票、帖子
+
+		///	<summary>
+		///	读取一个主题，不存在时为 null
+		///	</summary>
+		public ValviNixTopicList ValviNixTopic(int TopicID)
+		{
+			Globals.SQLQuery++;
+			ValviNixTopicList topic=null;
+			string sSQL="Select TopicID,Title,ForumID,ReplyCount,UserName,UserID,PublicTime,ReadCount,Expression,VoteCount"+
+				",LastPostInfo,LastPostTime,TopicType,TopicScore,MarkUser,IsTop,IsLocked,IsBest,IsVote,IsReading,ReadUser,PostTable,VoteID"+
+				" From [ValviNixTopic] Where TopicID=@TopicID";
+			IDataReader sReader=this.ExecuteReader(MakeInParam("@TopicID",OleDbType.Integer,4,TopicID),sSQL,false);
+			if(sReader.Read())
+			{
+				topic=new ValviNixTopicList();
+				topic.TopicID=sReader.GetInt32(0);
+				topic.Title=sReader.GetString(1);
+				topic.ForumID=sReader.GetInt32(2);
+				topic.ReplyCount=sReader.GetInt32(3);
+				topic.UserName=sReader.GetString(4);
+				topic.UserID=sReader.GetInt32(5);
+				topic.PublicTime=sReader.GetDateTime(6);
+				topic.ReadCount=sReader.GetInt32(7);
+				topic.Expression=Convert.ToString(sReader[8]);
+				topic.VoteCount=sReader.GetInt32(9);
+				string lastPostInfo=Convert.ToString(sReader[10]);
+				if(lastPostInfo=="") lastPostInfo="$0$"+topic.ForumID+"$$0$0$"+DateTime.Now.ToString()+"$";
+				topic.LastPostInfo=lastPostInfo.Split('$');
+				topic.LastPostTime=sReader.GetDateTime(11);
+				topic.TopicType=sReader.GetByte(12);
+				topic.TopicScore=sReader.GetByte(13);
+				topic.MarkUser=sReader.GetInt32(14);
+				topic.IsTop=sReader.GetByte(15);
+				topic.IsLocked=sReader.GetInt32(16);
+				topic.IsBest=sReader.GetByte(17);
+				topic.IsVote=sReader.GetByte(18);
+				topic.IsReading=sReader.GetByte(19);
+				topic.ReadUser=Convert.ToString(sReader[20]);
+				topic.PostTable=Convert.ToString(sReader[21]);
+				topic.VoteID=sReader.GetInt32(22);
+			}
+			sReader.Close();
+			return topic;
+		}
+
+		///	<summary>
+		///	读取投票，不存在时为 null
+		///	</summary>
+		public ValviNixVote ValviNixVote(int voteID)
+		{
+			Globals.SQLQuery++;
+			ValviNixVote vote=null;
+			string sSQL="Select VoteID,VoteContent,VoteCount,VoteType,TimeOut,VoterCount,PostCount,UserMoney,UserExperience,UserPower,UserCP From ValviNixVote Where VoteID=@VoteID";
+			IDataReader sReader=this.ExecuteReader(MakeInParam("@VoteID",OleDbType.Integer,4,voteID),sSQL,false);
+			if(sReader.Read())
+			{
+				vote=new ValviNixVote();
+				vote.VoteID=sReader.GetInt32(0);
+				vote.VoteContent=sReader.GetString(1);
+				vote.VoteCount=sReader.GetString(2);
+				vote.VoteType=sReader.GetByte(3);
+				vote.TimeOut=sReader.GetDateTime(4);
+				vote.VoterCount=sReader.GetInt32(5);
+				vote.PostCount=sReader.GetInt32(6);
+				vote.UserMoney=sReader.GetInt32(7);
+				vote.UserExperience=sReader.GetInt32(8);
+				vote.UserPower=sReader.GetInt32(9);
+				vote.UserCP=sReader.GetInt32(10);
+			}
+			sReader.Close();
+			return vote;
+		}
+
+		///	<summary>
+		///	用户是否已经投过此票
+		///	</summary>
+		public bool ValviNixChkUserIsVote(int userID,int voteID)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@VoteID",OleDbType.Integer,4,voteID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,userID)
+								   };
+			return (int)ExecuteScalar(param,"Select Count(*) From ValviNixVoter Where VoteID=@VoteID And UserID=@UserID",false)>0;
+		}
+
+		///	<summary>
+		///	保存一次投票：主题锁定、未达到投票条件或已过期、重复投票时不保存。VoteOption 为逗号分隔的选项序号（从 1 起），单选只取第一项
+		///	</summary>
+		public SaveVote ValviNixSaveUserVote(ValviNixSaveVote valvinixSaveVote,ValviNixVote valvinixVote)
+		{
+			Globals.SQLQuery++;
+			object isLocked=ExecuteScalar(MakeInParam("@TopicID",OleDbType.Integer,4,valvinixSaveVote.TopicID),"Select IsLocked From ValviNixTopic Where TopicID=@TopicID",false);
+			if(isLocked==null)
+				return SaveVote.Error;
+			if((int)isLocked==1)
+				return SaveVote.IsLocked;
+			if(valvinixSaveVote.PostCount < valvinixVote.PostCount || valvinixSaveVote.UserMoney < valvinixVote.UserMoney || valvinixSaveVote.UserExperience < valvinixVote.UserExperience
+				|| valvinixSaveVote.UserPower < valvinixVote.UserPower || valvinixSaveVote.UserCP < valvinixVote.UserCP || valvinixVote.TimeOut < DateTime.Now)
+				return SaveVote.Forbid;
+			if(ValviNixChkUserIsVote(valvinixSaveVote.UserID,valvinixSaveVote.VoteID))
+				return SaveVote.IsVote;
+
+			string[] voteCount=valvinixVote.VoteCount.Split('|');
+			string voteOption="";
+			foreach(string option in valvinixSaveVote.VoteOption.Split(','))
+			{
+				int item;
+				if(!int.TryParse(option.Trim(),out item) || item < 1 || item > voteCount.Length)
+					return SaveVote.Error;
+				if((","+voteOption+",").IndexOf(","+item+",")>-1)
+					continue;
+				voteCount[item-1]=(int.Parse(voteCount[item-1])+1).ToString();
+				voteOption+=(voteOption=="")?item.ToString():","+item;
+				if(valvinixVote.VoteType!=1)
+					break;
+			}
+			OleDbParameter[] param={
+									   MakeInParam("@VoteCount",OleDbType.VarChar,255,String.Join("|",voteCount)),
+									   MakeInParam("@VoteID",OleDbType.Integer,4,valvinixSaveVote.VoteID)
+								   };
+			ExecuteNonQuery(param,"Update ValviNixVote Set VoteCount=@VoteCount,VoterCount=VoterCount+1 Where VoteID=@VoteID",false);
+			OleDbParameter[] param2={
+										MakeInParam("@VoteID",OleDbType.Integer,4,valvinixSaveVote.VoteID),
+										MakeInParam("@UserID",OleDbType.Integer,4,valvinixSaveVote.UserID),
+										MakeInParam("@VoteOption",OleDbType.VarChar,255,voteOption)
+									};
+			ExecuteNonQuery(param2,"Insert Into ValviNixVoter (VoteID,UserID,VoteDate,VoteOption) Values (@VoteID,@UserID,Now(),@VoteOption)",false);
+			this.ExecuteNonQuery(MakeInParam("@TopicID",OleDbType.Integer,4,valvinixSaveVote.TopicID),"Update ValviNixTopic Set VoteCount=VoteCount+1 Where TopicID=@TopicID",false);
+			return SaveVote.Success;
+		}
+
+		///	<summary>
+		///	保存上传的附件，返回新的 FileID
+		///	</summary>
+		public int ValviNixUpLoadFile(ValviNixUpFile valvinixUpFile)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@PostID",OleDbType.VarChar,255,valvinixUpFile.PostID),
+									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixUpFile.ForumID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixUpFile.UserID),
+									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixUpFile.UserName),
+									   MakeInParam("@FileName",OleDbType.VarChar,255,valvinixUpFile.FileName),
+									   MakeInParam("@FileType",OleDbType.Char,1,valvinixUpFile.FileType),
+									   MakeInParam("@FileSize",OleDbType.Integer,4,valvinixUpFile.FileSize),
+									   MakeInParam("@FileReadme",OleDbType.VarChar,255,valvinixUpFile.FileReadme),
+									   MakeInParam("@FileFlag",OleDbType.Char,1,valvinixUpFile.FileFlag),
+									   MakeInParam("@UpLoadTime",OleDbType.Date,8,valvinixUpFile.UpLoadTime),
+									   MakeInParam("@ViewName",OleDbType.VarChar,255,valvinixUpFile.ViewName),
+									   MakeInParam("@FileExt",OleDbType.VarChar,10,valvinixUpFile.FileExt)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixUpFile (PostID,ForumID,UserID,UserName,FileName,FileType,FileSize,FileReadme,DownCount,ViewCount,DownUser,FileFlag,UpLoadTime,ViewName,FileExt)"+
+				" Values (@PostID,@ForumID,@UserID,@UserName,@FileName,@FileType,@FileSize,@FileReadme,0,0,'',@FileFlag,@UpLoadTime,@ViewName,@FileExt)",false);
+			return (int)ExecuteScalar(MakeInParam("@UserID",OleDbType.Integer,4,valvinixUpFile.UserID),"Select Max(FileID) From ValviNixUpFile Where UserID=@UserID",false);
+		}
+
+		///	<summary>
+		///	发表新主题
+		///	</summary>
+		public PostStatus ValviNixSavePost(ValviNixSavePost valvinixPost)
+		{
+			return SaveTopic(valvinixPost,0);
+		}
+
+		///	<summary>
+		///	发表投票主题：先保存投票，主题记下 VoteID
+		///	</summary>
+		public PostStatus ValviNixSavePost(ValviNixSavePost valvinixPost,ValviNixVote valvinixVote)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@VoteContent",OleDbType.LongVarChar,10000,valvinixVote.VoteContent),
+									   MakeInParam("@VoteCount",OleDbType.VarChar,255,valvinixVote.VoteCount),
+									   MakeInParam("@VoteType",OleDbType.Char,1,valvinixVote.VoteType),
+									   MakeInParam("@TimeOut",OleDbType.Date,8,valvinixVote.TimeOut),
+									   MakeInParam("@PostCount",OleDbType.Integer,4,valvinixVote.PostCount),
+									   MakeInParam("@UserMoney",OleDbType.Integer,4,valvinixVote.UserMoney),
+									   MakeInParam("@UserExperience",OleDbType.Integer,4,valvinixVote.UserExperience),
+									   MakeInParam("@UserPower",OleDbType.Integer,4,valvinixVote.UserPower),
+									   MakeInParam("@UserCP",OleDbType.Integer,4,valvinixVote.UserCP)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixVote (VoteContent,VoteCount,VoteType,TimeOut,VoterCount,PostCount,UserMoney,UserExperience,UserPower,UserCP)"+
+				" Values (@VoteContent,@VoteCount,@VoteType,@TimeOut,0,@PostCount,@UserMoney,@UserExperience,@UserPower,@UserCP)",false);
+			return SaveTopic(valvinixPost,(int)ExecuteScalar("Select Max(VoteID) From ValviNixVote"));
+		}
+
+		///	<summary>
+		///	保存主题及其首帖（Layer 1，ParentID 0），更新最后发表信息和各项统计
+		///	</summary>
+		private PostStatus SaveTopic(ValviNixSavePost valvinixPost,int voteID)
+		{
+			Globals.SQLQuery++;
+			PostStatus status=new PostStatus();
+			OleDbParameter[] param={
+									   MakeInParam("@Title",OleDbType.VarChar,255,valvinixPost.Title),
+									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixPost.ForumID),
+									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixPost.UserName),
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@TopicType",OleDbType.Char,1,valvinixPost.TopicType),
+									   MakeInParam("@IsTop",OleDbType.Char,1,(byte)valvinixPost.IsTop),
+									   MakeInParam("@IsLocked",OleDbType.Integer,4,valvinixPost.IsLocked),
+									   MakeInParam("@IsVote",OleDbType.Char,1,(byte)(voteID>0?1:0)),
+									   MakeInParam("@TopicMode",OleDbType.Char,1,valvinixPost.TopicMode),
+									   MakeInParam("@PostTable",OleDbType.VarChar,50,valvinixPost.PostTable),
+									   MakeInParam("@VoteID",OleDbType.Integer,4,voteID)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixTopic (Title,ForumID,ReplyCount,UserName,UserID,PublicTime,ReadCount,Expression,VoteCount,LastPostTime,TopicType,TopicScore,MarkUser"+
+				",IsTop,IsLocked,IsBest,IsVote,IsReading,TopicMode,PostTable,VoteID) Values (@Title,@ForumID,0,@UserName,@UserID,Now(),0,@Expression,0,Now(),@TopicType,0,0"+
+				",@IsTop,@IsLocked,0,@IsVote,0,@TopicMode,@PostTable,@VoteID)",false);
+			status.TopicID=(int)ExecuteScalar(MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID),"Select Max(TopicID) From ValviNixTopic Where UserID=@UserID",false);
+			status.PostID=InsertPost(valvinixPost,QuoteTableName(valvinixPost.PostTable),status.TopicID,0,1,0);
+			status.ReplyCount=1;
+			UpdatePostCount(valvinixPost,status,"Update ValviNixTopic Set LastPostInfo=@LastPostInfo Where TopicID=@TopicID",true);
+			status.Success=true;
+			return status;
+		}
+
+		///	<summary>
+		///	保存回复（普通回复和快速回复相同），写入主题所在的帖子表。ReplyCount 返回主题的帖子总数，供跳转到最后一页
+		///	</summary>
+		public PostStatus ValviNixSaveReply(ValviNixSavePost valvinixPost,PostMode postMode)
+		{
+			Globals.SQLQuery++;
+			PostStatus status=new PostStatus();
+			status.TopicID=valvinixPost.TopicID;
+			object postTable=ExecuteScalar(MakeInParam("@TopicID",OleDbType.Integer,4,valvinixPost.TopicID),"Select PostTable From ValviNixTopic Where TopicID=@TopicID",false);
+			if(postTable==null)
+				return status;
+			string tableName=QuoteTableName(postTable.ToString());
+			OleDbParameter[] param={
+									   MakeInParam("@PostID",OleDbType.Integer,4,valvinixPost.ParentID),
+									   MakeInParam("@RootID",OleDbType.Integer,4,valvinixPost.TopicID)
+								   };
+			// ParentID 等于 TopicID 表示回复首帖；其他时候是被回复帖子的 PostID，新帖的层次比它深一层
+			object layer=(valvinixPost.ParentID==valvinixPost.TopicID)?null:ExecuteScalar(param,"Select Layer From "+tableName+" Where PostID=@PostID And RootID=@RootID",false);
+			int orders=(int)ExecuteScalar(MakeInParam("@RootID",OleDbType.Integer,4,valvinixPost.TopicID),"Select Count(*) From "+tableName+" Where RootID=@RootID",false);
+			status.PostID=InsertPost(valvinixPost,tableName,valvinixPost.TopicID,valvinixPost.ParentID,(layer==null)?2:(int)layer+1,orders);
+			status.ReplyCount=orders+1;
+			UpdatePostCount(valvinixPost,status,"Update ValviNixTopic Set ReplyCount=ReplyCount+1,LastPostInfo=@LastPostInfo,LastPostTime=Now() Where TopicID=@TopicID",false);
+			status.Success=true;
+			return status;
+		}
+
+		///	<summary>
+		///	保存编辑过的帖子；编辑首帖且给出标题时同时修改主题标题
+		///	</summary>
+		public PostStatus ValviNixEditPost(ValviNixSavePost valvinixPost)
+		{
+			Globals.SQLQuery++;
+			PostStatus status=new PostStatus();
+			status.TopicID=valvinixPost.TopicID;
+			status.PostID=valvinixPost.PostID;
+			OleDbParameter[] param={
+									   MakeInParam("@Topic",OleDbType.VarChar,255,(valvinixPost.Title=="")?valvinixPost.Topic:valvinixPost.Title),
+									   MakeInParam("@Content",OleDbType.LongVarChar,10000,valvinixPost.Content),
+									   MakeInParam("@Length",OleDbType.Integer,4,valvinixPost.Length),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@IsSign",OleDbType.Char,1,(byte)valvinixPost.IsSign),
+									   MakeInParam("@IsEmail",OleDbType.Char,1,valvinixPost.IsEmail),
+									   MakeInParam("@UBBCodes",OleDbType.VarChar,255,valvinixPost.UBBCodes),
+									   MakeInParam("@PostID",OleDbType.Integer,4,valvinixPost.PostID)
+								   };
+			ExecuteNonQuery(param,"Update "+QuoteTableName(valvinixPost.PostTable)+" Set Topic=@Topic,Content=@Content,Length=@Length,Expression=@Expression,IsSign=@IsSign,IsEmail=@IsEmail,UBBCodes=@UBBCodes"+
+				((valvinixPost.UpFiles!=null)?",IsUpLoad=1":"")+" Where PostID=@PostID",false);
+			if(valvinixPost.ParentID==0 && valvinixPost.Title!="")
+			{
+				OleDbParameter[] param2={
+											MakeInParam("@Title",OleDbType.VarChar,255,valvinixPost.Title),
+											MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+											MakeInParam("@TopicID",OleDbType.Integer,4,valvinixPost.TopicID)
+										};
+				ExecuteNonQuery(param2,"Update ValviNixTopic Set Title=@Title,Expression=@Expression Where TopicID=@TopicID",false);
+			}
+			status.Success=true;
+			return status;
+		}
+
+		///	<summary>
+		///	帖子是否带有附件，或者是投票主题的首帖
+		///	</summary>
+		public bool CheckPostIsVoid(int topicID,int postID,string postTable)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@PostID",OleDbType.Integer,4,postID),
+									   MakeInParam("@RootID",OleDbType.Integer,4,topicID)
+								   };
+			bool isRoot=false;
+			IDataReader sReader=this.ExecuteReader(param,"Select IsUpLoad,ParentID From "+QuoteTableName(postTable)+" Where PostID=@PostID And RootID=@RootID");
+			if(sReader.Read())
+			{
+				if(sReader.GetByte(0)==1)
+				{
+					sReader.Close();
+					return true;
+				}
+				isRoot=sReader.GetInt32(1)==0;
+			}
+			sReader.Close();
+			return isRoot && Convert.ToString(ExecuteScalar(MakeInParam("@TopicID",OleDbType.Integer,4,topicID),"Select IsVote From ValviNixTopic Where TopicID=@TopicID",false))=="1";
+		}
+
+		///	<summary>
+		///	在帖子表中插入一帖，返回它的 PostID
+		///	</summary>
+		private int InsertPost(ValviNixSavePost valvinixPost,string tableName,int rootID,int parentID,int layer,int orders)
+		{
+			OleDbParameter[] param={
+									   MakeInParam("@RootID",OleDbType.Integer,4,rootID),
+									   MakeInParam("@ParentID",OleDbType.Integer,4,parentID),
+									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixPost.ForumID),
+									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixPost.UserName),
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID),
+									   MakeInParam("@Topic",OleDbType.VarChar,255,valvinixPost.Topic),
+									   MakeInParam("@Content",OleDbType.LongVarChar,10000,valvinixPost.Content),
+									   MakeInParam("@Length",OleDbType.Integer,4,valvinixPost.Length),
+									   MakeInParam("@Orders",OleDbType.Integer,4,orders),
+									   MakeInParam("@Layer",OleDbType.Integer,4,layer),
+									   MakeInParam("@AuthorIP",OleDbType.VarChar,50,valvinixPost.AuthorIP),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@IsSign",OleDbType.Char,1,(byte)valvinixPost.IsSign),
+									   MakeInParam("@IsEmail",OleDbType.Char,1,valvinixPost.IsEmail),
+									   MakeInParam("@IsLocked",OleDbType.Integer,4,valvinixPost.IsLocked),
+									   MakeInParam("@IsUpLoad",OleDbType.Char,1,(byte)((valvinixPost.UpFiles!=null)?1:0)),
+									   MakeInParam("@UBBCodes",OleDbType.VarChar,255,valvinixPost.UBBCodes)
+								   };
+			ExecuteNonQuery(param,"Insert Into "+tableName+" (RootID,ParentID,ForumID,UserName,UserID,Topic,Content,PublicTime,Length,Orders,Layer,AuthorIP,Expression,IsSign,IsEmail,IsBest,IsLocked,IsUpLoad,UBBCodes)"+
+				" Values (@RootID,@ParentID,@ForumID,@UserName,@UserID,@Topic,@Content,Now(),@Length,@Orders,@Layer,@AuthorIP,@Expression,@IsSign,@IsEmail,0,@IsLocked,@IsUpLoad,@UBBCodes)",false);
+			return (int)ExecuteScalar(MakeInParam("@RootID",OleDbType.Integer,4,rootID),"Select Max(PostID) From "+tableName+" Where RootID=@RootID",false);
+		}
+
+		///	<summary>
+		///	写入主题的最后发表信息（topicSQL 用 @LastPostInfo、@TopicID），并更新版面、论坛和作者的帖数及积分（版面积分设置优先）。
+		///	待审核的帖子（ForumID 666）不计数
+		///	</summary>
+		private void UpdatePostCount(ValviNixSavePost valvinixPost,PostStatus status,string topicSQL,bool isTopic)
+		{
+			// 格式：用户名$用户ID$版面ID$标题$主题ID$帖子ID$发表时间$
+			string lastPostInfo=valvinixPost.UserName.Replace("$","")+"$"+valvinixPost.UserID+"$"+valvinixPost.ForumID+"$"+ValviNix.Config.Config.ValviNixCutStr(valvinixPost.Topic,20).Replace("$","")
+				+"$"+status.TopicID+"$"+status.PostID+"$"+DateTime.Now.ToString()+"$";
+			OleDbParameter[] param={
+									   MakeInParam("@LastPostInfo",OleDbType.VarChar,255,lastPostInfo),
+									   MakeInParam("@TopicID",OleDbType.Integer,4,status.TopicID)
+								   };
+			ExecuteNonQuery(param,topicSQL,false);
+			if(valvinixPost.ForumID==666)
+				return;
+
+			string topicAdd=isTopic?"1":"0";
+			OleDbParameter[] param2={
+										MakeInParam("@LastPostInfo",OleDbType.VarChar,255,lastPostInfo),
+										MakeInParam("@ForumID",OleDbType.Integer,4,valvinixPost.ForumID)
+									};
+			ExecuteNonQuery(param2,"Update ValviNixForum Set TotalPost=TotalPost+1,TotalTopic=TotalTopic+"+topicAdd+",TodayPost=TodayPost+1,LastPostInfo=@LastPostInfo,LastDate=Now() Where ForumID=@ForumID",false);
+			this.ExecuteNonQuery(MakeInParam("@LastPostInfo",OleDbType.VarChar,255,lastPostInfo),"Update [ValviNixBBSInfo] Set PostCount=PostCount+1,TopicCount=TopicCount+"+topicAdd+",TodayCount=TodayCount+1,LastPostInfo=@LastPostInfo",false);
+			this.ExecuteNonQuery("Update [ValviNixBBSInfo] Set MaxPostCount=TodayCount,MaxPostCountDate=Now() Where TodayCount>MaxPostCount");
+
+			// 积分设置每 6 项一组（金钱、经验、魅力），组内第 2 项为发主题、第 3 项为回复所得
+			ValviNixForum forum=(Globals.ValviNixForumCollection==null)?null:(ValviNixForum)Globals.ValviNixForumCollection["ValviNixForum"+valvinixPost.ForumID];
+			string[] userSetting=(forum!=null && forum.Forum_UserSetting.Length>=18)?forum.Forum_UserSetting:Globals.ValviNixBBSInfo.BBS_UserSetting;
+			int k=isTopic?2:3;
+			OleDbParameter[] param3={
+										MakeInParam("@UserMoney",OleDbType.Integer,4,int.Parse(userSetting[k])),
+										MakeInParam("@UserExperience",OleDbType.Integer,4,int.Parse(userSetting[k+6])),
+										MakeInParam("@UserCP",OleDbType.Integer,4,int.Parse(userSetting[k+12])),
+										MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID)
+									};
+			ExecuteNonQuery(param3,"Update ValviNixUser Set UserPostNum=UserPostNum+1,UserTopicNum=UserTopicNum+"+topicAdd
+				+",UserMoney=UserMoney+@UserMoney,UserExperience=UserExperience+@UserExperience,UserCP=UserCP+@UserCP Where UserID=@UserID",false);
+
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("LoadAllForum");
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
+			Components.ValviNixUsers.UpdateCacheUser(valvinixPost.UserName,CacheUserMode.Add);
+		}
+
+		///	<summary>
+		///	新的一天：今日帖数清零，论坛最后发表时间记为现在，使本日不再触发
+		///	</summary>
+		public void ValviNixUpdateOneDay()
+		{
+			Globals.SQLQuery++;
+			string[] lastPostInfo=(string[])Globals.ValviNixBBSInfo.LastPostInfo.Clone();
+			lastPostInfo[6]=DateTime.Now.ToString();
+			this.ExecuteNonQuery(MakeInParam("@LastPostInfo",OleDbType.VarChar,255,String.Join("$",lastPostInfo)),"Update [ValviNixBBSInfo] Set TodayCount=0,LastPostInfo=@LastPostInfo",false);
+			this.ExecuteNonQuery("Update ValviNixForum Set TodayPost=0");
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("LoadAllForum");
+		}
+
+		#endregion
+
+		#region 收藏、公告
+
+		///	<summary>
+		///	用户的收藏（一页），FavCount 为全部收藏数
+		///	</summary>
+		public ValviNixFavList ValviNixFavList(int userID,int currentPage,int pageSize)
+		{
+			Globals.SQLQuery++;
+			ValviNixFavList favList=new ValviNixFavList();
+			ValviNixFav fav=null;
+			DataSet FavData=this.DataSet("Select FavID,UserID,UserName,Topic,PostUrl From ValviNixFav Where UserID="+userID+" Order By FavID Desc","TempFavList",currentPage,pageSize);
+			foreach(DataRow theRow in FavData.Tables["TempFavList"].Rows)
+			{
+				fav=new ValviNixFav();
+				fav.FavID=(int)theRow[0];
+				fav.UserID=(int)theRow[1];
+				fav.UserName=Convert.ToString(theRow[2]);
+				fav.Topic=Convert.ToString(theRow[3]);
+				fav.PostUrl=Convert.ToString(theRow[4]);
+				favList.Add(fav);
+			}
+			favList.FavCount=(int)ExecuteScalar(MakeInParam("@UserID",OleDbType.Integer,4,userID),"Select Count(*) From ValviNixFav Where UserID=@UserID",false);
+			FavData.Dispose();fav=null;
+			return favList;
+		}
+
+		///	<summary>
+		///	加入收藏；同一地址已在收藏中时为 false
+		///	</summary>
+		public bool ValviNixAddFav(ValviNixFav valvinixFav)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixFav.UserID),
+									   MakeInParam("@PostUrl",OleDbType.VarChar,255,valvinixFav.PostUrl)
+								   };
+			if((int)ExecuteScalar(param,"Select Count(*) From ValviNixFav Where UserID=@UserID And PostUrl=@PostUrl",false)>0)
+				return false;
+			OleDbParameter[] param2={
+										MakeInParam("@UserID",OleDbType.Integer,4,valvinixFav.UserID),
+										MakeInParam("@UserName",OleDbType.VarChar,50,valvinixFav.UserName),
+										MakeInParam("@Topic",OleDbType.VarChar,255,valvinixFav.Topic),
+										MakeInParam("@PostUrl",OleDbType.VarChar,255,valvinixFav.PostUrl)
+									};
+			ExecuteNonQuery(param2,"Insert Into ValviNixFav (UserID,UserName,Topic,PostUrl) Values (@UserID,@UserName,@Topic,@PostUrl)",false);
+			return true;
+		}
+
+		///	<summary>
+		///	删除收藏；不是该用户的收藏时为 false
+		///	</summary>
+		public bool DelValviNixFav(int favID,int userID)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@FavID",OleDbType.Integer,4,favID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,userID)
+								   };
+			if((int)ExecuteScalar(param,"Select Count(*) From ValviNixFav Where FavID=@FavID And UserID=@UserID",false)==0)
+				return false;
+			this.ExecuteNonQuery(MakeInParam("@FavID",OleDbType.Integer,4,favID),"Delete From ValviNixFav Where FavID=@FavID",false);
+			return true;
+		}
+
+		///	<summary>
+		///	全部公告，新的在前（缓存键 LoadAllNotice）
+		///	</summary>
+		public ArrayList LoadAllNotice()
+		{
+			ArrayList notices=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllNotice",0);
+			if(notices==null)
+			{
+				Globals.SQLQuery++;
+				notices=new ArrayList();
+				IDataReader sReader=this.ExecuteReader("Select NoticeID,ForumID,UserID,UserName,NTitle,NContent,PublicTime From ValviNixNotice Order By NoticeID Desc");
+				while(sReader.Read())
+					notices.Add(ReadNotice(sReader));
+				sReader.Close();
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(notices,1,(byte)7,"LoadAllNotice");
+			}
+			return notices;
+		}
+
+		///	<summary>
+		///	删除公告，noticeID 为逗号分隔的编号
+		///	</summary>
+		public bool DelValviNixNotice(string noticeID)
+		{
+			Globals.SQLQuery++;
+			string safeNoticeID="";
+			foreach(string id in (noticeID==null?"":noticeID).Split(','))
+			{
+				int nID;
+				if(int.TryParse(id.Trim(),out nID))
+					safeNoticeID+=(safeNoticeID=="")?nID.ToString():","+nID;
+			}
+			if(safeNoticeID=="")
+				return false;
+			this.ExecuteNonQuery("Delete From ValviNixNotice Where NoticeID In ("+safeNoticeID+")");
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("LoadAllNotice");
+			return true;
+		}
+
+		///	<summary>
+		///	发布公告
+		///	</summary>
+		public bool AddValviNixNotice(ValviNixNotice valvinixNotice)
+		{
+			Globals.SQLQuery++;
+			OleDbParameter[] param={
+									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixNotice.ForumID),
+									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixNotice.UserID),
+									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixNotice.UserName),
+									   MakeInParam("@NTitle",OleDbType.VarChar,255,valvinixNotice.NTitle),
+									   MakeInParam("@NContent",OleDbType.LongVarChar,10000,valvinixNotice.NContent)
+								   };
+			ExecuteNonQuery(param,"Insert Into ValviNixNotice (ForumID,UserID,UserName,NTitle,NContent,PublicTime) Values (@ForumID,@UserID,@UserName,@NTitle,@NContent,Now())",false);
+			ValviNix.ValviNixCache.ValviNixCache.RemoveObject("LoadAllNotice");
+			return true;
+		}
+
+		///	<summary>
+		///	读取一条公告，不存在时为 null
+		///	</summary>
+		public ValviNixNotice GetValviNixNotice(int noticeID)
+		{
+			Globals.SQLQuery++;
+			ValviNixNotice notice=null;
+			IDataReader sReader=this.ExecuteReader(MakeInParam("@NoticeID",OleDbType.Integer,4,noticeID),"Select NoticeID,ForumID,UserID,UserName,NTitle,NContent,PublicTime From ValviNixNotice Where NoticeID=@NoticeID",false);
+			if(sReader.Read())
+				notice=ReadNotice(sReader);
+			sReader.Close();
+			return notice;
+		}
+
+		private static ValviNixNotice ReadNotice(IDataReader sReader)
+		{
+			ValviNixNotice notice=new ValviNixNotice();
+			notice.NoticeID=sReader.GetInt32(0);
+			notice.ForumID=sReader.GetInt32(1);
+			notice.UserID=sReader.GetInt32(2);
+			notice.UserName=Convert.ToString(sReader[3]);
+			notice.NTitle=Convert.ToString(sReader[4]);
+			notice.NContent=Convert.ToString(sReader[5]);
+			notice.PublicTime=sReader.GetDateTime(6);
+			return notice;
+		}
+
+		#endregion
 
 		///	<summary>
 		///	转义SQL字符串中的单引号

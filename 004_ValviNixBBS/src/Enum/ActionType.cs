@@ -34,6 +34,12 @@ namespace ValviNix.BBS.Enum
 		Compress,
         EditBase,
         FindUser,
-        Batch
+        Batch,
+		Delete,
+		// 列表状态的别名：没有 ActionType/Action 参数时的状态
+		None = List,
+		All = List,
+		Null = List,
+		Default = List
 	}
 }

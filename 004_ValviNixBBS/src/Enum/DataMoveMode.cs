@@ -14,6 +14,10 @@ namespace ValviNix.BBS.Enum
 		/// <summary>
 		/// 往下移动一行
 		/// </summary>
-		End
+		End,
+		/// <summary>
+		/// 同 Top
+		/// </summary>
+		topperent = Top
 	}
 }

@@ -14,6 +14,10 @@ namespace ValviNix.BBS.Enum
 		/// <summary>
 		/// 文字
 		/// </summary>
-		Text
+		Text,
+		/// <summary>
+		/// 图片（同 Image）
+		/// </summary>
+		Picture = Image
 	};
 }

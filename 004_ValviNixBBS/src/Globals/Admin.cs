@@ -33,6 +33,7 @@ namespace ValviNix.BBS.Globals
                     case "add":tmpActionType = ValviNix.BBS.Enum.ActionType.Add;break;
                     case "edit":tmpActionType = ValviNix.BBS.Enum.ActionType.Edit;break;
                     case "del":tmpActionType = ValviNix.BBS.Enum.ActionType.Del;break;
+                    case "delete":tmpActionType = ValviNix.BBS.Enum.ActionType.Delete;break;
                     case "editcss":tmpActionType = ValviNix.BBS.Enum.ActionType.EditCss;break;
                     case "move":tmpActionType = ValviNix.BBS.Enum.ActionType.Move;break;
                     case "set":tmpActionType = ValviNix.BBS.Enum.ActionType.Set;break;

@@ -85,11 +85,11 @@ namespace ValviNix.BBS.Globals
 			Languages.LanguageCacheName = "ValviNixBBS_Language";
 			Languages.GetSupportLanguage();
 
-			Language.Controls.CacheName = "ValviNixBBS_Controls";
+			XML.Language.Controls.CacheName = "ValviNixBBS_Controls";
 			// Both language paths append the configured language folder, and the second reassigns
 			// LanguagePath, so this line must run before that reassignment.
-			Language.Controls.LanguagePath = Languages.LanguagePath + hdlabbbsinfo[1,1] + "/";
-			Language.Controls.Language = "Controls.xml";
+			XML.Language.Controls.LanguagePath = Languages.LanguagePath + hdlabbbsinfo[1,1] + "/";
+			XML.Language.Controls.Language = "Controls.xml";
 		
 			Languages.CacheName = "ValviNixBBS_EmailText";
 			Languages.LanguagePath = Languages.LanguagePath + hdlabbbsinfo[1,1] + "/";

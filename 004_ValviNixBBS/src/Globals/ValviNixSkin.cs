@@ -28,7 +28,7 @@ namespace ValviNix.BBS.Globals
 			// Assumes the script name contains a dot; the page name is the part before its first
 			// dot.
 			ActionString = ActionString.ToLower().Substring(0,ActionString.IndexOf("."));
-			ActionString = Language.Controls.GetString("Pages","Nomal",ActionString);
+			ActionString = XML.Language.Controls.GetString("Pages","Nomal",ActionString);
 
 			Title += SplitStr;
 			ForumContext forumcontext = new ForumContext();

@@ -64,4 +64,9 @@ namespace ValviNix.BBS.Controls.Admin
 			return myskin;
 		}
 	}
+
+	/// <summary>
+	/// 后台子控件的基类，与 AdminParentControls 相同
+	/// </summary>
+	public abstract class AdminBase : AdminParentControls {}
 }

@@ -61,7 +61,7 @@ namespace ValviNix.BBS.Controls.Admin
 			// The leading option always has value 0, which the menu form reads as "no parent".
 			if(text!=null && text!="")
 				msg.Append("<Option Value=\"0\">"+text+"</Option>\r\n");
-			ValviNixMenu menu=new ValviNixMenu();
+			Data.Admin.ValviNixMenu menu=new Data.Admin.ValviNixMenu();
 			System.Collections.ArrayList arylist=menu.DropDownMenu();
 			ValviNix.BBS.Components.BaseMenu info=null;
 			foreach(object s in arylist)

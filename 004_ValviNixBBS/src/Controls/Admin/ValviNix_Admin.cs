@@ -10,9 +10,6 @@ using ValviNix.BBS.Data.Admin;
 using ValviNix.BBS.Components;
 
 using ValviNix.Config;
-using ValviNix.Cache;
-using ValviNix.Net;
-using ValviNix.Web;
 
 namespace ValviNix.BBS.Controls.Admin
 {

@@ -3,14 +3,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using ValviNix.BBS.Globals;
-using ValviNix.BBS.Types;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Data.Admin;
 
 using ValviNix.Config;
-using ValviNix.Cache;
-using ValviNix.Net;
-using ValviNix.Web;
 
 namespace ValviNix.BBS.Controls.Admin
 {

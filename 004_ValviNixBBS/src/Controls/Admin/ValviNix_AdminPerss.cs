@@ -93,7 +93,7 @@ namespace ValviNix.BBS.Controls.Admin
 			if(!Page.IsPostBack)
 			{
 				//载入菜单
-				ValviNixMenu menu = new ValviNixMenu();
+				Data.Admin.ValviNixMenu menu = new Data.Admin.ValviNixMenu();
 				ArrayList menuList = menu.DropDownMenu();
 				menu = null;
 				Repeater rep = (Repeater)skin.FindControl(_ClassControl);
@@ -151,7 +151,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//载入子菜单
 		private ValviNixDataSet LoadChildMenu(BaseMenu baseMenu)
 		{
-			ValviNixMenu menu = new ValviNixMenu();
+			Data.Admin.ValviNixMenu menu = new Data.Admin.ValviNixMenu();
 			ValviNixDataSet ds = menu.MenuList(baseMenu.MenuID);
 			menu = null;
 			return ds;

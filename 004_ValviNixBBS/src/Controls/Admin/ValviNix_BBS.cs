@@ -47,7 +47,7 @@ namespace ValviNix.BBS.Controls.Admin
 			globals     = new Globals.Globals();
 			//判断用户是否是管理员
 			ValviNixUsers users  = new ValviNixUsers();
-			ValviNixUser user    = users.GetUser;            
+			Components.ValviNixUser user    = users.GetUser;            
 			users             = null;
 			// UserID 0 means no logged-in user, and the request is sent to the front message page.
 			if(user.UserID == 0){

@@ -11,8 +11,6 @@ using ValviNix.BBS.Enum;
 using ValviNix.BBS.Data;
 using ValviNix.Config;
 using ValviNix.Browser;
-using ValviNix.Cache;
-using ValviNix.Mail;
 
 namespace ValviNix.BBS.Controls.Admin
 {

@@ -7,7 +7,6 @@ using ValviNix.BBS.Globals;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Data;
 using ValviNix.BBS.Components;
-using JRO;
 
 namespace ValviNix.BBS.Controls.Admin
 {

@@ -103,7 +103,7 @@ namespace ValviNix.BBS.Controls.Admin
 			dtDemo.Columns.Add(dc);
 			dc = null;
 			ForumContext ForumContext = new ForumContext();
-			ValviNixForum Forum = ForumContext.ValviNixForum;
+			Components.ValviNixForum Forum = ForumContext.ValviNixForum;
 			ForumContext = null;
 
 			if(Forum == null)

@@ -165,7 +165,7 @@ namespace ValviNix.BBS.Controls.Admin
 				}
 			}
 
-			ValviNixSkin Submits=new ValviNixSkin();
+			Data.Admin.ValviNixSkin Submits=new Data.Admin.ValviNixSkin();
 			// A false result means some removed style is still in use by a board.
 			bool IsTrue=Submits.Skin_EditCss((int)valvinixSkin["skinid"],csslist);
 			Submits=null;

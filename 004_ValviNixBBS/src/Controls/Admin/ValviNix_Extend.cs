@@ -33,7 +33,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//------创建子控件树
 		protected override void CreateChildControls()
 		{
-			if(Admin.ActionType()==ActionType.Add || Admin.ActionType()==ActionType.Edit)
+			if(Globals.Admin.ActionType()==ActionType.Add || Globals.Admin.ActionType()==ActionType.Edit)
 			{
 				if(SkinFileName==null) SkinFileName=skinFileName;
 				base.CreateChildControls();
@@ -54,7 +54,7 @@ namespace ValviNix.BBS.Controls.Admin
 
 			if(!Page.IsPostBack)
 			{
-				if(Admin.ActionType()==ActionType.Edit)
+				if(Globals.Admin.ActionType()==ActionType.Edit)
 				{
 					ShowValue();
 					ShowAction.Text="编辑扩展组件菜单";
@@ -85,7 +85,7 @@ namespace ValviNix.BBS.Controls.Admin
 		#region 提交信息
 		private void Submit_Click(object sender,EventArgs e)
 		{
-		    if(Admin.ActionType()==ActionType.Edit) CheckRequest();
+		    if(Globals.Admin.ActionType()==ActionType.Edit) CheckRequest();
 			if(ExtendName.Text.Trim()=="") Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请输入正确的扩展组件菜单名称。");
 			if(ExtendUrl.Text.Trim()=="") Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请输入正确的扩展组件菜单地址。");
 			
@@ -94,7 +94,7 @@ namespace ValviNix.BBS.Controls.Admin
 			myExtend.ExtendUrl=Config.Config.CheckStr(ExtendUrl.Text.Trim());
 			myExtend.ParentID=int.Parse(Request.Form["ParentID"]);
 
-			if(Admin.ActionType()==ActionType.Edit)
+			if(Globals.Admin.ActionType()==ActionType.Edit)
 			{
 				myExtend.ExtendID=int.Parse(Request.QueryString["ExtendID"]);
 

@@ -35,7 +35,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//------创建子控件树
 		protected override void CreateChildControls()
 		{
-			if(Admin.ActionType()==ActionType.ClassOrders)
+			if(Globals.Admin.ActionType()==ActionType.ClassOrders)
 			{
 				if(SkinFileName==null) SkinFileName=skinFileName;
 				base.CreateChildControls();
@@ -61,10 +61,10 @@ namespace ValviNix.BBS.Controls.Admin
 		{
 			ArrayList temp=Globals.Globals.IHDLabBBS.LoadExtendMenu();
 			ArrayList myArrayList=new ArrayList();
-			ValviNixExtend myExtend=null;
+			Components.ValviNixExtend myExtend=null;
 			foreach(object o in temp)
 			{
-				myExtend=(ValviNixExtend)o;
+				myExtend=(Components.ValviNixExtend)o;
 				if(myExtend.ParentID==0)
 				{
 					myArrayList.Add(myExtend);

@@ -43,7 +43,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//------创建子控件树
 		protected override void CreateChildControls()
 		{
-			if(Admin.ActionType()==ActionType.All)
+			if(Globals.Admin.ActionType()==ActionType.All)
 			{
 				if(SkinFileName==null) SkinFileName=skinFileName;
 				base.CreateChildControls();

@@ -23,7 +23,7 @@ namespace ValviNix.BBS.Controls.Admin
 		private HttpRequest Request=HttpContext.Current.Request;
 		private HttpResponse Response=HttpContext.Current.Response;
 		private string controlName="ExtendOrders";
-		private ValviNixExtend currentExtend=null;
+		private Components.ValviNixExtend currentExtend=null;
 		public string ControlName
 		{
 			set{controlName=value;}
@@ -41,7 +41,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//------创建子控件树
 		protected override void CreateChildControls()
 		{
-			if(Admin.ActionType()==ActionType.ForumOrders)
+			if(Globals.Admin.ActionType()==ActionType.ForumOrders)
 			{
 				if(Request.QueryString["ExtendID"]==null || Request.QueryString["ExtendID"]=="" || !Config.Config.ValviNixIsInteger(Request.QueryString["ExtendID"]))
 					Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的参数。");
@@ -79,10 +79,10 @@ namespace ValviNix.BBS.Controls.Admin
 		{
 			ArrayList temp=Globals.Globals.IHDLabBBS.LoadExtendMenu();
 			ArrayList myArrayList=new ArrayList();
-			ValviNixExtend myExtend=null;
+			Components.ValviNixExtend myExtend=null;
 			foreach(object o in temp)
 			{
-				myExtend=(ValviNixExtend)o;
+				myExtend=(Components.ValviNixExtend)o;
 				if(myExtend.ParentID==int.Parse(Request.QueryString["ExtendID"]))
 				{
 					myArrayList.Add(myExtend);

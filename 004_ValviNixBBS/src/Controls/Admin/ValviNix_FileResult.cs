@@ -41,7 +41,7 @@ namespace ValviNix.BBS.Controls.Admin
 		//------创建子控件树
 		protected override void CreateChildControls()
 		{
-			if(Admin.ActionType()==ActionType.FileSearch)
+			if(Globals.Admin.ActionType()==ActionType.FileSearch)
 			{
 				if(SkinFileName==null) SkinFileName=skinFileName;
 				base.CreateChildControls();
@@ -193,7 +193,7 @@ namespace ValviNix.BBS.Controls.Admin
 			Components.ValviNixUpFile myFile=(Components.ValviNixUpFile)e.Item.DataItem;
 			if (myFile != null)
 			{
-				myFile.FileExt="<img border=\"0\" src=\"../"+ ValviNixSkin.GetImages() +"Files/"+ myFile.FileExt +".gif\">";
+				myFile.FileExt="<img border=\"0\" src=\"../"+ Globals.ValviNixSkin.GetImages() +"Files/"+ myFile.FileExt +".gif\">";
 				myFile.FileSize=myFile.FileSize/1024;
 			}
 		}

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Security.Cryptography;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Components;
-using ValviNix.BBS.Description;
 using ValviNix.BBS.Data.Admin;
 
 namespace ValviNix.BBS.Controls.Admin

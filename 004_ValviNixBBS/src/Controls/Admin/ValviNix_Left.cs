@@ -83,7 +83,7 @@ namespace ValviNix.BBS.Controls.Admin
 
 		protected override void InitializeSkin(Control skin)
 		{
-			ValviNixMenu				MenuData		= new ValviNixMenu();
+			Data.Admin.ValviNixMenu				MenuData		= new Data.Admin.ValviNixMenu();
 			ArrayList				classList		= MenuData.DropDownMenu();
 			MenuData								= null;
 
@@ -139,7 +139,7 @@ namespace ValviNix.BBS.Controls.Admin
 
 		private ValviNixDataSet LoadChildMenu(BaseMenu baseMenu)
 		{
-			ValviNixMenu				MenuData		= new ValviNixMenu();
+			Data.Admin.ValviNixMenu				MenuData		= new Data.Admin.ValviNixMenu();
 			ValviNixDataSet			childList		= MenuData.MenuList(baseMenu.MenuID);
 			MenuData								= null;
 			return childList;

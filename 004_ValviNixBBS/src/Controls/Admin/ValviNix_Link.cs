@@ -8,7 +8,6 @@ using ValviNix.BBS.Globals;
 using ValviNix.BBS.Data;
 using ValviNix.BBS.Data.Admin;
 using ValviNix.BBS.Components;
-using ValviNix.BBS.Description;
 
 namespace ValviNix.BBS.Controls.Admin
 {

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using ValviNix.Config;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Components;
-using ValviNix.BBS.Description;
 using ValviNix.BBS.Data.Admin;
 
 namespace ValviNix.BBS.Controls.Admin

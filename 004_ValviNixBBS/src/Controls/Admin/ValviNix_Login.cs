@@ -7,7 +7,6 @@ using ValviNix.Config;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Components;
-using ValviNix.BBS.Description;
 using ValviNix.BBS.Data.Admin;
 
 namespace ValviNix.BBS.Controls.Admin
@@ -123,7 +122,7 @@ namespace ValviNix.BBS.Controls.Admin
 			}
 			else
 			{
-				ValviNixAdmin			login			= new ValviNixAdmin();
+				Data.Admin.ValviNixAdmin			login			= new Data.Admin.ValviNixAdmin();
 				AdminLoginStatus	adminLoginInfo	= login.ValviNixAdmin_Login(Config.Config.CheckStr(UserName.Text.Trim()),Config.Config.MD5(UserPassword.Text.Trim(),0,true));
 				login									= null;
 				switch(adminLoginInfo)

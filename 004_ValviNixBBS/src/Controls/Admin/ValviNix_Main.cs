@@ -7,7 +7,6 @@ using ValviNix.Config;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Components;
-using ValviNix.BBS.Description;
 
 namespace ValviNix.BBS.Controls.Admin
 {

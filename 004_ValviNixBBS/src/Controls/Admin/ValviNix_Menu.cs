@@ -82,7 +82,7 @@ namespace ValviNix.BBS.Controls.Admin
 				{
 					case ActionType.Add:
 						ShowAction.Text="添加论坛菜单";
-						ValviNixMenu ValviNixMenu_add=new ValviNixMenu();
+						Data.Admin.ValviNixMenu ValviNixMenu_add=new Data.Admin.ValviNixMenu();
 						// On Add the skin must contain a MaxMenuKey literal, which shows the
 						// current maximum menu key as a hint.
 						Literal MaxMenuKey=(Literal)skin.FindControl("MaxMenuKey");
@@ -107,7 +107,7 @@ namespace ValviNix.BBS.Controls.Admin
 			// MenuID.
 			if(!CheckMenuID()) 
 				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的参数。"); 
-			ValviNixMenu ValviNixMenu_show=new ValviNixMenu();
+			Data.Admin.ValviNixMenu ValviNixMenu_show=new Data.Admin.ValviNixMenu();
 			ValviNix.BBS.Components.ValviNixMenu ValviNixMenu_showinfo=ValviNixMenu_show.GetValviNixMenu(int.Parse(Request.QueryString["MenuID"]));
 			ValviNixMenu_show=null;
 			if(ValviNixMenu_showinfo==null) 
@@ -209,7 +209,7 @@ namespace ValviNix.BBS.Controls.Admin
 			}
 			else
 			{
-				ValviNixMenu SubmitValviNixMenu=new ValviNixMenu();
+				Data.Admin.ValviNixMenu SubmitValviNixMenu=new Data.Admin.ValviNixMenu();
 				ValviNix.BBS.Components.ValviNixMenu SubmitValviNixMenuInfo=new ValviNix.BBS.Components.ValviNixMenu();
 				SubmitValviNixMenuInfo.ParentID=int.Parse(HttpContext.Current.Request.Form["ParentID"]);
 				SubmitValviNixMenuInfo.MenuName=MenuName.Text.Trim();

@@ -76,7 +76,7 @@ namespace ValviNix.BBS.Controls.Admin
 			CheckRequest();
 			int AP=0;
 
-			ValviNixMenu MenuList=new ValviNixMenu();
+			Data.Admin.ValviNixMenu MenuList=new Data.Admin.ValviNixMenu();
 			ValviNix.BBS.Components.ValviNixDataSet myPage=null;
 			Repeater MyRepeater=(Repeater)skin.FindControl(controlName);
 			// A missing, non-numeric or below-1 ParentID lists all menus and pages with
@@ -135,7 +135,7 @@ namespace ValviNix.BBS.Controls.Admin
 			if(Request.QueryString["MenuID"]==null || Request.QueryString["MenuID"]=="" 
 				|| !Config.Config.ValviNixIsInteger(Request.QueryString["MenuID"])) 
 				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的参数。");
-			ValviNixMenu ValviNixMenu_delete=new ValviNixMenu();
+			Data.Admin.ValviNixMenu ValviNixMenu_delete=new Data.Admin.ValviNixMenu();
 			ValviNixMenu_delete.Menu_Delete(int.Parse(Request.QueryString["MenuID"]));
 			ValviNixMenu_delete=null;
 			// Reports success with MessageType=0 once Menu_Delete returns, whatever it did.

@@ -84,14 +84,14 @@ namespace ValviNix.BBS.Controls.Admin
 		private ArrayList DataSource()
 		{
 			ArrayList list				= new ArrayList();
-			ValviNixMessage messageData	= null;
+			Components.ValviNixMessage messageData	= null;
 			string[] MessageItem		= null;
 			if(Request.QueryString["Messages"]!=null && Request.QueryString["Messages"]!="")
 			{
 				MessageItem = Request.QueryString["Messages"].Split('$');
 				for(int i=0;i<MessageItem.Length;i++)
 				{
-					messageData			= new ValviNixMessage();
+					messageData			= new Components.ValviNixMessage();
 					messageData.Message	= HttpUtility.HtmlEncode(MessageItem[i]);
 					list.Add(messageData);
 				}

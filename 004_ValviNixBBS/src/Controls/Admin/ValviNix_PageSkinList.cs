@@ -99,7 +99,7 @@ namespace ValviNix.BBS.Controls.Admin
 				Literal SkinName=(Literal)skin.FindControl("SkinName");
 				SkinName.Text=(string)valvinixSkin["SkinName"];
 
-				ValviNixSkin MyRepeaterDate=new ValviNixSkin();
+				Data.Admin.ValviNixSkin MyRepeaterDate=new Data.Admin.ValviNixSkin();
 				DataTable MyPageSkinList=MyRepeaterDate.ValviNixSkinMode(skinID);
 				Repeater MyRepeater=(Repeater)skin.FindControl(controlName);
 				MyRepeater.DataSource=MyPageSkinList;
@@ -116,7 +116,7 @@ namespace ValviNix.BBS.Controls.Admin
 			if(PageSkinName.Text.Trim()=="")
 				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请输入正确的页面模板文件名称。");
 			
-			ValviNixSkin CreateNewPage=new ValviNixSkin();
+			Data.Admin.ValviNixSkin CreateNewPage=new Data.Admin.ValviNixSkin();
 			// Both names pass through CheckStr before storage; the messages below echo the raw
 			// text.
 			bool IsTrue=CreateNewPage.CreateNewPage(Config.Config.CheckStr(PageName.Text.Trim()),

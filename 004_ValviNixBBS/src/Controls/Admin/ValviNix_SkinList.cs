@@ -6,14 +6,10 @@ using System.Web.UI.WebControls;
 using System.Data;
 
 using ValviNix.BBS.Globals;
-using ValviNix.BBS.Types;
 using ValviNix.BBS.Enum;
 using ValviNix.BBS.Data.Admin;
 
 using ValviNix.Config;
-using ValviNix.Cache;
-using ValviNix.Net;
-using ValviNix.Web;
 
 
 namespace ValviNix.BBS.Controls.Admin

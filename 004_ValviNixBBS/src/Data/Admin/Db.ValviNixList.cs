@@ -6,8 +6,6 @@ namespace ValviNix.BBS.Data.Admin
 	using System.Runtime.InteropServices;
 	
 	using ValviNix.Config;
-	using ValviNix.Config.Files;
-	using ValviNix.Config.Action;
 	using ValviNix.ValviNixCache;
 	using ValviNix.BBS;
 	using ValviNix.BBS.Globals;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using ValviNix.BBS.Config;
 using ValviNix.ValviNixCache;
 using ValviNix.BBS.Components;
 using ValviNix.BBS.Controls.Admin;
@@ -16,10 +15,10 @@ namespace ValviNix.BBS.Data.Admin {
 	/// </summary>
 	public class ValviNixUpdate : BaseData {
 		#region 统计总数
-		public ValviNixBBSInfo ValviNix_UpdateAll() {
+		public Components.ValviNixBBSInfo ValviNix_UpdateAll() {
 			ArrayList ValviNixLists=Globals.Globals.IHDLabBBS.ValviNixList();
 			
-			ValviNixBBSInfo info=new ValviNixBBSInfo();
+			Components.ValviNixBBSInfo info=new Components.ValviNixBBSInfo();
 			info.TopicCount=AllTopicCount();
 			info.PostCount=AllPostCount(ValviNixLists);
 			info.TodayCount=AllTodayPost();
@@ -89,9 +88,9 @@ namespace ValviNix.BBS.Data.Admin {
 			int AllPost=0;
 			object obj=null;
 			string strExec="";
-			ValviNixList hlist=null;			
+			Components.ValviNixList hlist=null;			
 			foreach(object ValviNixName in ValviNixLists) {
-				hlist=(ValviNixList)ValviNixName;
+				hlist=(Components.ValviNixList)ValviNixName;
 				strExec="Select Count(PostID) From "+hlist.ValviNixName+" Where Not (ForumID=555)";
 				obj=ExecuteScalar(strExec);
 				if (obj!=null && obj.ToString()!="" && Config.Config.ValviNixIsInteger(obj.ToString())) AllPost+=(int)obj;
@@ -169,7 +168,7 @@ namespace ValviNix.BBS.Data.Admin {
 
 			#region 写入操作记录
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			
 			ValviNixLog log=new ValviNixLog();
@@ -207,9 +206,9 @@ namespace ValviNix.BBS.Data.Admin {
 		#region 统计特定版面的帖子数
 		private int CountPost(int forumID,ArrayList ValviNixLists) {
 			int Post=0;
-			ValviNixList hlist=null;
+			Components.ValviNixList hlist=null;
 			foreach(object ValviNixName in ValviNixLists) {
-				hlist=(ValviNixList)ValviNixName;
+				hlist=(Components.ValviNixList)ValviNixName;
 				string strExec="Select Count(*) From "+hlist.ValviNixName+" Where ForumID="+forumID;
 				object obj=ExecuteScalar(strExec);
 				if (obj==null || obj.ToString()=="" || !Config.Config.ValviNixIsInteger(obj.ToString())) Post+=0;
@@ -394,9 +393,9 @@ namespace ValviNix.BBS.Data.Admin {
 																	else count1=(int)obj;
 					obj=null;
 					int count2=0;
-					ValviNixList hlist=null;
+					Components.ValviNixList hlist=null;
 					foreach (object ValviNixName in ValviNixLists) {
-						hlist=(ValviNixList)ValviNixName;
+						hlist=(Components.ValviNixList)ValviNixName;
 						strSql="Select Count(*) From "+hlist.ValviNixName+" Where UserID="+dr[0];
 						obj=ExecuteScalar(strSql);
 						if (obj==null || obj.ToString()=="" || !Config.Config.ValviNixIsInteger(obj.ToString())) count2=count2;
@@ -579,7 +578,7 @@ namespace ValviNix.BBS.Data.Admin {
 
 			#region 写入操作记录
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			
 			ValviNixLog log=new ValviNixLog();

@@ -11,7 +11,6 @@ using System.Collections;
 using ValviNix.XML;
 using ValviNix.Config;
 using ValviNix.BBS.Controls;
-using ValviNix.ValviNixEmail.COM;
 using ValviNix.BBS.Enum;
 
 namespace ValviNix.BBS.Data.Admin

@@ -7,8 +7,6 @@ namespace ValviNix.BBS.Data.Admin
 	using System.Data.OleDb;
 	using System.Web;
 	using ValviNix.Config;
-	using ValviNix.Template.FBV;
-	using ValviNix.Template;
 
 	/// <summary>
 	/// Data access for the forum's extension menu. Every change this class makes is followed by a

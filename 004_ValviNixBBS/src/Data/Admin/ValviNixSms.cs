@@ -164,7 +164,7 @@ namespace ValviNix.BBS.Data.Admin
 		/// <summary>
 		/// Counts unread, sent messages addressed to this user name.
 		/// </summary>
-		private int CountUserSms(string Incept)
+		internal int CountUserSms(string Incept)
 		{
 			string sqlStr="Select Count (*) From ValviNixSms Where Incept=@Incept And IsRead=0 And IsSend=1";
 			int countNo=(int)ExecuteScalar(MakeInParam("@Incept",OleDbType.VarChar,50,Incept),sqlStr,false);
@@ -176,7 +176,7 @@ namespace ValviNix.BBS.Data.Admin
 		/// <summary>
 		/// Returns 0 when the user has no unread message, because Max yields DBNull.
 		/// </summary>
-		private int NewSmsID(string Incept)
+		internal int NewSmsID(string Incept)
 		{
 			int SmsID=0;
 			string sqlStr="Select Max(SmsID) From ValviNixSms Where Incept=@Incept And IsRead=0 And IsSend=1";

@@ -106,10 +106,10 @@ namespace ValviNix.BBS.Data.Admin
 					}
 				}
 				//更改各个论坛数据表
-				ValviNixList dataList=null;
+				Components.ValviNixList dataList=null;
 				foreach(object objin in list)
 				{
-					dataList=(ValviNixList)objin;
+					dataList=(Components.ValviNixList)objin;
 					sSQL="Update "+dataList.ValviNixName+" Set ForumID="+newForumID+" Where ForumID In ("+forumIDStr+")";
 					ExecuteNonQuery(sSQL);
 					// For rows whose ForumID is 555, IsLocked also holds a forum ID, so those
@@ -172,7 +172,7 @@ namespace ValviNix.BBS.Data.Admin
 			// The log entry is written whatever the status turned out to be.
 			list=null;
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -199,13 +199,13 @@ namespace ValviNix.BBS.Data.Admin
 		public void Post_DeleteN(int forumID,int date)
 		{
 			System.Collections.ArrayList list=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList dataList=null;
+			Components.ValviNixList dataList=null;
 			string sSQL="";
 			string addSql="";
 			if(forumID>0) sSQL=" And ForumID="+forumID;
 			foreach(object objin in list)
 			{
-				dataList=(ValviNixList)objin;
+				dataList=(Components.ValviNixList)objin;
 				//回复
 				addSql="Delete From "+dataList.ValviNixName+" Where Datediff('d',PublicTime,Now())>"+date+sSQL;
 				ExecuteNonQuery(addSql);
@@ -220,7 +220,7 @@ namespace ValviNix.BBS.Data.Admin
 			list=null;
 			//记录日志
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -268,7 +268,7 @@ namespace ValviNix.BBS.Data.Admin
 			ExecuteNonQuery(addSql);
 			//记录日志
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -293,7 +293,7 @@ namespace ValviNix.BBS.Data.Admin
 		public void Post_DeleteUserName(string userName,int forumID)
 		{
 			System.Collections.ArrayList list=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList dataList=null;
+			Components.ValviNixList dataList=null;
 			string sSQL="";
 			string addSql="";
 			// Single quotes are doubled so the name stays inside its SQL string literal.
@@ -301,7 +301,7 @@ namespace ValviNix.BBS.Data.Admin
 			if(forumID>0) addSql=" And ForumID="+forumID;
 			foreach(object objin in list)
 			{
-				dataList=(ValviNixList)objin;
+				dataList=(Components.ValviNixList)objin;
 				//回复
 				sSQL="Delete From "+dataList.ValviNixName+" Where UserName='"+safeUserName+"'"+addSql;
 				ExecuteNonQuery(sSQL);
@@ -316,7 +316,7 @@ namespace ValviNix.BBS.Data.Admin
 			list=null;
 			//记录日志
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -341,7 +341,7 @@ namespace ValviNix.BBS.Data.Admin
 		public void User_Delete_Date(int date)
 		{
 			System.Collections.ArrayList list=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList dataList=null;
+			Components.ValviNixList dataList=null;
 			string sSQL="";
 			string addSQL="";
 			sSQL="Select UserID,UserGroupID From ValviNixUser Where Datediff('d',UserLastLogin,Now())>"+date;
@@ -357,7 +357,7 @@ namespace ValviNix.BBS.Data.Admin
 					//删除各个表中的数据
 					foreach(object objin in list)
 					{
-						dataList=(ValviNixList)objin;
+						dataList=(Components.ValviNixList)objin;
 						addSQL="Delete From "+dataList.ValviNixName+" Where UserID="+dr[0];
 						ExecuteNonQuery(addSQL);
 					}
@@ -401,7 +401,7 @@ namespace ValviNix.BBS.Data.Admin
 			list=null;
 			//记录日志
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -426,12 +426,12 @@ namespace ValviNix.BBS.Data.Admin
 		public void Post_Move_Date(int date,int oldForumID,int newForumID)
 		{
 			System.Collections.ArrayList list=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList dataList=null;
+			Components.ValviNixList dataList=null;
 			string sSQL="";
 			//更换各个论坛数据表
 			foreach(object objin in list)
 			{
-				dataList=(ValviNixList)objin;
+				dataList=(Components.ValviNixList)objin;
 				//回复
 				sSQL="Update "+dataList.ValviNixName+" Set ForumID="+newForumID+" Where ForumID="+oldForumID+" And DateDiff('d',PublicTime,Now())>"+date;
 				ExecuteNonQuery(sSQL);
@@ -449,7 +449,7 @@ namespace ValviNix.BBS.Data.Admin
 			list=null;
 			//记录日志
 			ValviNixUsers users=new ValviNixUsers();
-			ValviNixUser user=users.GetUser;
+			Components.ValviNixUser user=users.GetUser;
 			users=null;
 			//记录日志
 			ValviNixLog valvinixLog=new ValviNixLog();
@@ -474,7 +474,7 @@ namespace ValviNix.BBS.Data.Admin
 		public bool Move_Post_User(string userName,int oldForumID,int newForumID)
 		{
 			System.Collections.ArrayList list=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList dataList=null;
+			Components.ValviNixList dataList=null;
 			string sSQL="";
 			// Single quotes in the name are doubled so the value stays a single SQL string
 			// literal.
@@ -492,7 +492,7 @@ namespace ValviNix.BBS.Data.Admin
 				//更换各个论坛数据表
 				foreach(object objin in list)
 				{
-					dataList=(ValviNixList)objin;
+					dataList=(Components.ValviNixList)objin;
 					//回复
 					sSQL="Update "+dataList.ValviNixName+" Set ForumID="+newForumID+" Where ForumID="+oldForumID+" And UserID="+UserID;
 					ExecuteNonQuery(sSQL);
@@ -510,7 +510,7 @@ namespace ValviNix.BBS.Data.Admin
 				list=null;
 				//记录日志
 				ValviNixUsers users=new ValviNixUsers();
-				ValviNixUser user=users.GetUser;
+				Components.ValviNixUser user=users.GetUser;
 				users=null;
 				//记录日志
 				ValviNixLog valvinixLog=new ValviNixLog();
@@ -620,7 +620,7 @@ namespace ValviNix.BBS.Data.Admin
 			if(tableName==null) return false;
 			foreach(object objin in Globals.Globals.IHDLabBBS.ValviNixList())
 			{
-				if(string.Compare(((ValviNixList)objin).ValviNixName,tableName,true)==0) return true;
+				if(string.Compare(((Components.ValviNixList)objin).ValviNixName,tableName,true)==0) return true;
 			}
 			return false;
 		}

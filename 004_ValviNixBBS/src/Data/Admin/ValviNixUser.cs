@@ -457,10 +457,10 @@ namespace ValviNix.BBS.Data.Admin
 
 				//更换帖子中的用户名
 				ArrayList arrayList=Globals.Globals.IHDLabBBS.ValviNixList();
-				ValviNixList forum=null;
+				Components.ValviNixList forum=null;
 				foreach(object obj in arrayList)
 				{
-					forum=(ValviNixList)obj;
+					forum=(Components.ValviNixList)obj;
 					sqlQuery="Update "+forum.ValviNixName+" Set UserName='"+SqlText(user.UserName)+"' Where UserID="+user.UserID;
 					this.ExecuteNonQuery(sqlQuery);
 				}
@@ -534,13 +534,13 @@ namespace ValviNix.BBS.Data.Admin
 		{
 			userID=SqlIDList(userID);
 			ArrayList arrayList=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList forum=null;
+			Components.ValviNixList forum=null;
 			string sqlQuery="";
 			int number=0;
 			object obj;
 			foreach(object arrayobj in arrayList)
 			{
-				forum=(ValviNixList)arrayobj;
+				forum=(Components.ValviNixList)arrayobj;
 				//得到发贴数量
 				sqlQuery="Select Count(*) From "+forum.ValviNixName+" Where UserID In ("+userID+")";
 				// number counts the posts being recycled across all post tables. It is not used
@@ -591,11 +591,11 @@ namespace ValviNix.BBS.Data.Admin
 			// tables stay deleted.
 			userID=SqlIDList(userID);
 			ArrayList arrayList=Globals.Globals.IHDLabBBS.ValviNixList();
-			ValviNixList forum=null;
+			Components.ValviNixList forum=null;
 			string sqlQuery="";
 			foreach(object arrayobj in arrayList)
 			{
-				forum=(ValviNixList)arrayobj;
+				forum=(Components.ValviNixList)arrayobj;
 				//删除用户帖子
 				sqlQuery="Delete From  "+forum.ValviNixName+" Where UserID In ("+userID+")";
 				this.ExecuteNonQuery(sqlQuery);

@@ -241,7 +241,7 @@ namespace ValviNix.BBS.Data.Admin
 			Globals.Globals.IHDLabBBS.UserGroupSetting();
 
 			ValviNixUsers valvinixUsers=new ValviNixUsers();
-			ValviNixUser valvinixUser=valvinixUsers.GetUser;
+			Components.ValviNixUser valvinixUser=valvinixUsers.GetUser;
 			valvinixUsers=null;
 
 			ValviNixLog valvinixLog=new ValviNixLog();

@@ -1,0 +1,1 @@
+<%@ Application Inherits="ValviNix.BBS.Global" %>
