@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="ValviNix.BBS.ValviNixGetCode" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="ValviNix.BBS.ValviNixGetCode" %>

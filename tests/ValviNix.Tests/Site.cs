@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
 
 namespace ValviNix.Tests
 {
@@ -8,15 +13,77 @@ namespace ValviNix.Tests
 	public class Site
 	{
 		public static readonly string Url = Environment.GetEnvironmentVariable("VALVINIX_URL") ?? "http://127.0.0.1:18080/";
+		public static readonly string Root = Environment.GetEnvironmentVariable("VALVINIX_ROOT") ?? "";
 		public readonly CookieContainer Cookies = new CookieContainer();
+		public string UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
+		/// <summary>Where the last request ended, after redirects.</summary>
+		public string LastUrl;
 
-		public HttpWebResponse Get(string page)
+		public HttpWebResponse Get(string page, byte[] form = null)
 		{
-			var request = (HttpWebRequest)WebRequest.Create(Url + page);
+			var request = (HttpWebRequest)WebRequest.Create(page.StartsWith("http") ? page : Url + page);
 			request.CookieContainer = Cookies;
-			request.AllowAutoRedirect = true;
-			try { return (HttpWebResponse)request.GetResponse(); }
-			catch (WebException e) when (e.Response != null) { return (HttpWebResponse)e.Response; }
+			request.UserAgent = UserAgent;
+			if (form != null)
+			{
+				request.Method = "POST";
+				request.ContentType = "application/x-www-form-urlencoded";
+				using (var stream = request.GetRequestStream()) stream.Write(form, 0, form.Length);
+			}
+			request.AllowAutoRedirect = false;
+			HttpWebResponse response;
+			try { response = (HttpWebResponse)request.GetResponse(); }
+			catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
+			LastUrl = response.ResponseUri.ToString();
+			string location = response.Headers["Location"];
+			if (location == null)
+				return response;
+			// The forum redirects with raw UTF-8 in Location, as browsers read it; .NET reads the header as Latin-1.
+			response.Close();
+			return Get(new Uri(response.ResponseUri, Encoding.UTF8.GetString(Encoding.GetEncoding("ISO-8859-1").GetBytes(location))).ToString());
+		}
+
+		public string Text(string page)
+		{
+			return Encoding.UTF8.GetString(Body(Get(page)));
+		}
+
+		/// <summary>Opens the page, fills the form as a browser would (fields matched by the end of their names),
+		/// presses the named button and answers the page it ends on.</summary>
+		public string Post(string page, string button, params string[] fields)
+		{
+			string html = Text(page);
+			var form = new Dictionary<string, string>();
+			foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+			{
+				string name = Attribute(input.Value, "name"), type = Attribute(input.Value, "type") ?? "text";
+				if (name != null && (type == "hidden" || type == "text" || type == "password" || (type == "radio" && input.Value.Contains("checked"))))
+					form[name] = Attribute(input.Value, "value") ?? "";
+			}
+			foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+			{
+				Match option = Regex.Match(select.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
+				if (!option.Success) option = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+				if (option.Success) form[HttpUtility.HtmlDecode(select.Groups[1].Value)] = HttpUtility.HtmlDecode(option.Groups[1].Value);
+			}
+			for (int i = 0; i + 1 < fields.Length; i += 2)
+				form[form.Keys.FirstOrDefault(k => k == fields[i] || k.EndsWith("$" + fields[i])) ?? fields[i]] = fields[i + 1];
+			Match submit = Regex.Match(html, "<input[^>]*type=\"submit\"[^>]*name=\"([^\"]*" + Regex.Escape(button) + ")\"[^>]*value=\"([^\"]*)\"");
+			form[HttpUtility.HtmlDecode(submit.Groups[1].Value)] = HttpUtility.HtmlDecode(submit.Groups[2].Value);
+			string action = HttpUtility.HtmlDecode(Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+			string body = string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value)));
+			return Encoding.UTF8.GetString(Body(Get(new Uri(new Uri(LastUrl), action).ToString(), Encoding.ASCII.GetBytes(body))));
+		}
+
+		public string LogIn(string name = "admin", string password = "admin")
+		{
+			return Post("ValviNixLogin.aspx", "Submit_Login", "UserName", name, "UserPassword", password);
+		}
+
+		private static string Attribute(string tag, string name)
+		{
+			Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+			return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
 		}
 
 		public static byte[] Body(HttpWebResponse response)
@@ -28,6 +95,16 @@ namespace ValviNix.Tests
 				stream.CopyTo(memory);
 				return memory.ToArray();
 			}
+		}
+
+		/// <summary>Runs a query with sqlite3 on one of the started site's databases.</summary>
+		public static string Sql(string query, string database = "ValviNixBBS.db")
+		{
+			var process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("sqlite3", "\"" + Path.Combine(Root, "Database", database) + "\" \"" + query + "\"")
+				{ RedirectStandardOutput = true, UseShellExecute = false });
+			string output = process.StandardOutput.ReadToEnd().Trim();
+			process.WaitForExit();
+			return output;
 		}
 	}
 }

@@ -93,7 +93,7 @@ namespace ValviNix.BBS.Components
 		/// 在线跟踪：用户当前所在版面和最后刷新时间
 		/// </summary>
 		public int ForumID { get; set; }
-		public DateTime LastTime { get; set; } = DateTime.Now;
+		public DateTime LastTime { get; set; }
 
 		private string IM(int i)
 		{

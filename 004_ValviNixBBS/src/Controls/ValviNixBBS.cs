@@ -138,7 +138,7 @@ namespace ValviNix.BBS.Controls
 			}
 			// 检查是否需要在线时间更新//检查是否是从帖子浏览页面
 			Boolean IsShowPost = false;
-			if ( Config.CurrentPageName().Replace("/","").ToLower() == "hdlabshowpost.aspx")
+			if ( Config.CurrentPageName().Replace("/","").ToLower() == "valvinixshowpost.aspx")
 			{
 				// 情空帖子计时器
 				HttpContext.Current.Session["ValviNixTopic"] = null ;

@@ -29,7 +29,7 @@ namespace ValviNix.BBS.Data
 			if(ValviNixCache.ObjectIsNull("ConnStr"))
 			{
 				string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Config.MapPath(ValviNixXML.AppSettings("SystemRoot") + ValviNixXML.AppSettings("DataBase"));
-				ValviNixCache.AddCache(connStr,"ConnStr","web.config");
+				ValviNixCache.AddCache((object)connStr,"ConnStr","web.config");
 			}			
 			return (string)ValviNixCache.ReadObject("ConnStr",0);
 		}

@@ -58,7 +58,7 @@ namespace ValviNix.BBS.Globals
 				// by hours; they also skip the locked-IP check.
 				Flag = true;
 			}
-			else if (CurrURL.IndexOf("hdlablogin.aspx") > -1 || CurrURL.IndexOf("hdlabmessage.aspx") > -1)
+			else if (CurrURL.IndexOf("valvinixlogin.aspx") > -1 || CurrURL.IndexOf("valvinixmessage.aspx") > -1)
 			{
 				Languages.LanguagePath = "Languages/";
 				CacheName = Config.Config.MapPath("ValviNixBBS.aspx").Replace("ValviNixBBS.aspx","").Replace(":","").Replace("\\","");
