@@ -4,8 +4,9 @@ HOST_DIR=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 REPO_DIR=$(dirname "$HOST_DIR")
 export MONO_IOMAP=all
 
-site_build() {
-  dotnet build "$REPO_DIR/ValviNix.slnx" -nologo -v q "$@"
+site_build() {  # one build at a time: several runs may share this tree
+  mkdir -p "$REPO_DIR/.run"
+  flock "$REPO_DIR/.run/build.lock" dotnet build "${1:-$REPO_DIR/ValviNix.slnx}" -nologo -v q
 }
 
 site_databases() {
