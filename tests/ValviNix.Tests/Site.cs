@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -94,6 +95,40 @@ namespace ValviNix.Tests
 			{
 				stream.CopyTo(memory);
 				return memory.ToArray();
+			}
+		}
+
+		/// <summary>Reads the verification code of a ValviNixGetCode.aspx image: Config.GetCode draws it with
+		/// Arial 10 in blue at (3,3); each character is the candidate whose drawing, after the ones already
+		/// read, matches the image best up to that candidate's last inked column.</summary>
+		public static string ReadCode(byte[] png)
+		{
+			const string candidates = "0123456789abcdefghijklmnopqrstuvwxyz";
+			using (var target = new Bitmap(new MemoryStream(png)))
+			{
+				string code = "";
+				for (int k = 0; k < target.Width / 11; k++)
+				{
+					string best = null;
+					long bestScore = long.MaxValue;
+					foreach (char c in candidates)
+						using (var drawn = new Bitmap(target.Width, target.Height))
+						{
+							using (var g = Graphics.FromImage(drawn))
+								g.DrawString(code + c, new Font("Arial", 10), new SolidBrush(Color.Blue), 3, 3);
+							int right = 0;
+							for (int x = 0; x < drawn.Width; x++)
+								for (int y = 0; y < drawn.Height; y++)
+									if (drawn.GetPixel(x, y).A > 0) right = x;
+							long score = 0;
+							for (int x = 0; x <= right; x++)
+								for (int y = 0; y < drawn.Height; y++)
+									score += Math.Abs(drawn.GetPixel(x, y).A - target.GetPixel(x, y).A);
+							if (score < bestScore) { bestScore = score; best = code + c; }
+						}
+					code = best;
+				}
+				return code;
 			}
 		}
 
