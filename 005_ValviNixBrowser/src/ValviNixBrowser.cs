@@ -54,8 +54,9 @@ namespace ValviNix.Browser
 			if(Agent.StartsWith("Mozilla",StringComparison.Ordinal))//这部分进行截取浏览器代理中的浏览器类型及平台类型
 			{		   
 				// Fields are split on ';', so index 1 holds the engine token and index 2 the
-				// platform token; an agent without two semicolons throws here.
-				strTemp=Agent.Split(';');
+				// platform token; two empty fields are appended so an agent with fewer semicolons
+				// (e.g. Chrome's) is read as unknown instead of throwing.
+				strTemp=(Agent+";;").Split(';');
 			
 				if(strTemp[1].IndexOf("MSIE")>-1)
 				{

@@ -72,6 +72,14 @@ namespace ValviNix.Tests
 			Assert.Contains("NoSuchPage.aspx", html);
 		}
 
+		[Theory]
+		[InlineData("Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)", "Microsoft Internet Explorer 6.0")]
+		[InlineData("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36", "unknown")]
+		public void TheBrowserPanelNamesTheVisitorsBrowser(string agent, string browser)
+		{
+			Assert.Contains(browser, new Site { UserAgent = agent }.Text("ValviNixBBS.aspx"));
+		}
+
 		[Fact]
 		public void AnUnknownAgentIsRecordedOnceInTheAgentDatabase()
 		{
