@@ -6,7 +6,7 @@ function ShowOnlineList(str) {
   var html = [], rows = str ? str.split('|') : [];
   for (var i = 0; i < rows.length; i++) {
     var f = rows[i].split(',');
-    html.push(f[0] == '0' ? Strings[3] : '<a href="ValviNixShowUser.aspx?UserID=' + f[0] + '" target="_blank">' + f[1] + '</a>');
+    html.push(f[3] == '1' ? Strings[3] : f[0] == '0' ? f[1] : '<a href="ValviNixShowUser.aspx?UserID=' + f[0] + '" target="_blank">' + f[1] + '</a>');
   }
   var list = document.getElementById('OnlineList');
   if (list) list.innerHTML = Strings[0] + ': ' + html.join(' ');
