@@ -29,10 +29,22 @@ namespace ValviNix.BBS.Components
 			return HttpContext.Current.Request.Cookies[Globals.Globals.CookiesName];
 		}
 
+		// 本次请求中写入（登录或清除）的登录 Cookie；Mono 不把 Response.Cookies 同步到 Request.Cookies，
+		// 所以同一请求中先登录、再取当前用户（如发帖时填写用户名和密码）要从这里读
+		private static HttpCookie WrittenCookie()
+		{
+			HttpCookieCollection written = HttpContext.Current.Response.Cookies;
+			return Array.IndexOf(written.AllKeys, Globals.Globals.CookiesName) > -1 ? written[Globals.Globals.CookiesName] : null;
+		}
+
 		// 登录 Cookie 的各项：0 UserID，1 UserName，2 UserPassword，3 UserHidden；没有 Cookie 时为 null
 		private static string[] ReadLogin()
 		{
-			HttpCookie cookie = ReadCookie();
+			return ReadLogin(ReadCookie());
+		}
+
+		private static string[] ReadLogin(HttpCookie cookie)
+		{
 			if (cookie == null || cookie.Value == null) return null;
 			string[] login = cookie.Value.Split('|');
 			if (login.Length < 4) return null;
@@ -61,7 +73,7 @@ namespace ValviNix.BBS.Components
 
 		private static ValviNixUser LoadUser()
 		{
-			string[] login = ReadLogin();
+			string[] login = ReadLogin(WrittenCookie() ?? ReadCookie());
 			int userID;
 			if (login != null && int.TryParse(login[0], out userID) && userID > 0)
 			{

@@ -637,11 +637,11 @@ namespace ValviNix.BBS.Controls
             postData.UserName = user.UserName;
             postData.UserID = user.UserID;
             postData.Expression = Request.Form["Expression"];
-            postData.Title = Config.Config.CheckStr(Title.Text.Trim());//帖子标题
+            postData.Title = Title.Text.Trim();//帖子标题（数据层用参数保存，不再转义单引号）
             if (valvinixForum.Forum_Setting[17] == "1")
-                postData.Content = Config.Config.CheckStr(ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), true));//帖子内容
+                postData.Content = ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), true);//帖子内容
             else
-                postData.Content = Config.Config.CheckStr(ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), false));//帖子内容
+                postData.Content = ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), false);//帖子内容
             postData.Length = Config.Config.StrLength(MyValviNixEditor.Text.Trim());//帖子长度
             if (IsSign.Checked)
                 postData.IsSign = 1;//使用签名
@@ -709,7 +709,7 @@ namespace ValviNix.BBS.Controls
                 {
                     //4.2.2.保存投票属性
                     voteData = new ValviNixVote();
-                    string[] VoteCollect = Config.Config.CheckStr(Request.Form["VoteContent"].Replace("|", "").Replace("\r\n", "|")).Split('|');
+                    string[] VoteCollect = Request.Form["VoteContent"].Replace("|", "").Replace("\r\n", "|").Split('|');
                     int n = 0;
                     for (int j = 0; j < VoteCollect.Length; j++)
                     {
@@ -788,7 +788,7 @@ namespace ValviNix.BBS.Controls
                 }
             }
             if (Request.Form["UpFiles"] != null && Request.Form["UpFiles"] != "")
-                postData.UpFiles = Config.Config.CheckStr(Request.Form["UpFiles"]).Split(',');//附件
+                postData.UpFiles = Request.Form["UpFiles"].Split(',');//附件
 
             if (postMode == PostMode.Edit)
             {

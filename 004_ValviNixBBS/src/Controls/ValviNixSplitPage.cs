@@ -53,10 +53,10 @@ namespace ValviNix.BBS.Controls
 			int page=0;		//共多少页
 			int i_temp=0;
 			int j_temp=0;
-			// Ceiling division, for example 45 records at 20 per page gives 3 pages. With 0
-			// records page is 0, and the next two lines clamp currentPage first to 0 and then to
-			// 1.
+			// Ceiling division, for example 45 records at 20 per page gives 3 pages. An empty list
+			// still has its one (empty) page, so the links stop at page 1.
 			if(totalRec%pageSize==0) page=totalRec/pageSize; else page=totalRec/pageSize+1;
+			if(page<1)page=1;
 			if(currentPage>page)currentPage=page;
 			if(currentPage<1)currentPage=1;
 			// i_temp is the zero-based block of ten page links. Pages 1-10 give 0 and 11-20 give

@@ -49,9 +49,10 @@ namespace ValviNix.BBS.Controls
 			int page=0;		//共多少页
 			int i_temp=0;
 			int j_temp=0;
-			// Ceiling division, for example 25 records at 10 per page gives 3 pages. With 0
-			// records page becomes 0 and currentPage is clamped back to 1.
+			// Ceiling division, for example 25 records at 10 per page gives 3 pages. An empty list
+			// still has its one (empty) page, so the links stop at page 1.
 			if(totalRec%pageSize==0) page=totalRec/pageSize; else page=totalRec/pageSize+1;
+			if(page<1)page=1;
 			if(currentPage>page)currentPage=page;
 			if(currentPage<1)currentPage=1;
 			// i_temp is the zero-based block of ten links. Both branches compute the same value.

@@ -384,15 +384,16 @@ namespace ValviNix.BBS.Controls
 				//初始化分页值
 				int totalPageNum=1;
 				//设置分页
+				// The topic's pages hold its first post and the replies, ReplyCount+1 posts in all.
 				if(dataItem.ReplyCount+1>int.Parse(forumSetting[11]))
 				{
-					if((dataItem.ReplyCount)%int.Parse(forumSetting[11])==0)
+					if((dataItem.ReplyCount+1)%int.Parse(forumSetting[11])==0)
 					{
-						totalPageNum=(dataItem.ReplyCount)/int.Parse(forumSetting[11]);
+						totalPageNum=(dataItem.ReplyCount+1)/int.Parse(forumSetting[11]);
 					}						
 					else
 					{
-						totalPageNum=(dataItem.ReplyCount)/int.Parse(forumSetting[11])+1;
+						totalPageNum=(dataItem.ReplyCount+1)/int.Parse(forumSetting[11])+1;
 					}
 					//当主题总页数大于 1 的情况
 					if(totalPageNum>1)

@@ -6,6 +6,7 @@ namespace ValviNix.BBS.Data {
   using ValviNix.BBS.Enum;
   using ValviNix.BBS.Globals;
   using System;
+  using System.Web;
 
   public partial class ValviNixBBS : BaseData, IHDLabBBS {
     #region 用户取回密码
@@ -367,9 +368,9 @@ namespace ValviNix.BBS.Data {
         string[] voteOption = idr.GetString(3).Split(',');
         for (int i=0;i<voteOption.Length;i++)
           if (voter.VoteOption=="") 
-            voter.VoteOption = voteOption[i] + "." + voteContent[int.Parse(voteOption[i])-1];
+            voter.VoteOption = voteOption[i] + "." + HttpUtility.HtmlEncode(voteContent[int.Parse(voteOption[i])-1]);
           else 
-            voter.VoteOption += "<br>" + voteOption[i] + "." + voteContent[int.Parse(voteOption[i])-1];
+            voter.VoteOption += "<br>" + voteOption[i] + "." + HttpUtility.HtmlEncode(voteContent[int.Parse(voteOption[i])-1]);
         voters.Add(voter);
       }
       idr.Close();
@@ -499,10 +500,11 @@ namespace ValviNix.BBS.Data {
         post.UserID = dr.GetInt32(5);
         // A post without a title is listed by the start of its text. Content is left empty: the
         // control prefixes it with the indent for the post's Layer.
+        // The titles are written into the page as HTML, so they are encoded here.
         if (dr.IsDBNull(6) || dr.GetString(6) == "")
-          post.Topic = ValviNix.Config.Config.ValviNixCutStr(dr.GetString(7), 20);
+          post.Topic = HttpUtility.HtmlEncode(ValviNix.Config.Config.ValviNixCutStr(dr.GetString(7), 20));
         else
-          post.Topic = dr.GetString(6);
+          post.Topic = HttpUtility.HtmlEncode(dr.GetString(6));
         post.Content = "";
         post.PublicTime = dr.GetDateTime(8);
         post.Length = dr.GetInt32(9);

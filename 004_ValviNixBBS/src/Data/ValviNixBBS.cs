@@ -571,6 +571,7 @@ namespace ValviNix.BBS.Data
 		public ValviNixTopicCollection ValviNixPostLists(int ForumID,int TopicID,int PostID,int CurrentPage,int PageSize,string PostTable,byte SkinType)
 		{
 			ValviNix.UBB.ValviNixUBB UBB=new ValviNix.UBB.ValviNixUBB();
+			UBB.ForumID=ForumID;
 			Globals.SQLQuery++;
 			ValviNix.BBS.Components.ValviNixTopicCollection PostCollections=new ValviNix.BBS.Components.ValviNixTopicCollection();
 			ValviNix.BBS.Components.ValviNixPost PostCollection=null;
@@ -1381,7 +1382,7 @@ namespace ValviNix.BBS.Data
 									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixPost.ForumID),
 									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixPost.UserName),
 									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID),
-									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,valvinixPost.Expression??""),
 									   MakeInParam("@TopicType",OleDbType.Char,1,valvinixPost.TopicType),
 									   MakeInParam("@IsTop",OleDbType.Char,1,(byte)valvinixPost.IsTop),
 									   MakeInParam("@IsLocked",OleDbType.Integer,4,valvinixPost.IsLocked),
@@ -1440,7 +1441,7 @@ namespace ValviNix.BBS.Data
 									   MakeInParam("@Topic",OleDbType.VarChar,255,(valvinixPost.Title=="")?valvinixPost.Topic:valvinixPost.Title),
 									   MakeInParam("@Content",OleDbType.LongVarChar,10000,valvinixPost.Content),
 									   MakeInParam("@Length",OleDbType.Integer,4,valvinixPost.Length),
-									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,valvinixPost.Expression??""),
 									   MakeInParam("@IsSign",OleDbType.Char,1,(byte)valvinixPost.IsSign),
 									   MakeInParam("@IsEmail",OleDbType.Char,1,valvinixPost.IsEmail),
 									   MakeInParam("@UBBCodes",OleDbType.VarChar,255,valvinixPost.UBBCodes),
@@ -1452,7 +1453,7 @@ namespace ValviNix.BBS.Data
 			{
 				OleDbParameter[] param2={
 											MakeInParam("@Title",OleDbType.VarChar,255,valvinixPost.Title),
-											MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+											MakeInParam("@Expression",OleDbType.VarChar,50,valvinixPost.Expression??""),
 											MakeInParam("@TopicID",OleDbType.Integer,4,valvinixPost.TopicID)
 										};
 				ExecuteNonQuery(param2,"Update ValviNixTopic Set Title=@Title,Expression=@Expression Where TopicID=@TopicID",false);
@@ -1487,7 +1488,7 @@ namespace ValviNix.BBS.Data
 		}
 
 		///	<summary>
-		///	在帖子表中插入一帖，返回它的 PostID
+		///	在帖子表中插入一帖，返回它的 PostID；帖子的标题是它自己的 Title（回复时填写的标题），没有时用主题标题
 		///	</summary>
 		private int InsertPost(ValviNixSavePost valvinixPost,string tableName,int rootID,int parentID,int layer,int orders)
 		{
@@ -1497,13 +1498,13 @@ namespace ValviNix.BBS.Data
 									   MakeInParam("@ForumID",OleDbType.Integer,4,valvinixPost.ForumID),
 									   MakeInParam("@UserName",OleDbType.VarChar,50,valvinixPost.UserName),
 									   MakeInParam("@UserID",OleDbType.Integer,4,valvinixPost.UserID),
-									   MakeInParam("@Topic",OleDbType.VarChar,255,valvinixPost.Topic),
+									   MakeInParam("@Topic",OleDbType.VarChar,255,(valvinixPost.Title=="")?valvinixPost.Topic:valvinixPost.Title),
 									   MakeInParam("@Content",OleDbType.LongVarChar,10000,valvinixPost.Content),
 									   MakeInParam("@Length",OleDbType.Integer,4,valvinixPost.Length),
 									   MakeInParam("@Orders",OleDbType.Integer,4,orders),
 									   MakeInParam("@Layer",OleDbType.Integer,4,layer),
 									   MakeInParam("@AuthorIP",OleDbType.VarChar,50,valvinixPost.AuthorIP),
-									   MakeInParam("@Expression",OleDbType.VarChar,50,Convert.ToString(valvinixPost.Expression)),
+									   MakeInParam("@Expression",OleDbType.VarChar,50,valvinixPost.Expression??""),
 									   MakeInParam("@IsSign",OleDbType.Char,1,(byte)valvinixPost.IsSign),
 									   MakeInParam("@IsEmail",OleDbType.Char,1,valvinixPost.IsEmail),
 									   MakeInParam("@IsLocked",OleDbType.Integer,4,valvinixPost.IsLocked),

@@ -8,7 +8,7 @@ namespace ValviNix.UBB
 	/// <summary>
 	/// 把帖子、短消息和签名中的 UBB 代码转换为 HTML。原文先做 HTML 编码，所以只有下列 UBB 标签产生 HTML：
 	/// [b] [i] [u] [br] [color=] [size=] [align=] [quote] [code] [url] [email] [img]，
-	/// 帖子中另有限制查看的 [replyview] [post=] [money=] [point=] [usercp=] [power=] [usemoney=]。
+	/// 帖子中另有附件 [upload=扩展名]…[/upload] 和限制查看的 [replyview] [post=] [money=] [point=] [usercp=] [power=] [usemoney=]。
 	/// </summary>
 	public class ValviNixUBB
 	{
@@ -22,6 +22,10 @@ namespace ValviNix.UBB
 		public string UBBCodes { get; set; } = "";
 		public string PostTable { get; set; } = "";
 		public int TopicID { get; set; }
+		/// <summary>
+		/// 帖子所在版面，附件下载链接（ValviNixViewFile.aspx）使用
+		/// </summary>
+		public int ForumID { get; set; }
 
 		private static readonly RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
 		private bool allCodes = true;
@@ -35,7 +39,11 @@ namespace ValviNix.UBB
 			string str = Basic(content);
 			if (Has(28)) str = Pair(str, "quote", "<div class=\"quote " + aBgColor + "\">$1</div>");
 			if (Has(24)) str = Pair(str, "code", "<pre class=\"code\">$1</pre>");
-			if (mode == 1) str = Hidden(str);
+			if (mode == 1)
+			{
+				if (Has(2)) str = Regex.Replace(str, @"\[upload=(\w{1,10})\]([\w\-./]+?)\[/upload\]", Attachment, Options);
+				str = Hidden(str);
+			}
 			return str;
 		}
 
@@ -92,6 +100,20 @@ namespace ValviNix.UBB
 				str = regex.Replace(str, html);
 			} while (str != last);
 			return str;
+		}
+
+		// ValviNixUpLoad 写入的附件代码：图片、音乐等为上传目录下的文件名，其他文件为 FileID，经 ValviNixViewFile.aspx 检查权限后下载
+		private string Attachment(Match m)
+		{
+			string ext = m.Groups[1].Value, file = m.Groups[2].Value;
+			if (Regex.IsMatch(file, @"^\d+$"))
+				return "<a href=\"ValviNixViewFile.aspx?ForumID=" + ForumID + "&amp;FileID=" + file + "\" target=\"_blank\">[附件：" + ext + " 文件]</a>";
+			if (file.IndexOf("..") > -1)
+				return m.Value;
+			string url = ValviNix.BBS.Globals.Globals.ValviNixBBSInfo[50, 1] + file;
+			if (Regex.IsMatch(ext, "^(gif|jpg|jpeg|png|bmp)$", RegexOptions.IgnoreCase))
+				return "<img src=\"" + url + "\" border=\"0\" alt=\"\" onload=\"if(this.width>600)this.width=600\">";
+			return "<a href=\"" + url + "\" target=\"_blank\">[附件：" + ext + " 文件]</a>";
 		}
 
 		private static bool SafeUrl(string url)
