@@ -12,8 +12,15 @@ rm -rf "$RUN"; mkdir -p "$RUN"
 cp -r "$REPO_DIR/004_ValviNixBBS/web" "$ROOT"
 rm -f "$ROOT"/Database/*.db
 site_databases "$ROOT"
-trap 'site_stop "$RUN"' EXIT
+# Mail goes to stubs/mailsink.py on a loopback port (one file a mail in $RUN/mail/): the test site names it as its
+# SMTP server ([11,0]) and sends new members the welcome message and mail ([12,1], [13,1]).
+MAIL_PORT=$((PORT + 2000))
+python3 -c 'import sqlite3, sys; db = sqlite3.connect(sys.argv[1]); s = [p.split(",") for p in db.execute("select BBS_Setting from ValviNixBBSInfo").fetchone()[0].split("#")]
+s[0][11] = "127.0.0.1:" + sys.argv[2]; s[1][12] = s[1][13] = "1"
+db.execute("update ValviNixBBSInfo set BBS_Setting=?", ("#".join(",".join(p) for p in s),)); db.commit()' "$ROOT/Database/ValviNixBBS.db" "$MAIL_PORT"
+python3 "$REPO_DIR/stubs/mailsink.py" "$MAIL_PORT" "$RUN/mail" & echo $! > "$RUN/mailsink.pid"
+trap 'kill "$(cat "$RUN/mailsink.pid")" 2>/dev/null; site_stop "$RUN"' EXIT
 site_start "$ROOT" "$PORT" $((PORT + 1000)) "$RUN"
-export VALVINIX_URL=http://127.0.0.1:$PORT/ VALVINIX_ROOT="$ROOT"
+export VALVINIX_URL=http://127.0.0.1:$PORT/ VALVINIX_ROOT="$ROOT" VALVINIX_MAIL="$RUN/mail"
 RUNNER=$(ls -d "$HOME"/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)
 mono "$RUNNER/xunit.console.exe" "$REPO_DIR/tests/ValviNix.Tests/bin/ValviNix.Tests.dll" -parallel none "$@"

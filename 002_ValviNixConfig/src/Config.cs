@@ -388,7 +388,8 @@ namespace ValviNix.Config
         {
             string Url = "";
             HttpRequest Request = HttpContext.Current.Request;
-            string[] UrlArray = Request.ServerVariables["PATH_INFO"].Split('/');
+            // The page's own path: IIS also gives it as PATH_INFO, which the fastcgi host leaves empty.
+            string[] UrlArray = Request.ServerVariables["SCRIPT_NAME"].Split('/');
             string FilePath = UrlArray[UrlArray.Length - 1];
 
             if (Request.ServerVariables["SERVER_PORT"] == "80")

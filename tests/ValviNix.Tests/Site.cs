@@ -25,6 +25,7 @@ namespace ValviNix.Tests
 			var request = (HttpWebRequest)WebRequest.Create(page.StartsWith("http") ? page : Url + page);
 			request.CookieContainer = Cookies;
 			request.UserAgent = UserAgent;
+			if (LastUrl != null) request.Referer = new Uri(LastUrl).AbsoluteUri;
 			if (form != null)
 			{
 				request.Method = "POST";
@@ -53,20 +54,28 @@ namespace ValviNix.Tests
 		/// presses the named button and answers the page it ends on.</summary>
 		public string Post(string page, string button, params string[] fields)
 		{
-			string html = Text(page);
+			return Submit(Text(page), button, fields);
+		}
+
+		/// <summary>Posts back the form of a page already read (the page LastUrl names), as Post does.</summary>
+		public string Submit(string html, string button, params string[] fields)
+		{
 			var form = new Dictionary<string, string>();
 			foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
 			{
 				string name = Attribute(input.Value, "name"), type = Attribute(input.Value, "type") ?? "text";
-				if (name != null && (type == "hidden" || type == "text" || type == "password" || (type == "radio" && input.Value.Contains("checked"))))
-					form[name] = Attribute(input.Value, "value") ?? "";
+				if (name != null && (type == "hidden" || type == "text" || type == "password" || ((type == "radio" || type == "checkbox") && Regex.IsMatch(input.Value, "\\schecked", RegexOptions.IgnoreCase))))
+					form[name] = Attribute(input.Value, "value") ?? (type == "checkbox" ? "on" : "");
 			}
-			foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+			// The forum's own raw selects write <Select>/<Option Value=".." Selected>; a multiple select posts only what is selected.
+			foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
 			{
-				Match option = Regex.Match(select.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
-				if (!option.Success) option = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+				Match option = Regex.Match(select.Groups[2].Value, "<option(?=[^>]*\\sselected)[^>]*value=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+				if (!option.Success && !select.Value.Contains("multiple")) option = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"", RegexOptions.IgnoreCase);
 				if (option.Success) form[HttpUtility.HtmlDecode(select.Groups[1].Value)] = HttpUtility.HtmlDecode(option.Groups[1].Value);
 			}
+			foreach (Match area in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+				form[HttpUtility.HtmlDecode(area.Groups[1].Value)] = HttpUtility.HtmlDecode(Regex.Replace(area.Groups[2].Value, "^\r?\n", ""));
 			for (int i = 0; i + 1 < fields.Length; i += 2)
 				form[form.Keys.FirstOrDefault(k => k == fields[i] || k.EndsWith("$" + fields[i])) ?? fields[i]] = fields[i + 1];
 			Match submit = Regex.Match(html, "<input[^>]*type=\"submit\"[^>]*name=\"([^\"]*" + Regex.Escape(button) + ")\"[^>]*value=\"([^\"]*)\"");

@@ -36,15 +36,15 @@ namespace ValviNix.BBS.Components
 		public byte FaceHeight { get; set; }
 		public string UserBirthday { get; set; } = "";
 		/// <summary>
-		/// 七个联系方式，顺序固定：0 主页,1 QQ,2 ICQ,3 MSN,4 AIM,5 Yahoo,6 UC；下面的只读属性取自这里。
+		/// 七个联系方式，顺序固定：0 主页,1 QQ,2 ICQ,3 MSN,4 Yahoo,5 AIM,6 UC（修改资料按此顺序写入）；下面的只读属性取自这里。
 		/// </summary>
 		public string[] UserIM { get; set; } = new string[] { "", "", "", "", "", "", "" };
 		public string HomePage { get { return IM(0); } }
 		public string QQ { get { return IM(1); } }
 		public string ICQ { get { return IM(2); } }
 		public string MSN { get { return IM(3); } }
-		public string UserAIM { get { return IM(4); } }
-		public string Yahoo { get { return IM(5); } }
+		public string Yahoo { get { return IM(4); } }
+		public string UserAIM { get { return IM(5); } }
 		public string UC { get { return IM(6); } }
 		public string UserSign { get; set; } = "";
 		public string UserTitle { get; set; } = "";

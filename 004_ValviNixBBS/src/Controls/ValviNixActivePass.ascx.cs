@@ -25,7 +25,7 @@ namespace ValviNix.BBS.Controls
 
 			//用户的参数
 			string UserName=ValviNix.Config.Config.CheckStr(Request.QueryString["UserName"]);
-			string UserPassword=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["UserPassword"].Trim()),(byte)1,true);
+			string UserPassword=ValviNix.Config.Config.CheckStr(Request.QueryString["UserPassword"].Trim());
 			string ReUserPassword=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["ReUserPassword"].Trim()),(byte)1,true); 
 			string UserAnswer=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["UserAnswer"].Trim()),(byte)1,true); 
 

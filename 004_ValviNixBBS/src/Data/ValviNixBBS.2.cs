@@ -41,7 +41,7 @@ namespace ValviNix.BBS.Data {
 						  MakeInParam("@UserPassword", OleDbType.VarChar, 50, modify[1]),
 						  MakeInParam("@UserName", OleDbType.VarChar, 50, modify[0])
 					  };
-          strSql = "Update ValviNixUser Set UserToday=@UserPassword Where UserName=@UserName";
+          strSql = "Update ValviNixUser Set UserPassword=@UserPassword Where UserName=@UserName";
           ExecuteNonQuery(paramModify, strSql, false);
           modify = null;
           paramModify = null;

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="ValviNix" Namespace="ValviNix.BBS.Controls" Assembly="ValviNix.BBS" %>
+<ValviNix:ValviNixCheckUser runat="server" />
