@@ -71,7 +71,7 @@ namespace ValviNix.BBS
 				// error output is shown. The error is not cleared here, so the error page can
 				// still read it. Passing false drops the form and query values.
 				if(Context.IsCustomErrorEnabled)
-					Server.Transfer("ValviNixShowError.aspx",false);
+					Server.Transfer("~/ValviNixShowError.aspx",false);
 			}
 		}
 

@@ -103,8 +103,8 @@ namespace ValviNix.BBS.Controls.Admin
 			if(childRepeater!=null)
 			{
 				childRepeater.ItemCreated+=new RepeaterItemEventHandler(Childrepeater_ItemCreated);
+				// Bound by the item's own DataBind; binding here too rewrote a pop-up row twice.
 				childRepeater.DataSource= LoadChildMenu((BaseMenu)e.Item.DataItem);
-				childRepeater.DataBind();
 				childRepeater.Dispose();
 			}
 			childRepeater			= null;

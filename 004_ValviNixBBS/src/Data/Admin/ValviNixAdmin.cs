@@ -372,7 +372,7 @@ namespace ValviNix.BBS.Data.Admin
 			log = null;
 
 			if(frontUser.ToLower() == users.UserName.ToLower())
-				HttpContext.Current.Session[ValviNixXML.AppSettings("AdminFlag")] = adminFlag;
+				HttpContext.Current.Session[ValviNixXML.AppSettings("AdminFlag")] = "," + adminFlag + ",";
 
 			users = null;
 		}

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<link rel="stylesheet" type="text/css" href="Css/ValviNixBBS.css" />

@@ -1,0 +1,4 @@
+<%@ Control Language="C#" %>
+<h3>错误信息</h3>
+<ul><asp:Repeater id="ValviNixMessage" runat="server"><ItemTemplate><li><%# DataBinder.Eval(Container.DataItem, "Message") %></li></ItemTemplate></asp:Repeater></ul>
+<p><a href="javascript:history.back()">返回</a></p>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="foot">ValviNixBBS 后台管理</div>
