@@ -149,8 +149,8 @@ namespace ValviNix.BBS.Controls
                 Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=" + messageBody);
 
             ValviNix.BBS.Components.ValviNixNotice valvinixNotice = new ValviNix.BBS.Components.ValviNixNotice();
-            valvinixNotice.NTitle = Config.Config.CheckStr(NTitle.Text.Trim());
-            valvinixNotice.NContent = Config.Config.CheckStr(NContent.Text.Trim());
+            valvinixNotice.NTitle = NTitle.Text.Trim();//数据层用参数保存，不再转义单引号
+            valvinixNotice.NContent = NContent.Text.Trim();
             valvinixNotice.UserName = user.UserName;
             valvinixNotice.UserID = user.UserID;
             valvinixNotice.ForumID = Int32.Parse(Request.Form["ForumID"]);

@@ -54,12 +54,15 @@ namespace ValviNix.BBS.Controls
 
 			// For any other action the control hides itself and never loads its skin, so
 			// InitializeSkin only runs when SmsID has passed the integer check below.
-			if(BBS.Globals.Action.ActionType() == Enum.ActionType.Read || BBS.Globals.Action.ActionType() == Enum.ActionType.OutRead)
+			if(BBS.Globals.Action.ActionType() == Enum.ActionType.Read || BBS.Globals.Action.ActionType() == Enum.ActionType.OutRead || BBS.Globals.Action.ActionType() == Enum.ActionType.Delete)
 			{
 				if(Request.QueryString["SmsID"] == null || Request.QueryString["SmsID"] == "" || !Config.Config.ValviNixIsInteger(Request.QueryString["SmsID"]))
 				{
 					Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=请指定正确的参数！");
 				}
+				// DelLink (Action=Delete) puts the message in the recycle bin, as deleting it from a folder does.
+				if(BBS.Globals.Action.ActionType() == Enum.ActionType.Delete && Globals.Globals.IHDLabBBS.ValviNixDelSms(Request.QueryString["SmsID"], Enum.ReadSmsMode.InBox, user.UserName))
+					Response.Redirect("ValviNixMessage.aspx?MessageType=1&Messages=删除短信息成功，删除的消息将置于您的回收站内。");
 				
 				// A skin set from outside takes precedence over the default file name.
 				if(SkinFileName == null) this.SkinFileName = skinFileName;

@@ -164,8 +164,8 @@ namespace ValviNix.BBS.Controls
 				if(Globals.Action.ActionType() ==  ActionType.Edit) valvinixSms.SmsID	= int.Parse(Request.QueryString["SmsID"]);
 				valvinixSms.Incept = incepts[i];
 				valvinixSms.Author = user.UserName;
-				valvinixSms.SmsTitle = Config.Config.CheckStr(Title.Text.Trim());
-				valvinixSms.SmsContent = Config.Config.CheckStr(Config.Config.Html2Ubb(Content.Text.Trim(),false));
+				valvinixSms.SmsTitle = Title.Text.Trim();//数据层用参数保存，不再转义单引号
+				valvinixSms.SmsContent = Config.Config.Html2Ubb(Content.Text.Trim(),false);
 				valvinixSms.IsDel = 0;
 				valvinixSms.IsSend = 1;
 				valvinixSms.IsRead = 0;
@@ -207,8 +207,8 @@ namespace ValviNix.BBS.Controls
 				if(Globals.Action.ActionType() ==  ActionType.Edit) valvinixSms.SmsID	= int.Parse(Request.QueryString["SmsID"]);
 				valvinixSms.Incept = incepts[i];
 				valvinixSms.Author = user.UserName;
-				valvinixSms.SmsTitle = Config.Config.CheckStr(Title.Text.Trim());
-				valvinixSms.SmsContent = Config.Config.CheckStr(Config.Config.Html2Ubb(Content.Text.Trim(),false));
+				valvinixSms.SmsTitle = Title.Text.Trim();//数据层用参数保存，不再转义单引号
+				valvinixSms.SmsContent = Config.Config.Html2Ubb(Content.Text.Trim(),false);
 				valvinixSms.IsDel = 0;
 				valvinixSms.IsSend = 0;
 				valvinixSms.IsRead = 0;

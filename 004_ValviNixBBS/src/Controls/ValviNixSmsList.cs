@@ -140,6 +140,7 @@ namespace ValviNix.BBS.Controls
 			sp.TotalRec = hsl.SmsCount;
 			sp.CurrentPage = currentPage;
 			sp.PageSize = pageSize;
+			sp.FileUrl = "ValviNixSmsList.aspx?Action=" + mode;
 			hsl = null;
 
 			Submit_Del = (Button)skin.FindControl("Submit_Del");

@@ -16,7 +16,8 @@
 <%# (string)Eval("UserFace") == "" ? "" : "<img src=\"" + HttpUtility.HtmlAttributeEncode((string)Eval("UserFace")) + "\" alt=\"\" /><br />" %>
 <%# Server.HtmlEncode((string)Eval("UserGroup")) %> / <%# Server.HtmlEncode((string)Eval("UserGrade")) %><br />
 帖子 <%# Eval("UserPostNum") %> 金钱 <%# Eval("UserMoney") %> 经验 <%# Eval("UserExperience") %><br />
-<a href="javascript:openScript('ValviNixSms.aspx?Action=New&amp;ToUser=<%# HttpUtility.UrlEncode((string)Eval("UserName")) %>',500,400)">发短消息</a></td>
+<a href="javascript:openScript('ValviNixSms.aspx?Action=New&amp;ToUser=<%# HttpUtility.UrlEncode((string)Eval("UserName")) %>',500,400)">发短消息</a>
+<a href="ValviNixFriendList.aspx?Action=Add&amp;FriendName=<%# HttpUtility.UrlEncode((string)Eval("UserName")) %>">加为好友</a></td>
 <td><%# Eval("Floor") %> <b class="topic"><%# Server.HtmlEncode((string)Eval("Topic")) %></b> <%# Eval("PublicTime", "{0:yyyy-MM-dd HH:mm:ss}") %>
 | <a href="ValviNixReply.aspx?ForumID=<%# Eval("ForumID") %>&amp;TopicID=<%# Eval("RootID") %>&amp;PostID=<%# Eval("PostID") %>&amp;Action=Quote">引用</a>
 | <a href="ValviNixReply.aspx?ForumID=<%# Eval("ForumID") %>&amp;TopicID=<%# Eval("RootID") %>&amp;PostID=<%# Eval("PostID") %>">回复</a>

@@ -1,0 +1,5 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="ValviNix" Namespace="ValviNix.BBS.Controls" Assembly="ValviNix.BBS" %>
+<ValviNix:ValviNixCss runat="server" />
+<ValviNix:ValviNixReadSms runat="server" />
+<ValviNix:ValviNixSendSms runat="server" />
