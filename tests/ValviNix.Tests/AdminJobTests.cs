@@ -19,7 +19,7 @@ namespace ValviNix.Tests
 		}
 
 		/// <summary>A visitor logged in at the front as admin and signed in to the admin area.</summary>
-		static Site Admin()
+		internal static Site Admin()
 		{
 			var site = new Site();
 			site.LogIn();

@@ -264,7 +264,7 @@ namespace ValviNix.Tests
 		}
 
 		/// <summary>Fills a posting form (ValviNixPost) with its title and text, plus any other fields, and presses Submit.</summary>
-		static string Write(Site site, string page, string title, string text, params string[] fields)
+		internal static string Write(Site site, string page, string title, string text, params string[] fields)
 		{
 			// The editor is a textarea and the topic mode an upper-case <Select> (DropDownDissertation), which
 			// Site.Post does not read: the one is named in full here, the other given its first option.

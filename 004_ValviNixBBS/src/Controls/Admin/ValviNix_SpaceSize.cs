@@ -88,7 +88,7 @@ namespace ValviNix.BBS.Controls.Admin
 			// outside the root can drive it negative.
 			float CodeFile = AllFileSize - Dll - Source - BackSourceFile - SkinFile - LanguagesFile - UpLoadFile - SubscribeFile;	//获取 aspx 程序文件大小
 			
-			string ImageUrl = sSystemRoot + "Admin/Images/bar3.gif";
+			string ImageUrl = sSystemRoot + "admin/Images/bar3.gif";
 			DllSize = (Image)skin.FindControl("DllSize");
 			AspxSize = (Image)skin.FindControl("AspxSize");
 			DataSize = (Image)skin.FindControl("DataSize");

@@ -603,7 +603,7 @@ namespace ValviNix.BBS.Data.Admin
 				sSQL="Update ValviNixTopic Set PostTable='"+(moveInTable==null?null:moveInTable.Replace("'","''"))+"' Where TopicID="+do_table[0];
 				ExecuteNonQuery(sSQL);
 				// Progress is reported once per topic after that topic is finished.
-				ValviNix_Flush.MoveBar(BarID,TitleID,ip+1,count,"正在移动ID为("+do_table[0]+")的主题数据","");
+				ValviNix_Flush.MoveBar(BarID,TitleID,ip+1,ds.Tables["AdminTempTopicList"].Rows.Count,"正在移动ID为("+do_table[0]+")的主题数据","");
 			}
 			// The final progress call reports the full topic count as both done and total.
 			ValviNix_Flush.MoveBar(BarID,TitleID,ds.Tables["AdminTempTopicList"].Rows.Count,ds.Tables["AdminTempTopicList"].Rows.Count,"所有操作已经成功完成","");
