@@ -155,6 +155,11 @@ namespace ValviNix.BBS.Components
 		/// </summary>
 		public string OldBeginIP { get; set; } = "";
 		public string OldEndIP { get; set; } = "";
+		/// <summary>
+		/// 起止 IP 的数值（IP 库删除一段时按它找）
+		/// </summary>
+		public double BeginIPNum { get; set; }
+		public double EndIPNum { get; set; }
 
 		/// <summary>
 		/// IP 所在地（已 HTML 编码），在 IP 库中找不到时为“未知”

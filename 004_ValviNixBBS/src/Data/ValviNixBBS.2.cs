@@ -971,7 +971,7 @@ namespace ValviNix.BBS.Data {
     #region 扩展菜单
     public ArrayList LoadExtendMenu() {
       Globals.SQLQuery++;
-      // Each top-level entry comes before its children (same or next ClassOrders, larger ParentID).
+      // Each top-level entry comes before its children (same ClassOrders, larger ParentID).
       ArrayList menus = new ArrayList();
       IDataReader dr = ExecuteReader("Select ExtendID,ParentID,ExtendName,ExtendUrl,ClassOrders,ExtendOrders From ValviNixExtend Order By ClassOrders,ParentID,ExtendOrders,ExtendID");
       while (dr.Read()) {

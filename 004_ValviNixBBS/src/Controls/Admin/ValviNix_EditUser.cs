@@ -394,6 +394,10 @@ namespace ValviNix.BBS.Controls.Admin
 			hdlabuser.UserIsLocked = Byte.Parse(this.UserIsLocked.SelectedValue);
 			hdlabuser.UserIsVIP = Byte.Parse(this.UserIsVIP.SelectedValue);
 			hdlabuser.UserVIPOver = Convert.ToDateTime(this.UserVIPOver.Text.Trim());
+			// The form has no field for these, so they keep the member's own values.
+			hdlabuser.UserPhoto = this.user.UserPhoto;
+			hdlabuser.UserHidden = this.user.UserHidden;
+			hdlabuser.UserSmsList = this.user.UserSmsList;
 
 			Data.Admin.ValviNixUser hdlabuser1 = new Data.Admin.ValviNixUser();
 			hdlabuser1.User_Edit(hdlabuser);

@@ -102,7 +102,7 @@ namespace ValviNix.BBS.Controls.Admin
 
             string[] ExtendID=Request.Form["ExtendID"].Split(',');
 			string[] ExtendOrders=Request.Form["ExtendOrders"].Split(',');
-            ValviNixExtends.Extend_Orders(currentExtend.ExtendID,ExtendID,ExtendOrders);
+            ValviNixExtends.Extend_Orders(currentExtend.ClassOrders,ExtendID,ExtendOrders);
 			ExtendID=null;
 			ExtendOrders=null;
             Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=设置论坛功能扩展组件N级分类成功。");		

@@ -25,7 +25,7 @@ namespace ValviNix.BBS.Controls.Admin
 		#endregion
 
 		#region 私有变量声明部分
-		private string skinFileName = "ValviNix_UserClass.aspx";
+		private string skinFileName = "ValviNix_UserClass.ascx";
 		private HttpRequest Request = HttpContext.Current.Request;
 		private HttpResponse Response = HttpContext.Current.Response;
 		private string controlName = "ValviNixUserClassList";

@@ -52,11 +52,11 @@ namespace ValviNix.BBS.Data.Admin
 			}
 			objDataReader.Close();
 									
-			// A result of zero starts the ordering at 1. Any other value is moved one past the
-			// value that was read.
+			// A result of zero starts the ordering at 1. A top-level entry is moved one past the
+			// highest value; a child keeps its parent's, as Class_Orders and Extend_Orders expect.
 			if(valvinixExtend.ClassOrders==0){
 				valvinixExtend.ClassOrders = 1;
-			}else{
+			}else if(valvinixExtend.ParentID==0){
 				valvinixExtend.ClassOrders += 1;
 			}
 

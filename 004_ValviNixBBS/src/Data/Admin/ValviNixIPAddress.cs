@@ -34,6 +34,8 @@ namespace ValviNix.BBS.Data.Admin
 			ip.EndIP = Convert.ToString(dr[1]);
 			ip.Country = Convert.ToString(dr[2]);
 			ip.City = Convert.ToString(dr[3]);
+			ip.BeginIPNum = Convert.ToDouble(dr[4]);
+			ip.EndIPNum = Convert.ToDouble(dr[5]);
 			return ip;
 		}
 
@@ -44,7 +46,7 @@ namespace ValviNix.BBS.Data.Admin
 		{
 			Components.ValviNixIPAddress ip = null;
 			OleDbDataReader dr = ExecuteReader(new OleDbParameter[] { MakeInParam("@BeginIP", AdminLog.Plain(beginIP)), MakeInParam("@EndIP", AdminLog.Plain(endIP)) },
-				"Select BeginIP,EndIP,Country,City From ValviNixIPAddress Where BeginIP=@BeginIP And EndIP=@EndIP");
+				"Select BeginIP,EndIP,Country,City,BeginIPNum,EndIPNum From ValviNixIPAddress Where BeginIP=@BeginIP And EndIP=@EndIP");
 			if (dr.Read()) ip = Read(dr);
 			dr.Close();
 			return ip;
@@ -133,7 +135,7 @@ namespace ValviNix.BBS.Data.Admin
 			Components.ValviNixCollection list = new Components.ValviNixCollection();
 			int first = (currentPage < 1 ? 0 : currentPage - 1) * pageSize, row = 0;
 			OleDbDataReader dr = ExecuteReader((OleDbParameter[])param.ToArray(typeof(OleDbParameter)),
-				"Select BeginIP,EndIP,Country,City From ValviNixIPAddress" + (where == "" ? "" : " Where " + where.Substring(5)) + " Order By BeginIPNum");
+				"Select BeginIP,EndIP,Country,City,BeginIPNum,EndIPNum From ValviNixIPAddress" + (where == "" ? "" : " Where " + where.Substring(5)) + " Order By BeginIPNum");
 			while (dr.Read())
 			{
 				if (row >= first && row < first + pageSize) list.Add(Read(dr));

@@ -270,7 +270,7 @@ namespace ValviNix.BBS.Data.Admin
 			ValviNixUserGrade userGrade=null;
 
 			System.Collections.ArrayList al=new System.Collections.ArrayList();
-			string SqlStr="Select UserGroupID,UserGradeName,UserGradePic,LeastPost,ParentID,UserGroupName From ValviNixUserGroups Order By ParentID,UserGroupID,LeastPost Desc";
+			string SqlStr="Select UserGroupID,UserGradeName,UserGradePic,LeastPost,ParentID,UserGroupName,UserGroupPic,IsShow From ValviNixUserGroups Order By ParentID,UserGroupID,LeastPost Desc";
 			IDataReader dr=ExecuteReader(SqlStr);
 			while(dr.Read())
 			{
@@ -281,6 +281,8 @@ namespace ValviNix.BBS.Data.Admin
 				userGrade.LeastPost=dr.GetInt32(3);
 				userGrade.ParentID=dr.GetInt32(4);
 				userGrade.UserGroupName=dr.GetString(5);
+				userGrade.UserGroupPic=dr.GetString(6);
+				userGrade.IsShow=dr.GetByte(7);
 				al.Add(userGrade);
 			}
 			dr.Close();
@@ -313,24 +315,25 @@ namespace ValviNix.BBS.Data.Admin
 			return true;
 		}
 		/// <summary>
-		/// The arrays are parallel to userGroupID. Only the first seven rows update name and
-		/// picture. Rows from index 7 on also set LeastPost and ParentID, taken from leastPost and
-		/// parentID at index i-7. Those two arrays must therefore hold userGroupID.Length-7
-		/// entries, or the loop throws IndexOutOfRangeException. A non-numeric entry makes
-		/// int.Parse throw and stops the loop, leaving the earlier rows already written.
+		/// The arrays are parallel to userGroupID. The group rows come first and post no LeastPost
+		/// or ParentID, so they update only name and picture. The grade rows after them also set
+		/// LeastPost and ParentID, taken from leastPost and parentID at index i-groups. A
+		/// non-numeric entry makes int.Parse throw and stops the loop, leaving the earlier rows
+		/// already written.
 		/// </summary>
 		public void Grade_Save(string[] userGroupID,string[] userGradeName,string[] leastPost,string[] userGradePic,string[] parentID)
 		{
 			string SqlStr="";
+			int groups=userGroupID.Length-leastPost.Length;
 			for(int i=0;i<userGroupID.Length;i++)
 			{
-				if(i<7)
+				if(i<groups)
 				{
 					SqlStr="Update ValviNixUserGroups Set UserGradeName='"+SafeSql(userGradeName[i])+"',UserGradePic='"+SafeSql(userGradePic[i])+"' Where UserGroupID="+int.Parse(userGroupID[i]);
 				}
 				else
 				{
-					SqlStr="Update ValviNixUserGroups Set UserGradeName='"+SafeSql(userGradeName[i])+"',UserGradePic='"+SafeSql(userGradePic[i])+"',LeastPost="+int.Parse(leastPost[i-7])+",ParentID="+int.Parse(parentID[i-7])+" Where UserGroupID="+int.Parse(userGroupID[i]);
+					SqlStr="Update ValviNixUserGroups Set UserGradeName='"+SafeSql(userGradeName[i])+"',UserGradePic='"+SafeSql(userGradePic[i])+"',LeastPost="+int.Parse(leastPost[i-groups])+",ParentID="+int.Parse(parentID[i-groups])+" Where UserGroupID="+int.Parse(userGroupID[i]);
 				}
 				ExecuteNonQuery(SqlStr);
 			}
