@@ -28,7 +28,7 @@ namespace ValviNix.Tests
 		}
 
 		/// <summary>A front member made from the admin's row (password admin), last seen long ago.</summary>
-		static void Member(string name, int group = 4)
+		internal static void Member(string name, int group = 4)
 		{
 			Site.Sql("create temp table t as select * from ValviNixUser where UserID=1; update t set UserID=null, UserName='" + name + "', UserGroupID=" + group
 				+ ", UserEmail='" + name + "@example.com', UserGroup='注册用户', UserMoney=0, UserSmsList='0|0|" + name + "', UserLastLogin='2024-01-01 00:00:00'; insert into ValviNixUser select * from t;");

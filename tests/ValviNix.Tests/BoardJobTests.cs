@@ -241,19 +241,19 @@ namespace ValviNix.Tests
 
 		// ---------------------------------------------------------------- helpers
 
-		static Site Member()
+		internal static Site Member()
 		{
 			var site = new Site();
 			Assert.Contains("登陆成功", site.LogIn());
 			return site;
 		}
 
-		static string Unique(string prefix)
+		internal static string Unique(string prefix)
 		{
 			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 		}
 
-		static int TopicID(string title)
+		internal static int TopicID(string title)
 		{
 			return int.Parse(Site.Sql("select TopicID from ValviNixTopic where Title='" + title.Replace("'", "''") + "'"));
 		}
@@ -279,7 +279,7 @@ namespace ValviNix.Tests
 		}
 
 		/// <summary>Sends a file through the upload frame (ValviNixPostUpLoad.aspx) as a browser would, and answers the frame.</summary>
-		static string Upload(Site site, string fileName, byte[] data)
+		internal static string Upload(Site site, string fileName, byte[] data)
 		{
 			string page = "ValviNixPostUpLoad.aspx?ForumID=2";
 			string html = site.Text(page);

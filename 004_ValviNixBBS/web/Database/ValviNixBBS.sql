@@ -259,7 +259,7 @@ INSERT INTO ValviNixMenu (MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrder
 (19,14,'更新版面数据','ValviNix_Update.aspx?Action=Update',4,5,13,0,0,'200|300'),
 (20,14,'更新全部版面数据','ValviNix_Update.aspx?Action=Default',4,6,13,0,0,'200|300'),
 (21,14,'版面权限','ValviNix_ForumPermission.aspx',4,7,14,1,0,'200|300'),
-(22,14,'批量管理帖子','ValviNix_Post.aspx',4,8,15,1,0,'200|300'),
+(22,14,'批量管理帖子','ValviNix_Post.aspx?ActionType=Delete',4,8,15,1,0,'200|300'),
 (23,14,'回收站','ValviNix_Recycle.aspx',4,9,16,1,0,'200|300'),
 (24,14,'附件管理','ValviNix_UpLoadFile.aspx',4,10,17,1,0,'200|300'),
 (25,14,'头像管理','ValviNix_UpUserFace.aspx',4,11,18,1,0,'200|300'),
@@ -286,6 +286,10 @@ INSERT INTO ValviNixMenu (MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrder
 (46,41,'数据表管理','ValviNix_Data.aspx?Action=Set',10,5,44,1,0,'200|300'),
 (47,41,'空间占用','ValviNix_Data.aspx?Action=SpaceSize',10,6,45,1,0,'200|300'),
 (48,41,'数据转移','ValviNix_DataMove.aspx',10,7,46,1,0,'200|300');
+-- ValviNix_Post.aspx shows its controls only with ?ActionType=Delete|Move (the link above); the rights check looks
+-- the page up by its bare name, in this hidden row.
+INSERT INTO ValviNixMenu (ParentID,MenuName,MenuUrl,ClassOrders,MenuOrders,MenuKey,IsShow,ShowMode,MenuSetting) VALUES
+(14,'批量管理帖子','ValviNix_Post.aspx',4,8,15,0,0,'200|300');
 
 INSERT INTO ValviNixAdmin (AdminID,AdminName,AdminPassword,AdminFlag,FrontUser,EnableMulti,LastActiveTime,IsLocked,LoginNum,LastLogin,AdminLastIP) VALUES
 (1,'admin','21232f297a57a5a743894a0e4a801fc3','1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,20,21,22,23,24,25,26,30,31,32,33,34,35,40,41,42,43,44,45,46','admin',1,'2024-01-01 00:00:00',0,0,'2024-01-01 00:00:00','127.0.0.1');

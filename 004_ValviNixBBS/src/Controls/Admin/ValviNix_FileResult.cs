@@ -209,8 +209,9 @@ namespace ValviNix.BBS.Controls.Admin
 			myFile=null;
 			if(fileName!=null)
 			{
+				// The upload folder is relative to the forum root, one level above admin/.
 				for(int i=0;i<fileName.Length;i++)
-					DeleteFile(Globals.Globals.ValviNixBBSInfo[50,1] + fileName[i]);
+					DeleteFile("../" + Globals.Globals.ValviNixBBSInfo[50,1] + fileName[i]);
 			}
 			Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=删除论坛附件成功。");
 		}

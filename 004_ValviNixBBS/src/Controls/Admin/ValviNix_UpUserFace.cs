@@ -261,8 +261,8 @@ namespace ValviNix.BBS.Controls.Admin
 			foreach (System.IO.FileInfo fileInfo in dir.GetFiles())
 			{
 				// A file is kept only when digits come before the first underscore, that number
-				// names an existing user, and that user's stored picture equals this file name in
-				// lower case. Every other file is deleted.
+				// names an existing user, and that user's stored picture is this file (names
+				// compared in lower case). Every other file is deleted.
 				if (fileInfo.Name.IndexOf("_") > 0)
 				{
 					string[] strSplit = fileInfo.Name.Split('_');
@@ -281,9 +281,9 @@ namespace ValviNix.BBS.Controls.Admin
 							fileCount++;
 							continue;
 						}
-						// The file name is lowered but the stored value is not, so a stored name
-						// with capital letters never matches and its file is deleted.
-						if (User.CheckUserFace(int.Parse(strSplit[0])) != fileInfo.Name.ToLower())
+						// The stored picture is a path such as "UpLoadFace/12_x.jpg" (lowered by
+						// CheckUserFace), so its file name part is compared with this file's name.
+						if (Path.GetFileName(User.CheckUserFace(int.Parse(strSplit[0]))) != fileInfo.Name.ToLower())
 						{
 							fileInfo.Delete();
 							fileCount++;

@@ -89,7 +89,7 @@ namespace ValviNix.BBS.Data.Admin
 				//现在要更新上级论坛中统计数目的内容了
 				if(forumDepth>0)
 				{
-					sSQL="Update ValviNixForum Set ForumChild=ForumChild-"+forumChild+" Where ForumID="+parentID;
+					sSQL="Update ValviNixForum Set ForumChild=ForumChild-"+(forumChild+1)+" Where ForumID="+parentID;
 					ExecuteNonQuery(sSQL);
 					topicNum=0;
 					while(topicNum<forumDepth)
@@ -100,7 +100,7 @@ namespace ValviNix.BBS.Data.Admin
 						// updates are aimed at ForumID 0.
 						if(obj==null || obj.ToString()=="" || ValviNix.Config.Config.ValviNixIsInteger(obj.ToString())==false) parentID=0;
 						else parentID=(int)obj;
-						sSQL="Update ValviNixForum Set ForumChild=ForumChild-"+forumChild+" Where ForumID="+parentID;
+						sSQL="Update ValviNixForum Set ForumChild=ForumChild-"+(forumChild+1)+" Where ForumID="+parentID;
 						ExecuteNonQuery(sSQL);
 						topicNum++;
 					}
@@ -148,8 +148,8 @@ namespace ValviNix.BBS.Data.Admin
 					else todayPost=dr.GetInt32(2);
 				}
 				dr.Close();
-				//删除原论坛
-				sSQL="Delete From ValviNixForum Where ForumID="+oldForumID;
+				//删除原论坛及其下级（它们的帖子已经并入目标论坛）
+				sSQL="Delete From ValviNixForum Where ForumID In ("+forumIDStr+")";
 				ExecuteNonQuery(sSQL);
 
 				//将统计的结果送给上级论坛。

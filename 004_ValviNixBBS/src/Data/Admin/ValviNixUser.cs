@@ -38,7 +38,7 @@ namespace ValviNix.BBS.Data.Admin
 		/// <param name="userID">用户ID</param>
 		public string CheckUserFace(int userID)
 		{
-			string sqlQuery="Select UserFace ValviNixUser Where UserID="+userID;
+			string sqlQuery="Select UserFace From ValviNixUser Where UserID="+userID;
 			object obj=this.ExecuteScalar(sqlQuery);
 			if(obj==null || obj.ToString()=="")
 			{   return String.Empty;  }

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<h3>附件管理 <a href="ValviNix_UpLoadFile.aspx">搜索附件</a> | <asp:HyperLink id="HYAll" Text="全部附件" runat="server" /> | <asp:HyperLink id="HY24H" Text="24小时内" runat="server" /> | <asp:HyperLink id="HY1Month" Text="本月" runat="server" /> | <asp:HyperLink id="HY3Month" Text="三个月内" runat="server" /> | <asp:HyperLink id="HYDown100" Text="下载最多" runat="server" /> | <asp:HyperLink id="HYView100" Text="浏览最多" runat="server" /></h3>
