@@ -301,6 +301,8 @@ namespace ValviNix.Tests
 		{
 			var poster = Member(out string p);
 			Topic(poster, "ranked " + p);
+			// Other tests' members post too: lift the poster's count above any of theirs for the Top 20.
+			Site.Sql("update ValviNixUser set UserPostNum=UserPostNum+99999 where UserName='" + p + "'");
 			Member(out string r);
 			Site.Sql("update ValviNixUser set UserMoney=99999 where UserName='" + r + "'");
 			Member(out string n);
