@@ -279,7 +279,7 @@ namespace ValviNix.BBS.Controls
 			{
 				ValviNixSms ValvinixSms=new ValviNixSms();
 				ValvinixSms.Author=Config.Config.CheckStr(Config.Config.ValviNixCutStr(Globals.Globals.ValviNixBBSInfo[0,0],23));
-				if(valvinixTopic!=null)
+				if(valvinixPost==null)
 					ValvinixSms.Incept=valvinixTopic.UserName;
 				else
 					ValvinixSms.Incept=valvinixPost.UserName;

@@ -100,20 +100,20 @@ namespace ValviNix.BBS.Controls
 				TableName = "ValviNixTopic";
 			else 
 			{
-				// The table name is lowercased and quotes are removed. Only "hdlabtopic" or
-				// "valvinix" followed by an integer is kept, e.g. "ValviNix3" becomes "valvinix3".
+				// The table name is lowercased and quotes are removed. Only "valvinixtopic" or
+				// "valvinixbbs" followed by an integer is kept, e.g. "ValviNixBBS1" becomes "valvinixbbs1".
 				// Anything else falls back to ValviNixTopic.
 				TableName = Request.QueryString["TableName"].ToLower();
 				TableName = TableName.Replace("'","");
-				if(TableName != "hdlabtopic")
+				if(TableName != "valvinixtopic")
 				{
 					if(TableName.Length < 6) 
 						TableName = "ValviNixTopic";
-					else if(!TableName.StartsWith("valvinix")) 
+					else if(!TableName.StartsWith("valvinixbbs")) 
 						TableName = "ValviNixTopic";
 					else
 					{
-						string id = TableName.Replace("valvinix","");
+						string id = TableName.Replace("valvinixbbs","");
 						if(!Config.Config.ValviNixIsInteger(id))  TableName = "ValviNixTopic";
 					}
 				}
@@ -150,15 +150,15 @@ namespace ValviNix.BBS.Controls
 			{
 				TableName = Request.QueryString["TableName"].ToLower();
 				TableName = TableName.Replace("'","");
-				if(TableName != "hdlabtopic")
+				if(TableName != "valvinixtopic")
 				{
 					if(TableName.Length < 6) 
 						TableName = "ValviNixTopic";
-					else if(!TableName.StartsWith("valvinix")) 
+					else if(!TableName.StartsWith("valvinixbbs")) 
 						TableName = "ValviNixTopic";
 					else
 					{
-						string id = TableName.Replace("valvinix","");
+						string id = TableName.Replace("valvinixbbs","");
 						if(!Config.Config.ValviNixIsInteger(id))  TableName = "ValviNixTopic";
 					}
 				}

@@ -88,8 +88,8 @@ namespace ValviNix.BBS.Controls
 				HYMaster.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=7";
 				HYLock3.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=8";
 				HYLock.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=9";
-				HYUnitUser.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=12";
-				HYSpecilUser.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=11";
+				HYUnitUser.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=11";
+				HYSpecilUser.NavigateUrl = _FilePath + "ValviNixManager.aspx?Action=UserSearch&SearchType=10";
 
 				// The link whose SearchType equals the current query value is shown in red. An
 				// unknown or missing type leaves every link in its default colour.
@@ -123,10 +123,10 @@ namespace ValviNix.BBS.Controls
 					case "9":
 						HYLock.ForeColor = System.Drawing.Color.Red;
 						break;
-					case "12":
+					case "11":
 						HYUnitUser.ForeColor = System.Drawing.Color.Red;
 						break;
-					case "11":
+					case "10":
 						HYSpecilUser.ForeColor = System.Drawing.Color.Red;
 						break;
 					default:  

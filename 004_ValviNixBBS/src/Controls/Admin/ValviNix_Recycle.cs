@@ -103,24 +103,24 @@ namespace ValviNix.BBS.Controls.Admin
 				else
 				{
 					// The name is lowercased first, so the checks below compare against lowercase
-					// literals. Only "hdlabtopic", or "valvinix" followed by text that
-					// ValviNixIsInteger accepts, is kept. For example "ValviNix2" becomes
-					// "valvinix2". Anything else falls back to "ValviNixTopic".
+					// literals. Only "valvinixtopic", or "valvinixbbs" followed by text that
+					// ValviNixIsInteger accepts, is kept. For example "ValviNixBBS2" becomes
+					// "valvinixbbs2". Anything else falls back to "ValviNixTopic".
 					ValviNixName=Request.QueryString["TableName"].ToLower();
 					ValviNixName=ValviNixName.Replace("'","");
-					if(ValviNixName!="hdlabtopic")
+					if(ValviNixName!="valvinixtopic")
 					{
 						if(ValviNixName.Length<6)
 							ValviNixName="ValviNixTopic";
 						else
 						{
-							if(!(ValviNixName.StartsWith("valvinix")))
+							if(!(ValviNixName.StartsWith("valvinixbbs")))
 								ValviNixName="ValviNixTopic";
 							else
 							{
-								// Replace removes every occurrence of "valvinix", not just the
+								// Replace removes every occurrence of "valvinixbbs", not just the
 								// leading one.
-								string Temp=ValviNixName.Replace("valvinix","");
+								string Temp=ValviNixName.Replace("valvinixbbs","");
 								if(!Config.Config.ValviNixIsInteger(Temp))
 									ValviNixName="ValviNixTopic";
 							}
@@ -139,7 +139,7 @@ namespace ValviNix.BBS.Controls.Admin
 				MyValviNixSplitPage.CurrentPage=currentPage;
 				MyValviNixSplitPage.PageSize=int.Parse(ValviNix.BBS.Globals.Globals.ValviNixBBSInfo[32,1]);
 				MyValviNixSplitPage.TotalRec=topics.TopicCount;
-				MyValviNixSplitPage.FileUrl="ValviNixRecycle.aspx?TableName="+ValviNixName;
+				MyValviNixSplitPage.FileUrl="ValviNix_Recycle.aspx?TableName="+ValviNixName;
 			}
 		#endregion
 
@@ -156,17 +156,17 @@ namespace ValviNix.BBS.Controls.Admin
 			{
 				ValviNixName=Request.QueryString["TableName"].ToLower();
 				ValviNixName=ValviNixName.Replace("'","");
-				if(ValviNixName!="hdlabtopic")
+				if(ValviNixName!="valvinixtopic")
 				{
 					if(ValviNixName.Length<6)
 						ValviNixName="ValviNixTopic";
 					else
 					{
-						if(!(ValviNixName.StartsWith("valvinix")))
+						if(!(ValviNixName.StartsWith("valvinixbbs")))
 							ValviNixName="ValviNixTopic";
 						else
 						{
-							string Temp=ValviNixName.Replace("valvinix","");
+							string Temp=ValviNixName.Replace("valvinixbbs","");
 							if(!Config.Config.ValviNixIsInteger(Temp))
 								ValviNixName="ValviNixTopic";
 						}
@@ -203,17 +203,17 @@ namespace ValviNix.BBS.Controls.Admin
 			{
 				ValviNixName=Request.QueryString["TableName"].ToLower();
 				ValviNixName=ValviNixName.Replace("'","");
-				if(ValviNixName!="hdlabtopic")
+				if(ValviNixName!="valvinixtopic")
 				{
 					if(ValviNixName.Length<6)
 						ValviNixName="ValviNixTopic";
 					else
 					{
-						if(!(ValviNixName.StartsWith("valvinix")))
+						if(!(ValviNixName.StartsWith("valvinixbbs")))
 							ValviNixName="ValviNixTopic";
 						else
 						{
-							string Temp=ValviNixName.Replace("valvinix","");
+							string Temp=ValviNixName.Replace("valvinixbbs","");
 							if(!Config.Config.ValviNixIsInteger(Temp))
 								ValviNixName="ValviNixTopic";
 						}

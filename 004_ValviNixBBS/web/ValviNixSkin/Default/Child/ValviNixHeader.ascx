@@ -6,3 +6,4 @@ document.onclick = function (e) { var m = document.getElementById('popmenu'); if
 </script>
 <div id="popmenu" style="display:none;position:absolute;background:#fff;border:1px solid #999;"></div>
 <h2><%= ValviNix.BBS.Globals.ValviNixSkin.GetTitle(" - ") %></h2>
+<div><%= ValviNix.BBS.Globals.ValviNixSkin.GetBanner() %></div>

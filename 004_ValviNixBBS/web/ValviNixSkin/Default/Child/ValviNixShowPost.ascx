@@ -7,6 +7,8 @@
 | <a href="ValviNixPost.aspx?ForumID=<%= forumID %>">发表新帖</a> | <a href="ValviNixVote.aspx?ForumID=<%= forumID %>">发起投票</a>
 | <a href="ValviNixFavList.aspx?Action=Add&amp;ForumID=<%= forumID %>&amp;TopicID=<%= topicID %>">收藏本帖</a>
 | <a href="ValviNixTopicList.aspx?ForumID=<%= forumID %>">返回版面</a></div>
+<div class="box">管理：<% foreach (string a in "TopicMode|专题,MoveTopic|移动,Repair|修复,LockTopic|锁定,UnLockTopic|解锁,UpGrade|提升,DelTopic|删除,TopTopic|固顶,AwardTopic|奖励,Punish|惩罚".Split(',')) { %>
+[<a href="ValviNixPostings.aspx?Action=<%= a.Split('|')[0] %>&amp;ForumID=<%= forumID %>&amp;TopicID=<%= topicID %>"><%= a.Split('|')[1] %></a>]<% } %></div>
 <ValviNix:ValviNixShowVote id="MyValviNixShowVote" runat="server" />
 <asp:Literal id="ShowTreeList" runat="server" />
 <asp:Repeater id="ValviNixShowPost" runat="server"><ItemTemplate>

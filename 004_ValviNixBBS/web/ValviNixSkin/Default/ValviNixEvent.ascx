@@ -1,0 +1,5 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="ValviNix" Namespace="ValviNix.BBS.Controls" Assembly="ValviNix.BBS" %>
+<!-- #include file="Chrome.inc" -->
+<ValviNix:ValviNixEvent runat="server" />
+<ValviNix:ValviNixFooter runat="server" />
