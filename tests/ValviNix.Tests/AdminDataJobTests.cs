@@ -174,10 +174,10 @@ namespace ValviNix.Tests
 			site.Post("admin/ValviNix_ExecuteSql.aspx", "Submit_File", "ExecuteFile", "/DataBackUp/" + file);
 			Assert.Contains("MessageType=1&Messages=运行服务器上的脚本[/DataBackUp/" + file + "]成功。", Message(site));
 
-			Upload(site, "local.sql", Encoding.UTF8.GetBytes("Insert Into " + table + " Values ('本地');"));
+			site.Upload("admin/ValviNix_ExecuteSql.aspx", "local.sql", Encoding.UTF8.GetBytes("Insert Into " + table + " Values ('本地');"), "Submit_Local");
 			Assert.Contains("MessageType=1&Messages=运行客户端的脚本[local.sql]成功。", Message(site));
 			Assert.Equal("file|本地", Site.Sql("select group_concat(Note,'|') from " + table));
-			Upload(site, "", new byte[0]);
+			site.Upload("admin/ValviNix_ExecuteSql.aspx", "", new byte[0], "Submit_Local");
 			Assert.Contains("MessageType=0&Messages=请选择要运行的本地Sql文件。", Message(site));
 			Site.Sql("drop table " + table);
 		}
@@ -212,38 +212,5 @@ namespace ValviNix.Tests
 			Assert.Contains("您没有查看本页的权限", Message(site));
 		}
 
-		/// <summary>Posts the SQL page's upload form as a browser would (multipart), with the local file given
-		/// (an empty name: none chosen), and follows the answer.</summary>
-		static void Upload(Site site, string fileName, byte[] data)
-		{
-			string page = "admin/ValviNix_ExecuteSql.aspx";
-			string html = site.Text(page);
-			string boundary = "----b" + Guid.NewGuid().ToString("N");
-			var body = new MemoryStream();
-			Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
-			Action<string, string> field = (n, v) => write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + HttpUtility.HtmlDecode(n) + "\"\r\n\r\n" + HttpUtility.HtmlDecode(v) + "\r\n");
-			foreach (Match input in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\""))
-				field(input.Groups[1].Value, input.Groups[2].Value);
-			Match submit = Regex.Match(html, "<input type=\"submit\" name=\"([^\"]*Submit_Local)\" value=\"([^\"]*)\"");
-			field(submit.Groups[1].Value, submit.Groups[2].Value);
-			string file = Regex.Match(html, "<input name=\"([^\"]*ExecuteLocal)\"[^>]*type=\"file\"").Groups[1].Value;
-			write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + file + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-			body.Write(data, 0, data.Length);
-			write("\r\n--" + boundary + "--\r\n");
-
-			var request = (HttpWebRequest)WebRequest.Create(Site.Url + page);
-			request.CookieContainer = site.Cookies;
-			request.UserAgent = site.UserAgent;
-			request.Method = "POST";
-			request.ContentType = "multipart/form-data; boundary=" + boundary;
-			request.AllowAutoRedirect = false;
-			byte[] bytes = body.ToArray();
-			using (var stream = request.GetRequestStream()) stream.Write(bytes, 0, bytes.Length);
-			using (var response = (HttpWebResponse)request.GetResponse())
-			{
-				string location = Encoding.UTF8.GetString(Encoding.GetEncoding("ISO-8859-1").GetBytes(response.Headers["Location"]));
-				site.Text(new Uri(response.ResponseUri, location).ToString());
-			}
-		}
 	}
 }

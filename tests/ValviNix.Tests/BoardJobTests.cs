@@ -278,29 +278,10 @@ namespace ValviNix.Tests
 			return Regex.Match(html, "<input type=\"submit\" name=\"([^\"]*)\" value=\"投 票\"").Groups[1].Value;
 		}
 
-		/// <summary>Sends a file through the upload frame (ValviNixPostUpLoad.aspx) as a browser would, and answers the frame.</summary>
+		/// <summary>Sends a file through the upload frame (ValviNixPostUpLoad.aspx) and answers the frame.</summary>
 		internal static string Upload(Site site, string fileName, byte[] data)
 		{
-			string page = "ValviNixPostUpLoad.aspx?ForumID=2";
-			string html = site.Text(page);
-			string boundary = "----b" + Guid.NewGuid().ToString("N");
-			var body = new MemoryStream();
-			Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
-			foreach (Match input in Regex.Matches(html, "<input[^>]*type=\"(hidden|submit)\"[^>]*name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\""))
-				write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + HttpUtility.HtmlDecode(input.Groups[2].Value) + "\"\r\n\r\n" + HttpUtility.HtmlDecode(input.Groups[3].Value) + "\r\n");
-			string file = Regex.Match(html, "<input[^>]*name=\"([^\"]*)\"[^>]*type=\"file\"").Groups[1].Value;
-			write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + file + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-			body.Write(data, 0, data.Length);
-			write("\r\n--" + boundary + "--\r\n");
-
-			var request = (HttpWebRequest)WebRequest.Create(Site.Url + page);
-			request.CookieContainer = site.Cookies;
-			request.UserAgent = site.UserAgent;
-			request.Method = "POST";
-			request.ContentType = "multipart/form-data; boundary=" + boundary;
-			byte[] bytes = body.ToArray();
-			using (var stream = request.GetRequestStream()) stream.Write(bytes, 0, bytes.Length);
-			return Encoding.UTF8.GetString(Site.Body((HttpWebResponse)request.GetResponse()));
+			return site.Upload("ValviNixPostUpLoad.aspx?ForumID=2", fileName, data);
 		}
 	}
 }

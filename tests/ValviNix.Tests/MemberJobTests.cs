@@ -35,27 +35,6 @@ namespace ValviNix.Tests
 			return Directory.GetFiles(MailDir).OrderBy(f => f).Select(File.ReadAllText).LastOrDefault(m => m.StartsWith("To:") && m.Split('\n')[0].Contains("<" + email + ">"));
 		}
 
-		/// <summary>Sends a file through the avatar frame (ValviNixUpFace.aspx) as a multipart form, as a browser would.</summary>
-		static string UpLoadFace(Site site, string fileName, byte[] content)
-		{
-			string html = site.Text("ValviNixUpFace.aspx"), boundary = "----" + Guid.NewGuid().ToString("N");
-			var body = new MemoryStream();
-			Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
-			foreach (Match input in Regex.Matches(html, "<input[^>]*type=\"(hidden|submit)\"[^>]*>"))
-				write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value + "\"\r\n\r\n"
-					+ System.Web.HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value) + "\r\n");
-			write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + Regex.Match(html, "<input name=\"([^\"]*)\" type=\"file\"").Groups[1].Value
-				+ "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-			body.Write(content, 0, content.Length);
-			write("\r\n--" + boundary + "--\r\n");
-			var request = (HttpWebRequest)WebRequest.Create(Site.Url + "ValviNixUpFace.aspx");
-			request.CookieContainer = site.Cookies;
-			request.Method = "POST";
-			request.ContentType = "multipart/form-data; boundary=" + boundary;
-			using (var stream = request.GetRequestStream()) body.WriteTo(stream);
-			return Encoding.UTF8.GetString(Site.Body((HttpWebResponse)request.GetResponse()));
-		}
-
 		static byte[] Png()
 		{
 			using (var bitmap = new System.Drawing.Bitmap(40, 40))
@@ -230,7 +209,7 @@ namespace ValviNix.Tests
 			var site = new Site();
 			Register(site, "faceful");
 			string id = Site.Sql("select UserID from ValviNixUser where UserName='faceful'");
-			string html = UpLoadFace(site, "me.png", Png());
+			string html = site.Upload("ValviNixUpFace.aspx", "me.png", Png());
 			Assert.Contains("上传头像成功", html);
 			string face = Regex.Match(html, "parent.AddFace\\('(UpLoadFace/" + id + "_[0-9]+\\.png)'\\)").Groups[1].Value;
 			Assert.True(File.Exists(Path.Combine(Site.Root, face)), face);
@@ -246,7 +225,7 @@ namespace ValviNix.Tests
 		{
 			var site = new Site();
 			Register(site, "noface" + fileName.Length);
-			string html = UpLoadFace(site, fileName, fileName == "empty.png" ? new byte[0] : Encoding.ASCII.GetBytes("MZ not a picture"));
+			string html = site.Upload("ValviNixUpFace.aspx", fileName, fileName == "empty.png" ? new byte[0] : Encoding.ASCII.GetBytes("MZ not a picture"));
 			Assert.Contains("上传的文件格式不正确", html);
 			Assert.DoesNotContain("AddFace", html);
 		}

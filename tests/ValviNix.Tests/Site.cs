@@ -20,7 +20,7 @@ namespace ValviNix.Tests
 		/// <summary>Where the last request ended, after redirects.</summary>
 		public string LastUrl;
 
-		public HttpWebResponse Get(string page, byte[] form = null)
+		public HttpWebResponse Get(string page, byte[] form = null, string contentType = "application/x-www-form-urlencoded")
 		{
 			var request = (HttpWebRequest)WebRequest.Create(page.StartsWith("http") ? page : Url + page);
 			request.CookieContainer = Cookies;
@@ -29,7 +29,7 @@ namespace ValviNix.Tests
 			if (form != null)
 			{
 				request.Method = "POST";
-				request.ContentType = "application/x-www-form-urlencoded";
+				request.ContentType = contentType;
 				using (var stream = request.GetRequestStream()) stream.Write(form, 0, form.Length);
 			}
 			request.AllowAutoRedirect = false;
@@ -83,6 +83,26 @@ namespace ValviNix.Tests
 			string action = HttpUtility.HtmlDecode(Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
 			string body = string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value)));
 			return Encoding.UTF8.GetString(Body(Get(new Uri(new Uri(LastUrl), action).ToString(), Encoding.ASCII.GetBytes(body))));
+		}
+
+		/// <summary>Sends a file through the page's form as a browser would (multipart: its hidden fields, its submit
+		/// button(s) — only the one whose name ends in button when given — and the file) and answers where it ends.</summary>
+		public string Upload(string page, string fileName, byte[] data, string button = null)
+		{
+			string html = Text(page), boundary = "----b" + Guid.NewGuid().ToString("N");
+			var body = new MemoryStream();
+			Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
+			foreach (Match input in Regex.Matches(html, "<input[^>]*type=\"(hidden|submit)\"[^>]*>"))
+			{
+				string name = Attribute(input.Value, "name");
+				if (name == null || (input.Groups[1].Value == "submit" && button != null && !name.EndsWith(button))) continue;
+				write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"\r\n\r\n" + (Attribute(input.Value, "value") ?? "") + "\r\n");
+			}
+			string file = Attribute(Regex.Match(html, "<input[^>]*type=\"file\"[^>]*>").Value, "name");
+			write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + file + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+			body.Write(data, 0, data.Length);
+			write("\r\n--" + boundary + "--\r\n");
+			return Encoding.UTF8.GetString(Body(Get(page, body.ToArray(), "multipart/form-data; boundary=" + boundary)));
 		}
 
 		public string LogIn(string name = "admin", string password = "admin")
