@@ -26,8 +26,8 @@ site_start() {
   fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:"$fcgi" > "$run/fastcgi.log" 2>&1 &
   echo $! > "$run/fastcgi.pid"
   nginx -c "$run/nginx.conf" -p "$run"
-  for _ in $(seq 1 60); do
-    curl -s -o /dev/null "http://127.0.0.1:$port/" && return 0
+  for _ in $(seq 1 60); do  # nginx answers 502 until the mono server is up: wait for the home page itself
+    curl -sf -o /dev/null --max-time 60 "http://127.0.0.1:$port/ValviNixBBS.aspx" && return 0
     sleep 1
   done
   echo "site did not answer on port $port" >&2

@@ -170,7 +170,7 @@ namespace ValviNix.Tests
 			string byName = Unique("带密码");
 			Write(guest, "ValviNixPost.aspx?ForumID=2", byName, "边登陆边发帖", "UserName", "admin", "UserPassword", "admin");
 			Assert.Equal("admin", Site.Sql("select UserName from ValviNixTopic where Title='" + byName + "'"));
-			Assert.Contains("没有找到你所需要的版面", guest.Text("ValviNixTopicList.aspx?ForumID=999"));
+			Assert.Contains("没有找到你所需要的版面", guest.Text("ValviNixTopicList.aspx?ForumID=99999"));
 			Assert.Contains("您要查找的主题在系统暂时不存在", guest.Text("ValviNixShowPost.aspx?ForumID=2&TopicID=999999"));
 		}
 
@@ -213,28 +213,28 @@ namespace ValviNix.Tests
 		[Fact]
 		public void ABoardThatAsksForTheVerificationCodeTakesOnlyTheRightOne()
 		{
-			// Board 90 is board 2 with setting 48 (verification code for posts) on; the boards are cached
+			// Board 9090 is board 2 with setting 48 (verification code for posts) on; the boards are cached
 			// until a post is saved, so a post in board 2 brings it in and, at the end, takes it out again.
 			var site = Member();
 			string[] setting = Site.Sql("select Forum_Setting from ValviNixForum where ForumID=2").Split(',');
 			setting[48] = "1";
 			Site.Sql("insert into ValviNixForum (ForumID,ForumName,ForumReadme,ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders,ForumChild,TotalPost,TotalTopic,TodayPost,LastPostInfo,LastDate,AreaTopList,SkinID,StyleID,ForumAds,Forum_Setting,Forum_UserSetting,ForumMaster,ForumUsers,ForumPic,CustomSetting)"
-				+ " select 90,'验证版面','',ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders+1,0,0,0,0,'$0$90$$0$0$2024-01-01 00:00:00$',LastDate,'',SkinID,StyleID,ForumAds,'" + string.Join(",", setting) + "',Forum_UserSetting,'','','','' from ValviNixForum where ForumID=2");
+				+ " select 9090,'验证版面','',ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders+1,0,0,0,0,'$0$9090$$0$0$2024-01-01 00:00:00$',LastDate,'',SkinID,StyleID,ForumAds,'" + string.Join(",", setting) + "',Forum_UserSetting,'','','','' from ValviNixForum where ForumID=2");
 			try
 			{
 				Write(site, "ValviNixPost.aspx?ForumID=2", Unique("刷新版面"), "让版面重新读取");
-				string form = "ValviNixPost.aspx?ForumID=90";
+				string form = "ValviNixPost.aspx?ForumID=9090";
 				Assert.Contains("src=\"/ValviNixGetCode.aspx\"", site.Text(form));
 				Assert.Contains("验证码错误", Write(site, form, Unique("错码"), "验证码不对", "InputCode", "zzzz"));
 
 				string code = Site.ReadCode(Site.Body(site.Get("ValviNixGetCode.aspx")));
 				string title = Unique("对码");
 				Assert.Contains("你可以选择以下操作", Write(site, form, title, "验证码对了", "InputCode", code));
-				Assert.Equal("90", Site.Sql("select ForumID from ValviNixTopic where Title='" + title + "'"));
+				Assert.Equal("9090", Site.Sql("select ForumID from ValviNixTopic where Title='" + title + "'"));
 			}
 			finally
 			{
-				Site.Sql("delete from ValviNixForum where ForumID=90");
+				Site.Sql("delete from ValviNixForum where ForumID=9090");
 				Write(site, "ValviNixPost.aspx?ForumID=2", Unique("刷新版面"), "让版面重新读取");
 			}
 		}

@@ -195,7 +195,7 @@ namespace ValviNix.Tests
 		[Theory]
 		[InlineData("ValviNixUserModify.aspx", "此页面要求登陆后操作")]
 		[InlineData("ValviNixShowUser.aspx?UserID=abc", "请指定正确的参数！")]
-		[InlineData("ValviNixShowUser.aspx?UserID=9999", "系统中暂时不存在你要查找的用户。")]
+		[InlineData("ValviNixShowUser.aspx?UserID=99999", "系统中暂时不存在你要查找的用户。")]
 		public void ProfilePagesRefuseGuestsAndUnknownMembers(string page, string message)
 		{
 			var site = new Site();

@@ -223,7 +223,7 @@ namespace ValviNix.Tests
 
 		[Theory]
 		[InlineData("ValviNixFavList.aspx?Action=Add&ForumID=2&TopicID=99999", "您要查找的主题在系统暂时不存在！")]
-		[InlineData("ValviNixFavList.aspx?Action=Add&ForumID=99&TopicID=TOPIC", "没有找到你所需要的版面。")]
+		[InlineData("ValviNixFavList.aspx?Action=Add&ForumID=99999&TopicID=TOPIC", "没有找到你所需要的版面。")]
 		[InlineData("ValviNixFavList.aspx?Action=Del&FavID=x", "请指定正确的参数！")]
 		[InlineData("ValviNixFavList.aspx?Action=Keep", "请指定正确的参数！")]
 		public void AFavouriteNeedsATopicInABoard(string page, string message)
