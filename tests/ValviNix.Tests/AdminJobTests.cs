@@ -122,6 +122,17 @@ namespace ValviNix.Tests
 		}
 
 		[Fact]
+		public void EachShownMenuEntryOpensItsPage()
+		{
+			var site = Admin();
+			foreach (Match entry in Regex.Matches(site.Text("admin/ValviNix_Index.aspx?Action=ValviNix_Left"), "<a href=\"(ValviNix_[^\"]*)\" target=\"main\">([^<]*)</a>"))
+			{
+				using (var response = site.Get("admin/" + HttpUtility.HtmlDecode(entry.Groups[1].Value)))
+					Assert.True(response.StatusCode == HttpStatusCode.OK && !site.LastUrl.Contains("MessageType=0"), entry.Groups[2].Value + ": " + Message(site));
+			}
+		}
+
+		[Fact]
 		public void AdminMessagesShowEachLineInTheSuccessOrErrorSkin()
 		{
 			var site = new Site();
@@ -262,15 +273,18 @@ namespace ValviNix.Tests
 		}
 
 		[Fact]
-		public void BadWordsAndForbiddenNamesAreSavedAndTheFrontRefusesSuchANewName()
+		public void BadWordsAreFilteredFromPostsAndForbiddenNamesRefusedAtTheFront()
 		{
 			var site = Admin();
 			try
 			{
-				site.Post("admin/ValviNix_BadWords.aspx", "Submit", "TxtBadWords", "darn=d**n", "TxtRegSplit", "管理员|版主|系统|坏人");
+				site.Post("admin/ValviNix_BadWords.aspx", "Submit", "TxtBadWords", "darn=d**n\rheck=h**k", "TxtRegSplit", "管理员|版主|系统|坏人");
 				Assert.Contains("设置论坛过滤字符成功。", Message(site));
-				Assert.Equal("darn,d**n", Site.Sql("select BBS_BadWords from ValviNixBBSInfo"));
-				Assert.Contains("darn=d**n</textarea>", site.Text("admin/ValviNix_BadWords.aspx"));
+				Assert.Equal("darn|heck,d**n|h**k", Site.Sql("select BBS_BadWords from ValviNixBBSInfo"));
+				Assert.Contains("darn=d**n\rheck=h**k</textarea>", site.Text("admin/ValviNix_BadWords.aspx"));
+				string title = BoardJobTests.Unique("darn ");
+				BoardJobTests.Write(BoardJobTests.Member(), "ValviNixPost.aspx?ForumID=2", title, "darn, the heck book is late");
+				Assert.Equal("d**n, the h**k book is late", Site.Sql("select Content from ValviNixBBS1 where Topic='" + title.Replace("darn", "d**n") + "'"));
 				var visitor = new Site();
 				visitor.Text("ValviNixCheckUser.aspx?UserName=" + HttpUtility.UrlEncode("大坏人") + "&UserEmail=good%40example.com");
 				Assert.Contains("您输入的用户名包含系统禁止注册字符。", Message(visitor));

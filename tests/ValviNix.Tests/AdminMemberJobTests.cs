@@ -70,6 +70,24 @@ namespace ValviNix.Tests
 		}
 
 		[Fact]
+		public void ADeletedGroupGoesWithItsGradesAndItsMembersBecomeRegisteredUsers()
+		{
+			var site = AdminJobTests.Admin();
+			string group = Unique("组"), member = NewMember("group");
+			site.Post("admin/ValviNix_UserGroup.aspx?ActionType=Add", "Submit", "UserGroupName", group, "UserGroupPic", "g.gif");
+			string id = Site.Sql("select UserGroupID from ValviNixUserGroups where UserGroupName='" + group + "'");
+			site.Post("admin/ValviNix_UserGrade.aspx?ActionType=Add", "Submit", "ParentID", id, "UserGradeName", Unique("等级"), "LeastPost", "0", "UserGradePic", "level1.gif");
+			Site.Sql("update ValviNixUser set UserGroupID=(select max(UserGroupID) from ValviNixUserGroups where ParentID=" + id + "), UserGroup='" + group + "' where UserName='" + member + "'");
+
+			string delete = "ValviNix_UserGroup.aspx?ActionType=Del&UserGroupID=" + id;
+			Assert.Contains("\"" + delete + "\">删除</a>", site.Text("admin/ValviNix_UserGroup.aspx"));
+			site.Text("admin/" + delete);
+			Assert.Contains("MessageType=1&Messages=删除用户组成功。", Message(site));
+			Assert.Equal("0|4|注册用户", Site.Sql("select (select count(*) from ValviNixUserGroups where UserGroupID=" + id + " or ParentID=" + id + ")||'|'||UserGroupID||'|'||UserGroup from ValviNixUser where UserName='" + member + "'"));
+			Assert.DoesNotContain(group, site.Text("admin/ValviNix_UserGroup.aspx"));
+		}
+
+		[Fact]
 		public void AGradeOfANewGroupIsReachedByAMembersPostsAndGetsItsOwnPermissions()
 		{
 			string member = NewMember("grade");
@@ -375,11 +393,11 @@ namespace ValviNix.Tests
 		[InlineData("ValviNix_UserGroup.aspx?ActionType=Del&UserGroupID=3", "系统默认用户组不能删除。")]
 		[InlineData("ValviNix_UserGroup.aspx?ActionType=Edit&UserGroupID=x", "请指定正确的参数。")]
 		[InlineData("ValviNix_User.aspx?ActionType=Edit&UserID=99999", "系统中不存在你要查找的用户")]
-		[InlineData("ValviNix_UserPermission.aspx?ActionType=Set&UserID=1&ForumID=999", "系统中暂时不存在你要查找的版面。")]
+		[InlineData("ValviNix_UserPermission.aspx?ActionType=Set&UserID=1&ForumID=99999", "系统中暂时不存在你要查找的版面。")]
 		[InlineData("ValviNix_IPAddress.aspx?ActionType=Edit&BeginIP=1.1.1.1&EndIP=1.1.1.2", "系统中不存在你要查找的IP")]
 		[InlineData("ValviNix_Link.aspx?ActionType=Edit&LinkID=99999", "请指定正确的参数。")]
 		[InlineData("ValviNix_Extend.aspx?ActionType=ForumOrders&ExtendID=99999", "请指定正确的参数。")]
-		[InlineData("ValviNix_Skin.aspx?ActionType=EditCss&SkinID=999", "系统中不存在此模板的数据")]
+		[InlineData("ValviNix_Skin.aspx?ActionType=EditCss&SkinID=99999", "系统中不存在此模板的数据")]
 		public void APageOpenedForSomethingMissingSaysSo(string page, string message)
 		{
 			var site = AdminJobTests.Admin();

@@ -637,11 +637,12 @@ namespace ValviNix.BBS.Controls
             postData.UserName = user.UserName;
             postData.UserID = user.UserID;
             postData.Expression = Request.Form["Expression"];
-            postData.Title = Title.Text.Trim();//帖子标题（数据层用参数保存，不再转义单引号）
+            postData.Title = Globals.Globals.ValviNixChkBadWords(Title.Text.Trim());//帖子标题（数据层用参数保存，不再转义单引号），滤去过滤字符
             if (valvinixForum.Forum_Setting[17] == "1")
                 postData.Content = ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), true);//帖子内容
             else
                 postData.Content = ValviNix.Config.Config.Html2Ubb(MyValviNixEditor.Text.Trim(), false);//帖子内容
+            postData.Content = Globals.Globals.ValviNixChkBadWords(postData.Content);
             postData.Length = Config.Config.StrLength(MyValviNixEditor.Text.Trim());//帖子长度
             if (IsSign.Checked)
                 postData.IsSign = 1;//使用签名

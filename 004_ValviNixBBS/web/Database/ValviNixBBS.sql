@@ -253,7 +253,7 @@ INSERT INTO ValviNixMenu (MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrder
 (13,1,'友情链接','ValviNix_Link.aspx',2,12,9,1,0,'200|300'),
 (14,0,'论坛管理','',3,0,0,1,0,'200|300'),
 (15,14,'版面管理','ValviNix_Forum.aspx',4,1,10,1,0,'200|300'),
-(16,14,'版面高级设置','ValviNix_ForumSetting.aspx',4,2,11,1,0,'200|300'),
+(16,14,'版面高级设置','ValviNix_ForumSetting.aspx?ForumID=2',4,2,11,1,0,'200|300'),
 (17,14,'合并版面','ValviNix_ForumUnion.aspx',4,3,12,1,0,'200|300'),
 (18,14,'更新论坛数据','ValviNix_Update.aspx',4,4,13,1,0,'200|300'),
 (19,14,'更新版面数据','ValviNix_Update.aspx?Action=Update',4,5,13,0,0,'200|300'),
@@ -286,10 +286,11 @@ INSERT INTO ValviNixMenu (MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrder
 (46,41,'数据表管理','ValviNix_Data.aspx?Action=Set',10,5,44,1,0,'200|300'),
 (47,41,'空间占用','ValviNix_Data.aspx?Action=SpaceSize',10,6,45,1,0,'200|300'),
 (48,41,'数据转移','ValviNix_DataMove.aspx',10,7,46,1,0,'200|300');
--- ValviNix_Post.aspx shows its controls only with ?ActionType=Delete|Move (the link above); the rights check looks
--- the page up by its bare name, in this hidden row.
+-- ValviNix_Post.aspx shows its controls only with ?ActionType=Delete|Move and ValviNix_ForumSetting.aspx needs a board
+-- (the links above); the rights check looks each page up by its bare name, in these hidden rows.
 INSERT INTO ValviNixMenu (ParentID,MenuName,MenuUrl,ClassOrders,MenuOrders,MenuKey,IsShow,ShowMode,MenuSetting) VALUES
-(14,'批量管理帖子','ValviNix_Post.aspx',4,8,15,0,0,'200|300');
+(14,'批量管理帖子','ValviNix_Post.aspx',4,8,15,0,0,'200|300'),
+(14,'版面高级设置','ValviNix_ForumSetting.aspx',4,2,11,0,0,'200|300');
 
 INSERT INTO ValviNixAdmin (AdminID,AdminName,AdminPassword,AdminFlag,FrontUser,EnableMulti,LastActiveTime,IsLocked,LoginNum,LastLogin,AdminLastIP) VALUES
 (1,'admin','21232f297a57a5a743894a0e4a801fc3','1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,20,21,22,23,24,25,26,30,31,32,33,34,35,40,41,42,43,44,45,46','admin',1,'2024-01-01 00:00:00',0,0,'2024-01-01 00:00:00','127.0.0.1');

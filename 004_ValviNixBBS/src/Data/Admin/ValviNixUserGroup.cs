@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.OleDb;
 using ValviNix.BBS.Components;
 using ValviNix.BBS.Globals;
 using ValviNix.Config;
@@ -538,8 +539,21 @@ namespace ValviNix.BBS.Data.Admin
 			else
 				return false;
 		}
+		/// <summary>
+		/// Deletes a group with its grades and its per-forum overrides. Its members, in the group
+		/// or in one of its grades, go back to the registered users (group 4) under that group's
+		/// name, grade and picture.
+		/// </summary>
 		public void DeleteGroup(int userGroupID)
 		{
+			BaseUserGroup registered=(BaseUserGroup)Globals.Globals.IHDLabBBS.ValviNixUserGroups()[3];
+			OleDbParameter[] param={MakeInParam("@UserGroup",registered.UserGroupName),MakeInParam("@UserGrade",registered.UserGroupName),
+				MakeInParam("@UserGradePic",registered.UserGradePic),MakeInParam("@UserGroupID",userGroupID),MakeInParam("@ParentID",userGroupID)};
+			ExecuteNonQuery(param,"Update ValviNixUser Set UserGroupID=4,UserGroup=@UserGroup,UserGrade=@UserGrade,UserGradePic=@UserGradePic Where UserGroupID In (Select UserGroupID From ValviNixUserGroups Where UserGroupID=@UserGroupID Or ParentID=@ParentID)");
+			ExecuteNonQuery(new OleDbParameter[]{MakeInParam("@UserGroupID",userGroupID),MakeInParam("@ParentID",userGroupID)},"Delete From ValviNixUserGroups Where UserGroupID=@UserGroupID Or ParentID=@ParentID");
+			ExecuteNonQuery(new OleDbParameter[]{MakeInParam("@UserID",userGroupID)},"Delete From ValviNixSpecil Where UserID=@UserID And SpecilType=1");
+			ValviNixCache.ValviNixCache.RemoveObject("UserGroupCollection");
+			Globals.Globals.IHDLabBBS.UserGroupSetting();
 		}
 		public ValviNixUserGroup()
 		{
