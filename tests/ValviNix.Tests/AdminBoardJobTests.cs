@@ -197,12 +197,16 @@ namespace ValviNix.Tests
 			int c = AddBoard(admin, Unique("分类"));
 			int from = AddBoard(admin, Unique("版面"), c), into = AddBoard(admin, Unique("版面"), c);
 			int t1 = Topic(admin, from, Unique("并入")), t2 = Topic(admin, into, Unique("原有"));
+			// A board whose ID begins with the merged board's, and its sub-board, are not below it and stay.
+			admin.Post("admin/ValviNix_Forum.aspx?ActionType=Add&ForumID=" + c, "Submit", "ForumName", Unique("版面"), "ForumReadme", "说明", "ForumID", from + "0");
+			int sub = AddBoard(admin, Unique("版面"), from * 10), t3 = Topic(admin, sub, Unique("留下"));
 			string form = admin.Text("admin/ValviNix_ForumUnion.aspx");
 			Assert.Contains("<Select name=\"OldForumID\"", form);
 			admin.Submit(form, "Submit", "OldForumID", from.ToString(), "NewForumID", into.ToString());
 			Assert.Contains("合并成功，已经将被合并版面中的所有数据转入您所选择的目标版面。", Message(admin));
 			Assert.Equal("", Forum(from, "ForumID"));
-			Assert.Equal("1", Forum(c, "ForumChild"));
+			Assert.Equal("3", Forum(c, "ForumChild"));
+			Assert.Equal(sub + "|" + sub, Forum(sub, "ForumID||'|'||(select ForumID from ValviNixTopic where TopicID=" + t3 + ")"));
 			Assert.Equal(into + "|" + into, Site.Sql("select group_concat(ForumID,'|') from ValviNixTopic where TopicID in (" + t1 + "," + t2 + ")"));
 			Assert.Equal("0", Site.Sql("select count(*) from ValviNixBBS1 where ForumID=" + from));
 		}

@@ -56,7 +56,7 @@ namespace ValviNix.Tests
 		[InlineData("UnBest", "IsBest=1", "", "IsBest", "0")]
 		[InlineData("SingerLock", "IsLocked=0", "", "IsLocked", "1")]
 		[InlineData("NoSingerLock", "IsLocked=1", "", "IsLocked", "0")]
-		[InlineData("CopyPost", "IsLocked=0", "NewForumID", "(select count(*) from ValviNixTopic T where T.ForumID=91 and T.Title=P.Topic)", "1")]
+		[InlineData("CopyPost", "IsLocked=0", "NewForumID", "(select count(*) from ValviNixTopic T where T.ForumID=9091 and T.Title=P.Topic)", "1")]
 		[InlineData("DelPost", "IsLocked=0", "", "ForumID||'|'||IsLocked||'|'||(select ReplyCount from ValviNixTopic where TopicID=P.RootID)", "555|2|0")]
 		public void EachPostToolChangesTheReply(string action, string before, string field, string column, string expected)
 		{
@@ -156,7 +156,7 @@ namespace ValviNix.Tests
 
 		[Theory]
 		[InlineData(4, "", "", "IsLocked", "1", "锁定")]
-		[InlineData(2, "NewForumID", "91", "ForumID", "91", "移动")]
+		[InlineData(2, "NewForumID", "9091", "ForumID", "9091", "移动")]
 		[InlineData(1, "", "", "ForumID", "555", "删除")]
 		[InlineData(3, "", "", "IsBest", "1", "精华")]
 		[InlineData(0, "TopicMode", "2", "TopicMode", "2", "专题")]
@@ -172,6 +172,20 @@ namespace ValviNix.Tests
 			Assert.Contains("批量" + verb + "帖子成功。", done);
 			Assert.Equal(expected + "|" + expected, Site.Sql("select group_concat(" + column + ",'|') from ValviNixTopic where TopicID in (" + a + "," + b + ")"));
 			Assert.Contains("批量" + verb + "主题[" + a + "," + b + "]", admin.Text("ValviNixEvent.aspx?ForumID=2"));
+		}
+
+		[Fact]
+		public void TheBatchPagesLinkTheBatchPage()
+		{
+			var admin = Admin();
+			int topicID = Topic(admin, BoardJobTests.Unique("翻页"));
+			Site.Sql("create temp table t as select * from ValviNixTopic where TopicID=" + topicID + "; update t set TopicID=null, LastPostTime='2001-01-01 00:00:00';"
+				+ string.Concat(Enumerable.Repeat(" insert into ValviNixTopic select * from t;", 20)));
+			string page2 = "ValviNixManager.aspx?Action=Batch&ForumID=2&Page=2";
+			Assert.Contains("<a href='" + page2 + "'>2</a>", admin.Text("ValviNixManager.aspx?Action=Batch&ForumID=2"));
+			string html = admin.Text(page2);
+			Assert.Contains("<font Class=FontClass1>2</font>", html);
+			Assert.Contains("name=\"TopicID\"", html);
 		}
 
 		[Fact]
@@ -216,7 +230,7 @@ namespace ValviNix.Tests
 		[InlineData("member", "ValviNixManager.aspx?Action=Set", null, null, "您不是本版版主或者你不是管理组成员")]
 		[InlineData("member", "ValviNixManager.aspx?Action=FindUser", null, null, "您没有管理用户的权限。")]
 		[InlineData("guest", "ValviNixManager.aspx?Action=Batch&ForumID=2", null, null, "您没有查看本页的权限")]
-		[InlineData("admin", "ValviNixManager.aspx?Action=Edit&ForumID=999", null, null, "系统中不存在你要设置的版面")]
+		[InlineData("admin", "ValviNixManager.aspx?Action=Edit&ForumID=99999", null, null, "系统中不存在你要设置的版面")]
 		[InlineData("admin", "ValviNixManager.aspx?Action=Batch&ForumID=2", "", "4", "请选择你要操作的主题。")]
 		[InlineData("admin", "ValviNixManager.aspx?Action=Batch&ForumID=2", "1", null, "请选择你要进行的操作。")]
 		[InlineData("admin", "ValviNixManager.aspx?Action=Batch&ForumID=2", "1", "2", "请选择您要移动的目标版面。")]
@@ -242,14 +256,17 @@ namespace ValviNix.Tests
 			var member = Member(out name);
 			int topicID = Topic(admin, title);
 			Reply(member, topicID, BoardJobTests.Unique("回收的回帖"));
+			// A reply deleted on its own before the topic comes back with it, and is counted.
+			Moderate(admin, "DelPost", topicID, Reply(member, topicID, BoardJobTests.Unique("先删的回帖")));
+			Assert.Equal("1", Topics(topicID, "ReplyCount"));
 			Assert.Contains("删除主题" + title + "成功", Moderate(admin, "DelTopic", topicID, 0));
 			Assert.DoesNotContain(">" + title + "</a>", admin.Text(Board));
 
 			string bin = admin.Text("ValviNixRecycle.aspx");
 			Assert.Contains("value=\"" + topicID + "\" /></td><td>" + title + "</td>", bin);
 			Assert.Contains("还原帖子成功。", admin.Submit(bin, "Submit", "TopicID", topicID.ToString()));
-			Assert.Equal("2|0|1", Topics(topicID, "ForumID||'|'||IsLocked||'|'||ReplyCount"));
-			Assert.Equal("2|2", Site.Sql("select group_concat(ForumID,'|') from ValviNixBBS1 where RootID=" + topicID));
+			Assert.Equal("2|0|2", Topics(topicID, "ForumID||'|'||IsLocked||'|'||ReplyCount"));
+			Assert.Equal("2|2|2", Site.Sql("select group_concat(ForumID,'|') from ValviNixBBS1 where RootID=" + topicID));
 			Assert.Contains(">" + title + "</a>", admin.Text(Board));
 		}
 
@@ -301,6 +318,16 @@ namespace ValviNix.Tests
 			Assert.Equal("admin", Author(log, title));
 		}
 
+		[Fact]
+		public void TheWholeEventLogLinksItsOwnPages()
+		{
+			var admin = Admin();
+			Site.Sql("insert into ValviNixLog (PostID,ForumID,Oobject,Author,Content,PublicTime,AuthorIP,LogType) with recursive n(i) as (select 1 union all select i+1 from n where i<21)"
+				+ " select 0,0,'/x','admin','翻页事件','2001-01-01 00:00:00','127.0.0.1',2 from n");
+			Assert.Contains("<a href='ValviNixEvent.aspx?&Page=2'>2</a>", admin.Text("ValviNixEvent.aspx"));
+			Assert.Contains("<font Class=FontClass1>2</font>", admin.Text("ValviNixEvent.aspx?&Page=2"));
+		}
+
 		/// <summary>The moderator's name shows to the administrator, and to others on a board that shows it (setting 40).</summary>
 		[Theory]
 		[InlineData("member", "ValviNixEvent.aspx?ForumID=2", "admin")]
@@ -340,7 +367,7 @@ namespace ValviNix.Tests
 
 		[Theory]
 		[InlineData("member", "ValviNixPermission.aspx?ForumID=2&UserGroupID=7", "insert into ValviNixSpecil (UserID,ForumID,Specil_Setting,SpecilType) select 7,2,UserGroupSetting,1 from ValviNixUserGroups where UserGroupID=7", "使用的是自定义权限")]
-		[InlineData("member", "ValviNixPermission.aspx?UserGroupID=999", "", "系统中不存在你要查找的用户组")]
+		[InlineData("member", "ValviNixPermission.aspx?UserGroupID=99999", "", "系统中不存在你要查找的用户组")]
 		[InlineData("member", "ValviNixPermission.aspx?Action=Edit", "", "请指定正确的参数！")]
 		[InlineData("guest", "ValviNixPermission.aspx", "", "您没有查看本页的权限")]
 		public void ThePermissionTableAnswers(string who, string page, string setup, string expected)
@@ -373,16 +400,16 @@ namespace ValviNix.Tests
 			return who == "admin" ? Admin() : who == "member" ? Member(out name) : who == "moderator" ? Member(out name, 3) : new Site();
 		}
 
-		/// <summary>A second board (91) to move and copy to; saving a post makes the forum read its boards again.</summary>
+		/// <summary>A second board (9091) to move and copy to; saving a post makes the forum read its boards again.</summary>
 		static int OtherBoard(Site admin)
 		{
-			if (Site.Sql("select count(*) from ValviNixForum where ForumID=91") == "0")
+			if (Site.Sql("select count(*) from ValviNixForum where ForumID=9091") == "0")
 			{
 				Site.Sql("insert into ValviNixForum (ForumID,ForumName,ForumReadme,ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders,ForumChild,TotalPost,TotalTopic,TodayPost,LastPostInfo,LastDate,AreaTopList,SkinID,StyleID,ForumAds,Forum_Setting,Forum_UserSetting,ForumMaster,ForumUsers,ForumPic,CustomSetting)"
-					+ " select 91,'移入版面','',ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders+1,0,0,0,0,'$0$91$$0$0$2024-01-01 00:00:00$',LastDate,'',SkinID,StyleID,ForumAds,Forum_Setting,Forum_UserSetting,'','','','' from ValviNixForum where ForumID=2");
+					+ " select 9091,'移入版面','',ClassParentID,ParentID,ParentStr,ForumDepth,ClassOrders,ForumOrders+1,0,0,0,0,'$0$9091$$0$0$2024-01-01 00:00:00$',LastDate,'',SkinID,StyleID,ForumAds,Forum_Setting,Forum_UserSetting,'','','','' from ValviNixForum where ForumID=2");
 				BoardJobTests.Write(admin, "ValviNixPost.aspx?ForumID=2", BoardJobTests.Unique("刷新版面"), "让版面重新读取");
 			}
-			return 91;
+			return 9091;
 		}
 
 		static int Topic(Site site, string title)

@@ -157,11 +157,11 @@ namespace ValviNix.BBS.Controls
 				MyValviNixSplitPage.PageSize	= int.Parse(valvinixForum.Forum_Setting[10]);
 				if ( topicMode > 0 )
 				{
-					MyValviNixSplitPage.FileUrl = "ValviNixTopicList.aspx?ForumID=" + valvinixForum.ForumID + "&TopicMode=" + topicMode ;
+					MyValviNixSplitPage.FileUrl = "ValviNixManager.aspx?Action=Batch&ForumID=" + valvinixForum.ForumID + "&TopicMode=" + topicMode ;
 				}
 				else
 				{
-					MyValviNixSplitPage.FileUrl = "ValviNixTopicList.aspx?ForumID=" + valvinixForum.ForumID ;
+					MyValviNixSplitPage.FileUrl = "ValviNixManager.aspx?Action=Batch&ForumID=" + valvinixForum.ForumID ;
 				}
 				topiclists				= null ;
 			}

@@ -71,8 +71,8 @@ namespace ValviNix.BBS.Controls
 			MyValviNixSplitPage.CurrentPage=currentPage;
 			MyValviNixSplitPage.PageSize=pageSize;
 			MyValviNixSplitPage.TotalRec=logs.LogCount;
-			string strUrl="ValviNixEvent.aspx";
-			if (forumID>0) strUrl+="?ForumID="+forumID;
+			string strUrl="ValviNixEvent.aspx?";
+			if (forumID>0) strUrl+="ForumID="+forumID;
 			MyValviNixSplitPage.FileUrl=strUrl;
 			MyValviNixSplitPage.DefaultText="事件数";
 			logs=null;

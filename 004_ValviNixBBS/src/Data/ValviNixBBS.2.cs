@@ -930,6 +930,7 @@ namespace ValviNix.BBS.Data {
           if (topic.PostTable != null) {
             CountOnForum(topic.IsLocked, 1, ScalarInt("Select Count(*) From [" + topic.PostTable + "] Where RootID=@RootID And ForumID=555 And IsLocked=@IsLocked", IntArg("@RootID", id), IntArg("@IsLocked", topic.IsLocked)));
             RunSql("Update [" + topic.PostTable + "] Set ForumID=IsLocked,IsLocked=0 Where RootID=@RootID And ForumID=555", IntArg("@RootID", id));
+            RepairTopic(id, topic.IsLocked, topic.PostTable);  // replies recycled one by one come back too
           }
           RunSql("Update ValviNixTopic Set ForumID=IsLocked,IsLocked=0 Where TopicID=@TopicID And ForumID=555", IntArg("@TopicID", id));
         } else {

@@ -59,9 +59,9 @@ namespace ValviNix.BBS.Data.Admin
 			}
 			else
 			{
-				// A descendant's ParentStr contains the old forum's ParentStr followed by "|" and
-				// its own ID, so a match means the target sits below the old forum.
-				sSQL="Select ForumID From ValviNixForum Where ForumID="+newForumID+" And ParentStr Like '%"+parentStr+"|"+forumID+"%'";
+				// A descendant's ParentStr is the old forum's ParentStr followed by "|" and its own
+				// ID, alone or followed by "|", so a match means the target sits below the old forum.
+				sSQL="Select ForumID From ValviNixForum Where ForumID="+newForumID+" And (ParentStr='"+parentStr+"|"+forumID+"' Or ParentStr Like '"+parentStr+"|"+forumID+"|%')";
 			}
 			obj=ExecuteScalar(sSQL);
 			// Any non-empty result means the target is the old forum itself or lies below it, so
@@ -74,7 +74,7 @@ namespace ValviNix.BBS.Data.Admin
 				int topicNum=0;
 				string forumIDStr="";
 				//首先将所有要合并的论坛ID找出来。
-				sSQL="Select ForumID From ValviNixForum Where ClassOrders="+classOrders+" And ParentStr Like '%"+parentStr+"|"+forumID+"%'";
+				sSQL="Select ForumID From ValviNixForum Where ClassOrders="+classOrders+" And (ParentStr='"+parentStr+"|"+forumID+"' Or ParentStr Like '"+parentStr+"|"+forumID+"|%')";
 				dr=ExecuteReader(sSQL,false);
 				while(dr.Read())
 				{
@@ -159,7 +159,7 @@ namespace ValviNix.BBS.Data.Admin
 				// its ancestors plus itself. For example, "0|3|8" for target 12 becomes "3|8|12"
 				// and then "3,8,12", and each of those forums receives the totals.
 				if(parentStr=="0") parentStr=newForumID.ToString();
-				else parentStr=parentStr.Replace("0|","")+"|"+newForumID;
+				else parentStr=parentStr.Substring(2)+"|"+newForumID;
 				parentStr=parentStr.Replace("|",",");
 				sSQL="Update ValviNixForum Set TotalPost=TotalPost+"+totalPost+",TotalTopic=TotalTopic+"+totalTopic+",TodayPost=TodayPost+"+todayPost+" Where ForumID In ("+parentStr+")";
 				ExecuteNonQuery(sSQL);
