@@ -23,8 +23,8 @@ trap 'kill "$(cat "$RUN/mailsink.pid")" 2>/dev/null; site_stop "$RUN"' EXIT
 site_start "$ROOT" "$PORT" $((PORT + 1000)) "$RUN"
 export VALVINIX_URL=http://127.0.0.1:$PORT/ VALVINIX_ROOT="$ROOT" VALVINIX_MAIL="$RUN/mail"
 RUNNER=$(ls -d "$HOME"/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)
-# The runner has been seen to hang under mono after its summary (its timer thread aborted as the test AppDomain
-# unloads: hence -noappdomain); should it still hang, its XML report, written first, decides.
+# The runner has been seen to hang under mono after its summary, its timer thread aborted as the test AppDomain
+# unloaded (hence -noappdomain); should it still hang after writing its XML report, that report decides.
 set +e
 timeout 2400 mono "$RUNNER/xunit.console.exe" "$REPO_DIR/tests/ValviNix.Tests/bin/ValviNix.Tests.dll" -parallel none -noappdomain \
   -xml "$RUN/results.xml" "$@"
