@@ -177,12 +177,13 @@ namespace ValviNix.Tests
 		[Fact]
 		public void TheBatchPagesLinkTheBatchPage()
 		{
+			// 21 copies of a topic on the second board, so board 2's own pages stay as other tests expect them.
 			var admin = Admin();
-			int topicID = Topic(admin, BoardJobTests.Unique("翻页"));
-			Site.Sql("create temp table t as select * from ValviNixTopic where TopicID=" + topicID + "; update t set TopicID=null, LastPostTime='2001-01-01 00:00:00';"
-				+ string.Concat(Enumerable.Repeat(" insert into ValviNixTopic select * from t;", 20)));
-			string page2 = "ValviNixManager.aspx?Action=Batch&ForumID=2&Page=2";
-			Assert.Contains("<a href='" + page2 + "'>2</a>", admin.Text("ValviNixManager.aspx?Action=Batch&ForumID=2"));
+			int board = OtherBoard(admin), topicID = Topic(admin, BoardJobTests.Unique("翻页"));
+			Site.Sql("create temp table t as select * from ValviNixTopic where TopicID=" + topicID + "; update t set TopicID=null, ForumID=" + board + ";"
+				+ string.Concat(Enumerable.Repeat(" insert into ValviNixTopic select * from t;", 21)));
+			string page2 = "ValviNixManager.aspx?Action=Batch&ForumID=" + board + "&Page=2";
+			Assert.Contains("<a href='" + page2 + "'>2</a>", admin.Text("ValviNixManager.aspx?Action=Batch&ForumID=" + board));
 			string html = admin.Text(page2);
 			Assert.Contains("<font Class=FontClass1>2</font>", html);
 			Assert.Contains("name=\"TopicID\"", html);
