@@ -283,14 +283,14 @@ namespace ValviNix.Config
         public static string ReUbbCode(string Str)
         {
             Str = Str.Replace("&nbsp;", " ");
-            Str = Regex.Replace(Str, "(\\[QUOTE\\])(.|\\n)*(\\[\\/QUOTE\\])", "", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[point=*([0-9]*)\\])(.|\\n)*(\\[\\/point\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[post=*([0-9]*)\\])(.|\n)*(\\[\\/post\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[power=*([0-9]*)\\])(.|\n)*(\\[\\/power\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[usercp=*([0-9]*)\\])(.|\n)*(\\[\\/usercp\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[money=*([0-9]*)\\])(.|\n)*(\\[\\/money\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[replyview\\])(.|\n)*(\\[\\/replyview\\])", "&nbsp;", RegexOptions.IgnoreCase);
-            Str = Regex.Replace(Str, "(\\[usemoney=*([0-9]*)\\])(.|\n)*(\\[\\/usemoney\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[QUOTE\\])(.|\\n)*?(\\[\\/QUOTE\\])", "", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[point=*([0-9]*)\\])(.|\\n)*?(\\[\\/point\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[post=*([0-9]*)\\])(.|\n)*?(\\[\\/post\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[power=*([0-9]*)\\])(.|\n)*?(\\[\\/power\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[usercp=*([0-9]*)\\])(.|\n)*?(\\[\\/usercp\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[money=*([0-9]*)\\])(.|\n)*?(\\[\\/money\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[replyview\\])(.|\n)*?(\\[\\/replyview\\])", "&nbsp;", RegexOptions.IgnoreCase);
+            Str = Regex.Replace(Str, "(\\[usemoney=*([0-9]*)\\])(.|\n)*?(\\[\\/usemoney\\])", "&nbsp;", RegexOptions.IgnoreCase);
             Str = Str.Replace("<I></I>", "");
             return Str;
         }
