@@ -76,7 +76,7 @@ namespace ValviNix.BBS.Controls.Admin
 		private void Submit_Click(object sender, System.EventArgs e)
 		{
 			//替换处理
-			string Regword               = this.TxtBadWords.Text.Trim().Replace("\r","|");
+			string Regword               = this.TxtBadWords.Text.Trim().Replace("\r\n","\r").Replace("\n","\r").Replace("\r","|");
 			string[] CransRep            = Regword.Split('|');			
 			string[] CransStr            = null;
 			Regword                      = "";
@@ -84,19 +84,19 @@ namespace ValviNix.BBS.Controls.Admin
 			//去处空格等,无效替换,重新赋值
 			for(int i=0;i<CransRep.Length;i++)
 			{
-				if(CransRep[i] != "" && CransRep[i] != " ")
+				if(CransRep[i].Trim() != "")
 				{
 					CransStr             = CransRep[i].Split('=');
 					if(Regword == "")
 					{
 						Regword      = CransStr[0];
-						// A line without "=" has no second part, so CransStr[1] throws here.
-						Str = CransStr[1];
+						// A line without "=" has no second part, so "*" is used as its replacement.
+						Str = CransStr.Length > 1 ? CransStr[1] : "*";
 					}
 					else
 					{
 						Regword      = Regword + "|" + CransStr[0];
-						Str = Str + "|" + CransStr[1];
+						Str = Str + "|" + (CransStr.Length > 1 ? CransStr[1] : "*");
 					}
 				}
 			}
