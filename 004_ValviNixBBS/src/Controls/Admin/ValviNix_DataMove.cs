@@ -66,9 +66,18 @@ namespace ValviNix.BBS.Controls.Admin
 			DataMoveMode DataMoveMode = DataMoveMode.Top;
 			if(MoveType.SelectedValue == "1")
 				DataMoveMode = DataMoveMode.End;
+			int moveNum = 0;
+			try
+			{
+				moveNum = Convert.ToInt32(this.MoveNum.Text.Trim());
+			}
+			catch(Exception)
+			{
+				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请输入正确的转移数量。");
+			}
 			ValviNix_Flush.WriterBar("Images/bar3.gif","img1","txt1");
 			ValviNixTopic ValviNixTopic = new ValviNixTopic();
-			ValviNixTopic.PostData_Move_TopEnd(Request.Form["MoveFromTable"],Request.Form["MoveToTable"],Convert.ToInt32(this.MoveNum.Text.Trim()),DataMoveMode,"img1","txt1");
+			ValviNixTopic.PostData_Move_TopEnd(Request.Form["MoveFromTable"],Request.Form["MoveToTable"],moveNum,DataMoveMode,"img1","txt1");
 			ValviNixTopic = null;
 		}		
 	}
