@@ -57,10 +57,16 @@ namespace ValviNix.BBS.Controls.Admin
 					Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=你指定备份数据库不存在。");
 				
 				BaseData.CloseDataBase();
-				File.Copy(
-					Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + DataBase.Text),
-					Config.Config.MapPath(XML.ValviNixXML.AppSettings("SystemRoot") + XML.ValviNixXML.AppSettings("DataBase")),true);
-				BaseData.OpenDataBase();
+				try
+				{
+					File.Copy(
+						Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + DataBase.Text),
+						Config.Config.MapPath(XML.ValviNixXML.AppSettings("SystemRoot") + XML.ValviNixXML.AppSettings("DataBase")),true);
+				}
+				finally
+				{
+					BaseData.OpenDataBase();
+				}
 				Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=恢复系统数据库成功。");
 			}
 			catch(Exception err)
