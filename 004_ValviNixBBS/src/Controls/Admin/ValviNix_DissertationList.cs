@@ -60,14 +60,14 @@ namespace ValviNix.BBS.Controls.Admin
 						if (dissertationName == "")
 						{
 							dissertationName = ClassName[i];
-							dissertationPic = ClassPic[i];
-							dissertationID = ClassShow[i];
+							dissertationPic = i < ClassPic.Length ? ClassPic[i] : "";
+							dissertationID = i < ClassShow.Length ? ClassShow[i] : "";
 						}
 						else
 						{
 							dissertationName = dissertationName + "|" + ClassName[i];
-							dissertationPic = dissertationPic + "|" + ClassPic[i];
-							dissertationID = dissertationID + "|" + ClassShow[i];
+							dissertationPic = dissertationPic + "|" + (i < ClassPic.Length ? ClassPic[i] : "");
+							dissertationID = dissertationID + "|" + (i < ClassShow.Length ? ClassShow[i] : "");
 						}
 					}
 				}
