@@ -122,7 +122,7 @@ namespace ValviNix.BBS.Controls.Admin
 			MyTable.Columns.Add(MyDataColumn);
 			MyDataColumn=null;
 			
-			string[] CssList=Convert.ToString(valvinixSkin["skincss"]).Split('|');
+			string[] CssList=Convert.ToString(valvinixSkin["skincss"]).Split(new char[]{'|'},StringSplitOptions.RemoveEmptyEntries);
 			string[] CssInfo=null;
 			for(int i=0;i<CssList.Length;i++)
 			{
@@ -146,7 +146,7 @@ namespace ValviNix.BBS.Controls.Admin
 			string[] StyleName=Request.Form["StyleName"].Replace("|","").Replace("@","").Split(',');
 			string[] StylePic=Request.Form["StylePic"].Replace("|","").Replace("@","").Split(',');
 			// Bodies are split on "|" rather than commas because CSS itself contains commas.
-			string[] StyleBody=Request.Form["StyleBody"].Split('|');
+			string[] StyleBody=Request.Form["StyleBody"].Replace("@","").Split('|');
 			
 			// Unequal counts redirect before indexing, so the loop never reads past an array.
 			if(StyleName.Length!=StylePic.Length || StyleName.Length!=StyleBody.Length || StylePic.Length!=StyleBody.Length)			
