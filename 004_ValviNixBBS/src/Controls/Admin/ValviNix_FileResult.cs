@@ -180,8 +180,8 @@ namespace ValviNix.BBS.Controls.Admin
 				else fileSearch.FileExt=Config.Config.CheckStr(Request.QueryString["FileExt"]);
 
 				string TempUrl="ValviNix_UpLoadFile.aspx?ActionType=FileSearch&SearchType=0&ForumID="+ fileSearch.ForumID +"&DownCount="+ fileSearch.DownCount +"&DownCheck="+ fileSearch.DownCheck +"&ViewCount="+ fileSearch.ViewCount +"&ViewCheck="+ fileSearch.ViewCheck +"&UpLoadTime="+ fileSearch.UpLoadTime +"&UpLoadTimeCheck="+ fileSearch.UpLoadTimeCheck;
-				TempUrl+="&UserName="+ fileSearch.UserName +"&UserNameCheck="+ fileSearch.UserNameCheck +"&FileReadme="+ fileSearch.FileReadme +"&ReadmeCheck="+ fileSearch.ReadmeCheck;
-				TempUrl+="&FileSize="+ fileSearch.FileSize +"&SizeType="+ fileSearch.SizeType +"&FileType="+ fileSearch.FileType +"&FileExt="+ fileSearch.FileExt;
+				TempUrl+="&UserName="+ HttpUtility.UrlEncode(fileSearch.UserName,Request.ContentEncoding) +"&UserNameCheck="+ fileSearch.UserNameCheck +"&FileReadme="+ HttpUtility.UrlEncode(fileSearch.FileReadme,Request.ContentEncoding) +"&ReadmeCheck="+ fileSearch.ReadmeCheck;
+				TempUrl+="&FileSize="+ (fileSearch.FileSize/1024) +"&SizeType="+ fileSearch.SizeType +"&FileType="+ fileSearch.FileType +"&FileExt="+ HttpUtility.UrlEncode(fileSearch.FileExt,Request.ContentEncoding);
 
 				MyValviNixSplitPage.FileUrl=TempUrl;
 			}
