@@ -76,7 +76,7 @@ namespace ValviNix.BBS.Controls.Admin
 		private void Submit_Click(object sender, System.EventArgs e)
 		{
 			//替换处理
-			string Regword               = this.TxtBadWords.Text.Trim().Replace("\r\n","\r").Replace("\n","\r").Replace("\r","|");
+			string Regword               = this.TxtBadWords.Text.Trim().Replace(",","").Replace("\r\n","\r").Replace("\n","\r").Replace("\r","|");
 			string[] CransRep            = Regword.Split('|');			
 			string[] CransStr            = null;
 			Regword                      = "";

@@ -561,7 +561,7 @@ namespace ValviNix.BBS.Controls.Admin
 			// ShowValue reads from ValviNixBBSInfo[n,0]. Slot 5 comes from the raw form field
 			// BBS_Info5 because this class has no control for it. If that field is absent, the
 			// null concatenates as an empty string, so the slot count is unchanged.
-			string CreateInfoString = BBS_Info0.Text + "," + BBS_Info1.Text + "," + BBS_Info2.Text + "," + BBS_Info3.Text + "," + BBS_Info4.Text + "," + HttpContext.Current.Request.Form["BBS_Info5"] + "," + BBS_Info6.Text + "," + BBS_Info7.Text + "," + BBS_Info8.Text + "," + BBS_Info9.Text + "," + BBS_Info10.Text + "," + BBS_Info11.Text + "," + BBS_Info12.Text + "," + BBS_Info13.Text;
+			string CreateInfoString = StripComma(BBS_Info0.Text) + "," + StripComma(BBS_Info1.Text) + "," + StripComma(BBS_Info2.Text) + "," + StripComma(BBS_Info3.Text) + "," + StripComma(BBS_Info4.Text) + "," + StripComma(HttpContext.Current.Request.Form["BBS_Info5"]) + "," + StripComma(BBS_Info6.Text) + "," + StripComma(BBS_Info7.Text) + "," + StripComma(BBS_Info8.Text) + "," + StripComma(BBS_Info9.Text) + "," + StripComma(BBS_Info10.Text) + "," + StripComma(BBS_Info11.Text) + "," + StripComma(BBS_Info12.Text) + "," + StripComma(BBS_Info13.Text);
 			StringBuilder stb = new StringBuilder();
 			// From here on, the append order is the storage index. Slot n must correspond to
 			// ValviNixBBSInfo[n,1] in ShowValue.
@@ -593,41 +593,41 @@ namespace ValviNix.BBS.Controls.Admin
 			}
 			// This ',' closes the checkbox group, which is setting 3 in the positional list.
 			stb.Append(",");
-			stb.Append(BBS_Setting4.Text + ",");
+			stb.Append(StripComma(BBS_Setting4.Text) + ",");
 			stb.Append(BBS_Setting5.SelectedValue + ",");
-			stb.Append(BBS_Setting6.Text + ",");
-			stb.Append(BBS_Setting7.Text + ",");
-			stb.Append(BBS_Setting8.Text + ",");
+			stb.Append(StripComma(BBS_Setting6.Text) + ",");
+			stb.Append(StripComma(BBS_Setting7.Text) + ",");
+			stb.Append(StripComma(BBS_Setting8.Text) + ",");
 			stb.Append(BBS_Setting9.SelectedValue + ",");
 			stb.Append(BBS_Setting10.SelectedValue + ",");
 			stb.Append(BBS_Setting11.SelectedValue + ",");
 			stb.Append(BBS_Setting12.SelectedValue + ",");
 			stb.Append(BBS_Setting13.SelectedValue + ",");
-			stb.Append(BBS_Setting14.Text + ",");
+			stb.Append(StripComma(BBS_Setting14.Text) + ",");
 			stb.Append(BBS_Setting15.SelectedValue + ",");
 			stb.Append(BBS_Setting16.SelectedValue + ",");
-			stb.Append(BBS_Setting17.Text + ",");
+			stb.Append(StripComma(BBS_Setting17.Text) + ",");
 			stb.Append(BBS_Setting18.SelectedValue + ",");
 			stb.Append(BBS_Setting19.SelectedValue + ",");
-			stb.Append(BBS_Setting20.Text + ",");
+			stb.Append(StripComma(BBS_Setting20.Text) + ",");
 			stb.Append(BBS_Setting21.SelectedValue + ",");
-			stb.Append(BBS_Setting22.Text + ",");
-			stb.Append(BBS_Setting23.Text + ",");
-			stb.Append(BBS_Setting24.Text + ",");
-			stb.Append(BBS_Setting25.Text + ",");
+			stb.Append(StripComma(BBS_Setting22.Text) + ",");
+			stb.Append(StripComma(BBS_Setting23.Text) + ",");
+			stb.Append(StripComma(BBS_Setting24.Text) + ",");
+			stb.Append(StripComma(BBS_Setting25.Text) + ",");
 			stb.Append(BBS_Setting26.SelectedValue + ",");
 			stb.Append(BBS_Setting27.SelectedValue + ",");
 			stb.Append(BBS_Setting28.SelectedValue + ",");
 			stb.Append(BBS_Setting29.SelectedValue + ",");
-			stb.Append(BBS_Setting30.Text + ",");
-			stb.Append(BBS_Setting31.Text + ",");
-			stb.Append(BBS_Setting32.Text + ",");
-			stb.Append(BBS_Setting33.Text + ",");
-			stb.Append(BBS_Setting34.Text + ",");
+			stb.Append(StripComma(BBS_Setting30.Text) + ",");
+			stb.Append(StripComma(BBS_Setting31.Text) + ",");
+			stb.Append(StripComma(BBS_Setting32.Text) + ",");
+			stb.Append(StripComma(BBS_Setting33.Text) + ",");
+			stb.Append(StripComma(BBS_Setting34.Text) + ",");
 			stb.Append(BBS_Setting35.SelectedValue + ",");
-			stb.Append(BBS_Setting36.Text + ",");
-			stb.Append(BBS_Setting37.Text + ",");
-			stb.Append(BBS_Setting38.Text + ",");
+			stb.Append(StripComma(BBS_Setting36.Text) + ",");
+			stb.Append(StripComma(BBS_Setting37.Text) + ",");
+			stb.Append(StripComma(BBS_Setting38.Text) + ",");
 			stb.Append(BBS_Setting39.SelectedValue + ",");
 			stb.Append(BBS_Setting40.SelectedValue + ",");
 			stb.Append(BBS_Setting41.SelectedValue + ",");
@@ -635,69 +635,69 @@ namespace ValviNix.BBS.Controls.Admin
 			stb.Append(BBS_Setting43.SelectedValue + ",");
 			stb.Append(BBS_Setting44.SelectedValue + ",");
 			stb.Append(BBS_Setting45.SelectedValue + ",");
-			stb.Append(BBS_Setting46.Text + ",");
-			stb.Append(BBS_Setting47.Text + ",");
-			stb.Append(BBS_Setting48.Text + ",");
+			stb.Append(StripComma(BBS_Setting46.Text) + ",");
+			stb.Append(StripComma(BBS_Setting47.Text) + ",");
+			stb.Append(StripComma(BBS_Setting48.Text) + ",");
 			stb.Append(BBS_Setting49.SelectedValue + ",");
-			stb.Append(BBS_Setting50.Text + ",");
-			stb.Append(BBS_Setting51.Text + ",");
-			stb.Append(BBS_Setting52.Text + ",");
-			stb.Append(BBS_Setting53.Text + ",");
+			stb.Append(StripComma(BBS_Setting50.Text) + ",");
+			stb.Append(StripComma(BBS_Setting51.Text) + ",");
+			stb.Append(StripComma(BBS_Setting52.Text) + ",");
+			stb.Append(StripComma(BBS_Setting53.Text) + ",");
 			// Setting 54 is a nested group of six '|'-separated parts. ShowValue reads parts 0 to
 			// 5 by index, so all six must always be written, even when empty, and in this order.
-			string BBS_Draw = PicDrawSetting0.SelectedValue + "|" + PicDrawSetting1.Text + "|" + PicDrawSetting2.SelectedValue + "|" + PicDrawSetting3.SelectedValue + "|" + PicDrawSetting4.Text + "|" + PicDrawSetting5.Text;
+			string BBS_Draw = PicDrawSetting0.SelectedValue + "|" + StripComma(PicDrawSetting1.Text) + "|" + PicDrawSetting2.SelectedValue + "|" + PicDrawSetting3.SelectedValue + "|" + StripComma(PicDrawSetting4.Text) + "|" + StripComma(PicDrawSetting5.Text);
 			// The drawing group takes slot 54, between settings 53 and 55.
 			stb.Append(BBS_Draw + ",");
 			stb.Append(BBS_Setting55.SelectedValue + ",");
 			stb.Append(BBS_Setting56.SelectedValue + ",");
 			stb.Append(BBS_Setting57.SelectedValue + ",");
-			stb.Append(BBS_Setting58.Text + ",");
+			stb.Append(StripComma(BBS_Setting58.Text) + ",");
 			stb.Append(BBS_Setting59.SelectedValue + ",");
-			stb.Append(BBS_Setting60.Text + ",");
+			stb.Append(StripComma(BBS_Setting60.Text) + ",");
 			stb.Append(BBS_Setting61.SelectedValue + ",");
-			stb.Append(BBS_Setting62.Text + ",");
+			stb.Append(StripComma(BBS_Setting62.Text) + ",");
 			stb.Append(BBS_Setting63.SelectedValue + ",");
 			stb.Append(BBS_Setting64.SelectedValue + ",");
-			stb.Append(BBS_Setting65.Text + ",");
+			stb.Append(StripComma(BBS_Setting65.Text) + ",");
 			stb.Append(BBS_Setting66.SelectedValue + ",");
 			stb.Append(BBS_Setting67.SelectedValue + ",");
-			stb.Append(BBS_Setting68.Text + ",");
-			stb.Append(BBS_Setting69.Text + ",");
+			stb.Append(StripComma(BBS_Setting68.Text) + ",");
+			stb.Append(StripComma(BBS_Setting69.Text) + ",");
 			stb.Append(BBS_Setting70.SelectedValue + ",");
 			stb.Append(BBS_Setting71.SelectedValue + ",");
 			stb.Append(BBS_Setting72.SelectedValue + ",");
-			stb.Append(BBS_Setting73.Text + ",");
+			stb.Append(StripComma(BBS_Setting73.Text) + ",");
 			// Settings 74 to 100 have no server controls and are read straight from the posted
 			// form. A missing field contributes an empty slot, so later positions do not shift.
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting74"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting75"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting76"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting77"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting78"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting79"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting80"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting81"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting82"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting83"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting84"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting85"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting86"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting87"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting88"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting89"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting90"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting91"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting92"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting93"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting94"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting95"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting96"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting97"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting98"] + ",");
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting99"] + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting74"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting75"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting76"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting77"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting78"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting79"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting80"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting81"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting82"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting83"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting84"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting85"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting86"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting87"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting88"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting89"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting90"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting91"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting92"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting93"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting94"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting95"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting96"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting97"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting98"]) + ",");
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting99"]) + ",");
 			// The last setting has no trailing ',', so the section ends without an empty final
 			// field.
-			stb.Append(HttpContext.Current.Request.Form["BBS_Setting100"]);
+			stb.Append(StripComma(HttpContext.Current.Request.Form["BBS_Setting100"]));
 			string BBS_Copyright2 = BBS_Copyright.Text;
 			string BBS_Stop2 = BBS_Stop.Text;
 			string UpdataString = CreateInfoString.Replace("#", "") + "#" + stb.ToString().Replace("#", "") + "#" + BBS_Copyright2.Replace("#", "") + "#" + Globals.Globals.ValviNixBBSInfo.BBS_Regwords.Replace("#", "") + "#" + Globals.Globals.ValviNixBBSInfo.BBS_Upload.Replace("#", "") + "#" + BBS_Stop2.Replace("#", "");
@@ -711,6 +711,11 @@ namespace ValviNix.BBS.Controls.Admin
 			// displays it.
 			if(Result)
 				HttpContext.Current.Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=更新论坛基本信息成功！");
+		}
+
+		private static string StripComma(string value)
+		{
+			return value == null ? "" : value.Replace(",", "");
 		}
 		#endregion
 	}
