@@ -86,7 +86,7 @@ namespace ValviNix.BBS.Controls.Admin
 			// shown in the success message.
 			SmsData.SendSms(ValviNix.Config.Config.CheckStr(Title.Text.Trim()), ValviNix.Config.Config.CheckStr(Content.Text.Trim()), byte.Parse(Incept.SelectedValue), Incept.SelectedItem.Text);
 			SmsData = null;
-			Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=给" + Incept.SelectedItem.Text + "发送短消息成功。");
+			Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=给" + Incept.SelectedItem.Text + "发送短消息成功。");
 		}
 	
 		private void Submit_UserName_Click(object sender, System.EventArgs e)
