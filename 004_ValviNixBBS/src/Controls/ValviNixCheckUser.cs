@@ -43,6 +43,7 @@ namespace ValviNix.BBS.Controls
 				string[] s1=Globals.Globals.ValviNixBBSInfo.BBS_Regwords.Split('|');
 				for(int i=0;i<s1.Length;i++)
 				{
+					if (s1[i]=="") continue;
 					if (Request["UserName"].Trim().IndexOf(s1[i])>-1) 
 					{ 
 						CheckUserError=true;					
@@ -67,6 +68,7 @@ namespace ValviNix.BBS.Controls
 				string[] s2=Globals.Globals.ValviNixBBSInfo[17,1].Split('|');
 				for(int j=0;j<s2.Length;j++)
 				{
+					if (s2[j]=="") continue;
 					if (Request["UserEmail"].Trim().ToLower().IndexOf(s2[j].ToLower())>-1)
 					{
 						CheckUserError=true;					

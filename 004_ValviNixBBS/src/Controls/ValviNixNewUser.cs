@@ -167,7 +167,7 @@ namespace ValviNix.BBS.Controls
 				string[] NoRegWord = Globals.Globals.ValviNixBBSInfo.BBS_Regwords.Split('|');
 				for(int i=0;i<NoRegWord.Length;i++)
 				{
-					if(UserName.Text.Trim().IndexOf(NoRegWord[i]) > -1)
+					if(NoRegWord[i] != "" && UserName.Text.Trim().IndexOf(NoRegWord[i]) > -1)
 					{
 						isVoid = true;
 						if(messageBody == "")
@@ -237,7 +237,7 @@ namespace ValviNix.BBS.Controls
 				string[] NoRegWord = Globals.Globals.ValviNixBBSInfo[17,1].Split('|');
 				for(int i=0;i<NoRegWord.Length;i++)
 				{
-					if(UserEmail.Text.Trim().ToLower().IndexOf(NoRegWord[i].ToLower()) > -1)
+					if(NoRegWord[i] != "" && UserEmail.Text.Trim().ToLower().IndexOf(NoRegWord[i].ToLower()) > -1)
 					{
 						isVoid = true;
 						if(messageBody == "")
