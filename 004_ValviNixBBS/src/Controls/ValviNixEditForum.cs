@@ -107,10 +107,10 @@ namespace ValviNix.BBS.Controls
 			if (user.Master==true || user.SuperForumMaster==true || bMaster)
 				outValviNixForum.ForumMaster=Config.Config.CheckStr(ForumMaster.Text.Trim());
 			else
-				outValviNixForum.ForumMaster=Config.Config.CheckStr(OldForumMaster.Value.Trim());
+				outValviNixForum.ForumMaster=Config.Config.CheckStr(valvinixForum.ForumMaster.Trim());
 			#endregion
 
-			outValviNixForum.AreaTopList=Config.Config.CheckStr(OldForumMaster.Value.Trim());
+			outValviNixForum.AreaTopList=Config.Config.CheckStr(valvinixForum.ForumMaster.Trim());
 			outValviNixForum.SkinID=Int32.Parse(Request.Form["SkinID"]);
 			outValviNixForum.StyleID=Int32.Parse(Request.Form["StyleID"]);
 			Globals.Globals.IHDLabBBS.FrontEditForum(outValviNixForum);
