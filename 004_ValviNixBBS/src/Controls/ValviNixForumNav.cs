@@ -102,7 +102,7 @@ namespace ValviNix.BBS.Controls
 							tempstr="<a href=\"ValviNixTopicList.aspx?ForumID="+forum.ForumID+"\">"+forum.ForumName+"</a>"+splitStr+tempstr;
 						tempint=forum.ParentID;
 					}
-					if(tempint==0)
+					if(forum==null || tempint==0)
 					{
 						break;
 					}
