@@ -219,8 +219,6 @@ namespace ValviNix.BBS.Controls
 			string[] tmp = r.Split('$');
 			if(tmp.Length!=3)
 				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=请指定正确的参数！");
-			if(ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.Form["ActionInput"]),1,true) != tmp[0])
-				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=你的等级密码答案错误，请不要非法攻击本系统！");
 			
 			TimeSpan ts = new System.TimeSpan();
 			ts = System.DateTime.Now - System.Convert.ToDateTime(tmp[1]);
@@ -237,6 +235,8 @@ namespace ValviNix.BBS.Controls
 				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=您取回密码次数已超出系统限制，请24小时后再使用取回密码功能！");
 			}
 
+			if(ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.Form["ActionInput"]),1,true) != tmp[0])
+				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=你的等级密码答案错误，请不要非法攻击本系统！");
 			TempTextBox.Value = TempTextBox.Value.Trim() + "|" + ValviNix.Config.Config.CheckStr(Request.Form["ActionInput"]);
 			System.Web.HttpContext.Current.Session["LostPassUser"] = TempTextBox.Value.Trim();
 			ActionText.Text = "请输入你的新密码：";
@@ -320,7 +320,10 @@ namespace ValviNix.BBS.Controls
 				}
 			}
 			else
+			{
+				Globals.Globals.IHDLabBBS.ValviNixGetLostQuestion(UserUnit[0]+"$" +ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.Form["ActionInput"]),1,true),GetPassMode.ModifyPass);
 				Response.Redirect("ValviNixMessage.aspx?MessageType=1&Messages=系统不支持发邮件组件，请记住你刚才修改的密码信息！");
+			}
 		
 		}
 
