@@ -103,7 +103,7 @@ namespace ValviNix.BBS.Controls
 				if(ShowTitle != null)
 				{
 					if(Request.QueryString["Title"] != null && Request.QueryString["Title"] != "")
-						ShowTitle.Text = Request.QueryString["Title"];
+						ShowTitle.Text = HttpUtility.HtmlEncode(Request.QueryString["Title"]);
 				}
 
 				if(Request.QueryString["Redirect"] != null)
@@ -161,11 +161,11 @@ namespace ValviNix.BBS.Controls
 				list.Add(valvinixMessage);
 
 				valvinixMessage = new ValviNix.BBS.Components.ValviNixMessage();
-				valvinixMessage.Message = "<a href=\"ValviNixTopicList.aspx?ForumID=" + Request.QueryString["ForumID"] + "\">当前版面</a>";
+				valvinixMessage.Message = "<a href=\"ValviNixTopicList.aspx?ForumID=" + AttributeValue(Request.QueryString["ForumID"]) + "\">当前版面</a>";
 				list.Add(valvinixMessage);
 
 				valvinixMessage = new ValviNix.BBS.Components.ValviNixMessage();
-				valvinixMessage.Message = "<a href=\"ValviNixShowPost.aspx?ForumID=" + Request.QueryString["ForumID"] + "&TopicID=" + Request.QueryString["TopicID"] + "\">你发表的帖子</a>";
+				valvinixMessage.Message = "<a href=\"ValviNixShowPost.aspx?ForumID=" + AttributeValue(Request.QueryString["ForumID"]) + "&TopicID=" + AttributeValue(Request.QueryString["TopicID"]) + "\">你发表的帖子</a>";
 				list.Add(valvinixMessage);
 			}
 			else
