@@ -415,7 +415,7 @@ namespace ValviNix.BBS.Controls
         /// </summary>
         private void ShowReplyQuote()
         {
-            if (Request.QueryString["Action"] == null || Request.QueryString["Action"] == "" || Request.QueryString["Action"].ToLower() != "quote")
+            if (Request.QueryString["Action"] == null || Request.QueryString["Action"] == "" || Request.QueryString["Action"].ToLower() != "quote" || editPost == null)
             {
                 Title.Text = "Re:" + valvinixTopic.Title;
             }
@@ -951,7 +951,7 @@ namespace ValviNix.BBS.Controls
                     message = "帖子标题不能为空，请返回输入帖子标题。";
                 }
             }
-            else
+            if (!Cancel)
             {
                 if (Config.Config.StrLength(Title.Text.Trim()) > int.Parse(valvinixForum.Forum_Setting[14]))
                 {
