@@ -162,6 +162,7 @@ namespace ValviNix.BBS.Controls
 		/// </summary>
 		private void LockIP_Click(object sender, System.EventArgs e)
 		{
+			if(!canLock) Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=您没有权限查看此页，请登陆或者联系管理员。");
 			ValviNixIPAddress valvinixIP = new ValviNixIPAddress();
 			valvinixIP.LockIP(Request.QueryString["IP"]);
 			valvinixIP = null;
@@ -173,6 +174,7 @@ namespace ValviNix.BBS.Controls
 		/// </summary>
 		private void UnLockIP_Click(object sender, System.EventArgs e)
 		{
+			if(!canLock) Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=您没有权限查看此页，请登陆或者联系管理员。");
 			ValviNixIPAddress valvinixIP = new ValviNixIPAddress();
 			valvinixIP.UnLockIP(Request.QueryString["IP"]);
 			valvinixIP = null;
