@@ -120,7 +120,7 @@ namespace ValviNix.BBS.Controls
 			UserBirthday.Text = IIIf(user.UserBirthday,"未填");
 
 			Literal UserEmail = (Literal)skin.FindControl("UserEmail");
-			UserEmail.Text = "<a href=\"mailto:" + user.UserEmail + "\">" + user.UserEmail + "</a>";
+			UserEmail.Text = "<a href=\"mailto:" + HttpUtility.HtmlEncode(user.UserEmail) + "\">" + HttpUtility.HtmlEncode(user.UserEmail) + "</a>";
 
 			Literal UserQQ = (Literal)skin.FindControl("UserQQ");
 			UserQQ.Text = IIIf(user.QQ,"未填");
@@ -132,7 +132,7 @@ namespace ValviNix.BBS.Controls
 			UserMSN.Text = IIIf(user.MSN,"未填");
 
 			Literal HomePage = (Literal)skin.FindControl("HomePage");
-			HomePage.Text = IIIf(user.HomePage,"<a href=\"" + user.HomePage + "\" target=\"_blank\">" + user.HomePage + "</a>","未填");
+			HomePage.Text = IIIf(user.HomePage,IsWebUrl(user.HomePage) ? "<a href=\"" + HttpUtility.HtmlEncode(user.HomePage) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(user.HomePage) + "</a>" : HttpUtility.HtmlEncode(user.HomePage),"未填");
 
 			Literal UserInfo0 = (Literal)skin.FindControl("UserInfo0");
 			UserInfo0.Text = IIf(user.UserSetting[1],isUserSelf,user.UserInfo[0],"保密");
@@ -278,6 +278,15 @@ namespace ValviNix.BBS.Controls
 				return ReturnStr;
 			else
 				return Str;
+		}
+
+		//判断是否为 http/https 地址
+		private bool IsWebUrl(string Str)
+		{
+			if(null == Str)
+				return false;
+			string s = Str.Trim();
+			return s.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || s.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
 		}
 
 		//HDLab函数流程控制（三字符）
