@@ -215,14 +215,10 @@ namespace ValviNix.BBS.Controls
                 tempString = "上传的文件大小超过了限制，[<a href=# onclick=history.go(-1)>重新上传</a>]";
             }
 
-            else if(user.UserPostNum < int.Parse(Globals.Globals.ValviNixBBSInfo[25,1]))
+            else if(user.UserPostNum < int.Parse(Globals.Globals.ValviNixBBSInfo[25,1]) && !user.Master && (Globals.Globals.ValviNixBBSInfo[66,1] == "0" || Globals.Globals.ValviNixBBSInfo[66,1] == "2"))
             {
-                if(!user.Master)
-                    if(Globals.Globals.ValviNixBBSInfo[66,1] == "0" || Globals.Globals.ValviNixBBSInfo[66,1] == "2")
-                {
-                    bError = true;
-                    tempString = "你的发帖数还不够上传自定义头像。";
-                }
+                bError = true;
+                tempString = "你的发帖数还不够上传自定义头像。";
             }
             else
             {
@@ -584,6 +580,8 @@ namespace ValviNix.BBS.Controls
                         drawFormat.Alignment = StringAlignment.Near;
                     else
                         drawFormat.Alignment = StringAlignment.Far;
+                    if(int.Parse(PicDrawSetting[2]) != 0 && int.Parse(PicDrawSetting[2]) != 1 && int.Parse(PicDrawSetting[2]) != 4)
+                        drawFormat.LineAlignment = StringAlignment.Far;
 
                     int x=0,y=0;
                     PointF drawPoint; 
