@@ -379,16 +379,16 @@ namespace ValviNix.BBS.Controls
 				// the defaults.
 				MyValviNixSplitPage.FileUrl="ValviNixManager.aspx?Action=UserSearch&SearchType=0"+
 					"&MaxList=" + userSearch.MaxList +
-					"&UserName=" + userSearch.UserName +
+					"&UserName=" + HttpUtility.UrlEncode(userSearch.UserName, Request.ContentEncoding) +
 					"&ChkUserName=" + userSearch.ChkUserName +
 					"&UserGroupID=" + userSearch.UserGroupID +
-					"&UserGradeName=" + userSearch.UserGradeName +
-					"&UserEmail=" + userSearch.UserEmail +
-					"&UserIM=" + userSearch.UserIM +
-					"&UserLastIP=" + userSearch.UserLastIP +
-					"&UserTitle=" + userSearch.UserTitle +
-					"&UserSign=" + userSearch.UserSign +
-					"&UserReal=" + userSearch.UserReal +
+					"&UserGradeName=" + HttpUtility.UrlEncode(userSearch.UserGradeName, Request.ContentEncoding) +
+					"&UserEmail=" + HttpUtility.UrlEncode(userSearch.UserEmail, Request.ContentEncoding) +
+					"&UserIM=" + HttpUtility.UrlEncode(userSearch.UserIM, Request.ContentEncoding) +
+					"&UserLastIP=" + HttpUtility.UrlEncode(userSearch.UserLastIP, Request.ContentEncoding) +
+					"&UserTitle=" + HttpUtility.UrlEncode(userSearch.UserTitle, Request.ContentEncoding) +
+					"&UserSign=" + HttpUtility.UrlEncode(userSearch.UserSign, Request.ContentEncoding) +
+					"&UserReal=" + HttpUtility.UrlEncode(userSearch.UserReal, Request.ContentEncoding) +
 					"&LoginNum=" + userSearch.LoginNum +
 					"&LoginSearch=" + userSearch.LoginSearch +
 					"&NotLoginNum=" + userSearch.NotLoginNum +
