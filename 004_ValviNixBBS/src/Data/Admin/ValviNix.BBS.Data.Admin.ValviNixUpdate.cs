@@ -258,10 +258,10 @@ namespace ValviNix.BBS.Data.Admin {
 		public void Update_Post(int beginID,int endID,bool all,string BarID,string TitleID) {
 			string strExec="";string strSql="";string strCount="";
 			if (all) {
-				strExec="Select TopicID,PostTable,Title From ValviNixTopic Order By TopicID Asc";
+				strExec="Select TopicID,PostTable,Title,ForumID From ValviNixTopic Order By TopicID Asc";
 				strCount="Select Count(*) From ValviNixTopic";
 			}else{
-				strExec="Select TopicID,PostTable,Title From ValviNixTopic Where TopicID>="+beginID+" And TopicID<="+endID+" Order By TopicID Asc";
+				strExec="Select TopicID,PostTable,Title,ForumID From ValviNixTopic Where TopicID>="+beginID+" And TopicID<="+endID+" Order By TopicID Asc";
 				strCount="Select Count(*) From ValviNixTopic Where TopicID>="+beginID+" And TopicID<="+endID;
 			}
 			int countRecord=0;
@@ -288,7 +288,7 @@ namespace ValviNix.BBS.Data.Admin {
 						LastPostInfo=xdr.GetString(2).Replace("'","''")+"$"+xdr.GetInt32(3).ToString()+"$"+xdr.GetInt32(7).ToString()+"$"+str+"$";
 						LastPostInfo=LastPostInfo+xdr.GetInt32(1)+"$"+xdr.GetInt32(0)+"$"+xdr.GetDateTime(6).ToString()+"$";
 					}else{
-						LastPostInfo="$0$"+xdr.GetInt32(7)+"$$0$0$"+DateTime.Now.ToString()+"$";
+						LastPostInfo="$0$"+dr[3]+"$$0$0$"+DateTime.Now.ToString()+"$";
 					}
 					xdr.Close();
 
