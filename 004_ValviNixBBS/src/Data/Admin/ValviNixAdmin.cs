@@ -234,7 +234,9 @@ namespace ValviNix.BBS.Data.Admin
 			int UserPostNum = 0;
 
 			SqlText = "Select UserPostNum From ValviNixUser Where UserName='" + SqlEscape(UserName) + "'";
-			UserPostNum = (int)ExecuteScalar(SqlText);
+			object pn = ExecuteScalar(SqlText);
+			if(pn != null && pn != DBNull.Value)
+				UserPostNum = Convert.ToInt32(pn);
 
 			SqlText = "Select ForumID From ValviNixForum Where ForumMaster Like '%" + SqlEscape(UserName) + "%'";
 			Object o = ExecuteScalar(SqlText);
@@ -247,7 +249,7 @@ namespace ValviNix.BBS.Data.Admin
 			if(ismaster)
 				SqlText = "Select UserGroupName,UserGradeName,UserGradePic,UserGroupID From ValviNixUserGroups Where UserGroupID=3";
 			else
-				SqlText = "Select Top 1 UserGroupName,UserGradeName,UserGradePic,ParentID From ValviNixUserGroups Where ParentID=4 And LeastPost>=" + UserPostNum + " Order By LeastPost Asc";
+				SqlText = "Select Top 1 UserGroupName,UserGradeName,UserGradePic,ParentID From ValviNixUserGroups Where ParentID=4 And LeastPost<=" + UserPostNum + " Order By LeastPost Desc";
 			
 			int NewUserGroupID = 0;
 			string NewUserGroup = "";
