@@ -32,11 +32,11 @@ namespace ValviNix.BBS.Data.Admin
 				sqlStr="Select Max(ClassOrders) From ValviNixMenu";
 			}
 			OleDbDataReader dr=ExecuteReader(sqlStr);
-			// Max over an empty table yields one row holding DBNull, so GetInt32 can throw there.
+			// Max over an empty table yields one row holding DBNull, which is read as 0.
 			// A ParentID with no match yields no row, and the incoming ClassOrders is kept.
 			if (dr.Read())
 			{
-				menu.ClassOrders=dr.GetInt32(0);
+				menu.ClassOrders=dr.IsDBNull(0)?0:dr.GetInt32(0);
 			}
 			dr.Close();
 			// A read value of 0 becomes 1; any other value n becomes n+1. For example, parent
