@@ -128,9 +128,9 @@ namespace ValviNix.BBS.Data.Admin
 			{maxStyleID=Globals.Globals.ValviNixBBSInfo.StyleID;}
 			
 			string styleTemp=style;
-			// The count is the number of '|' segments plus one. For example, "a|b|c" gives 4,
-			// which accepts a maximum StyleID of 4.
-			int styleTempCount=styleTemp.Split(new char[]{'|'}).Length+1;
+			// The count is the number of '|' segments. For example, "a|b|c" gives 3,
+			// which accepts a maximum StyleID of 3.
+			int styleTempCount=styleTemp.Split(new char[]{'|'}).Length;
 			if(maxStyleID>styleTempCount)
 			{
 				return false;
