@@ -64,10 +64,10 @@ namespace ValviNix.BBS.Data.Admin
 							string customSetting=objSpecilID.ToString();
 							// The list and the ID are both wrapped in commas so that ID 2 does not
 							// match inside 12: ",3,12," contains ",12," but not ",2,".
-							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")>-1)
+							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")==-1)
 							{
 								string[] temp_arr=customSetting.Split('|');
-								customSetting="";
+								customSetting=userGroupID.ToString();
 								for(int i=0;i<temp_arr.Length;i++)
 								{
 									if(temp_arr[i]!=userGroupID.ToString())
@@ -123,10 +123,10 @@ namespace ValviNix.BBS.Data.Admin
 						if(objSpecilID.ToString()!="")
 						{
 							string customSetting=objSpecilID.ToString();
-							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")>-1)
+							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")==-1)
 							{
 								string[] temp_arr=customSetting.Split('|');
-								customSetting="";
+								customSetting=userGroupID.ToString();
 								for(int i=0;i<temp_arr.Length;i++)
 								{
 									if(temp_arr[i]!=userGroupID.ToString())
@@ -180,7 +180,7 @@ namespace ValviNix.BBS.Data.Admin
 					string customSetting=obj.ToString();
 					if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")>-1)
 					{
-						string[] temp_arr=customSetting.Split('|');
+						string[] temp_arr=customSetting.Split(',');
 						customSetting="";
 						for(int i=0;i<temp_arr.Length;i++)
 						{
@@ -370,10 +370,10 @@ namespace ValviNix.BBS.Data.Admin
 							string customSetting=objSpecilID.ToString();
 							// Tests for the "0" marker with the same comma wrapping, so 10 or 20
 							// do not match.
-							if((","+customSetting+",").IndexOf(",0,")>-1)
+							if((","+customSetting+",").IndexOf(",0,")==-1)
 							{
 								string[] temp_arr=customSetting.Split('|');
-								customSetting="";
+								customSetting="0";
 								for(int i=0;i<temp_arr.Length;i++)
 								{
 									if(temp_arr[i]!="0")
@@ -425,10 +425,10 @@ namespace ValviNix.BBS.Data.Admin
 						if(objSpecilID.ToString()!="")
 						{
 							string customSetting=objSpecilID.ToString();
-							if((","+customSetting+",").IndexOf(",0,")>-1)
+							if((","+customSetting+",").IndexOf(",0,")==-1)
 							{
 								string[] temp_arr=customSetting.Split('|');
-								customSetting="";
+								customSetting="0";
 								for(int i=0;i<temp_arr.Length;i++)
 								{
 									if(temp_arr[i]!="0")
