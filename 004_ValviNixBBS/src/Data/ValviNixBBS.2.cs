@@ -95,8 +95,8 @@ namespace ValviNix.BBS.Data {
           strSql = "Update ValviNixUser Set UserPassword=@UserPassword Where UserName=@UserName And UserAnswer=@UserAnswer";
           OleDbParameter[] param2 =
 					{
-						MakeInParam("@UserName", OleDbType.VarChar, 50, UserName),
 						MakeInParam("@UserPassword", OleDbType.VarChar, 50, UserPassword),
+						MakeInParam("@UserName", OleDbType.VarChar, 50, UserName),
 						MakeInParam("@UserAnswer", OleDbType.VarChar, 50, UserAnswer)
 					};
           param = param2;
@@ -118,10 +118,9 @@ namespace ValviNix.BBS.Data {
         strSql += ",FaceWidth=@FaceWidth,FaceHeight=@FaceHeight,UserBirthday=@UserBirthday,UserGroup=@UserGroup,UserGroupID=@UserGroupID,UserGradePic=@UserGradePic,UserGrade=@UserGrade";
         strSql += ",UserIM=@UserIM,UserSign=@UserSign,UserTitle=@UserTitle,UserClassName=@UserClassName,UserTopicNum=@UserTopicNum,UserPostNum=@UserPostNum,UserBestTopic=@UserBestTopic";
         strSql += ",UserDelTopic=@UserDelTopic,UserMoney=@UserMoney,UserExperience=@UserExperience,UserPower=@UserPower,UserCP=@UserCP,UserPhoto=@UserPhoto,UserFriendGroup=@UserFriendGroup";
-        strSql += ",UserInfo=@UserInfo,UserSetting=@UserSetting,UserSetting=@UserSetting,UserHidden=@UserHidden,UserSmsList=@UserSmsList,UserToday=@UserToday,UserIsVIP=@UserIsVIP,UserVIPOver=@UserVIPOver";
+        strSql += ",UserInfo=@UserInfo,UserSetting=@UserSetting,UserHidden=@UserHidden,UserSmsList=@UserSmsList,UserToday=@UserToday,UserIsVIP=@UserIsVIP,UserVIPOver=@UserVIPOver";
         strSql += ",UserViews=@UserViews Where UserID=@UserID";
         OleDbParameter[] param2 = {
-														 MakeInParam("@UserID", OleDbType.Integer, 4, user.UserID),
 														 MakeInParam("@UserName", OleDbType.VarChar, 50, user.UserName),
 														 MakeInParam("@UserPassword", OleDbType.VarChar, 50, user.UserPassword),
 														 MakeInParam("@UserEmail", OleDbType.VarChar, 255, user.UserEmail),
@@ -162,7 +161,8 @@ namespace ValviNix.BBS.Data {
 														 MakeInParam("@UserToday", OleDbType.VarChar, 255, String.Join("|", user.UserToday)),
 														 MakeInParam("@UserIsVIP", OleDbType.Char, 1, user.UserIsVIP),
 														 MakeInParam("@UserVIPOver", OleDbType.Date, 8, user.UserVIPOver),
-														 MakeInParam("@UserViews", OleDbType.VarChar, 255, user.UserViews)
+														 MakeInParam("@UserViews", OleDbType.VarChar, 255, user.UserViews),
+														 MakeInParam("@UserID", OleDbType.Integer, 4, user.UserID)
 														 };
         param = param2;
         ExecuteNonQuery(param, strSql, false);
