@@ -42,7 +42,7 @@ namespace ValviNix.BBS.Globals
 			SQLQuery = 0;
 			IHDLabBBS = DataProvider.Instance();
 
-			string CurrURL = Request.RawUrl.ToString().ToLower();
+			string CurrURL = Request.FilePath.ToString().ToLower();
 			// Pages whose URL contains "valvinix_" sit one folder deeper, so language and cache
 			// paths are resolved from "../"; their cookie name also drops "admin/".
 			if (CurrURL.IndexOf("valvinix_") > -1)
