@@ -144,7 +144,7 @@ namespace ValviNix.Tests
 			int board = AddBoard(admin, Unique("版面"), AddBoard(admin, Unique("分类")));
 			string setting = admin.Text("admin/ValviNix_ForumSetting.aspx?ForumID=" + board);
 			Assert.Contains("name=\"Forum_Setting28\"", setting);
-			admin.Submit(setting, "Submit", "Forum_Setting16", "30", "Forum_Setting28", "专题甲,专题乙", "Forum_Setting29", "a.gif,b.gif", "Forum_Setting30", "1,2");
+			admin.Submit(setting, "Submit", "Forum_Setting14", "20", "Forum_Setting16", "30", "Forum_Setting28", "专题甲,专题乙", "Forum_Setting29", "a.gif,b.gif", "Forum_Setting30", "1,2");
 			Assert.Contains("MessageType=1&Messages=成功对版面进行高级设置！", Message(admin));
 			string[] saved = Forum(board, "Forum_Setting").Split(',');
 			Assert.Equal(71, saved.Length);
@@ -154,6 +154,8 @@ namespace ValviNix.Tests
 			Assert.Contains("<Option Value=\"2\">专题乙</Option>", post);
 			BoardJobTests.Write(admin, "ValviNixPost.aspx?ForumID=" + board, Unique("短帖"), "太短");
 			Assert.Contains("帖子内定长度不能小于<b>30</b>个字节。", Message(admin));
+			BoardJobTests.Write(admin, "ValviNixPost.aspx?ForumID=" + board, Unique(new string('长', 20)), new string('长', 40));
+			Assert.Contains("帖子主题长度不能大于<b>20</b>个字节。", Message(admin));
 		}
 
 		[Theory]

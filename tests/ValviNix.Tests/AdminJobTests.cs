@@ -228,6 +228,8 @@ namespace ValviNix.Tests
 				Assert.Contains("<h2>新名论坛 - 论坛首页</h2>", new Site().Text("ValviNixBBS.aspx"));
 				Assert.Contains("value=\"新名论坛\"", site.Text("admin/ValviNix_Setting.aspx"));
 				Assert.Contains("<Option Value=\"zh-cn\" Selected>", site.Text("admin/ValviNix_Setting.aspx"));
+				site.Post("admin/ValviNix_Setting.aspx", "Submit", "BBS_Info0", "新名,论坛");
+				Assert.Contains("<h2>新名论坛 - 论坛首页</h2>", new Site().Text("ValviNixBBS.aspx"));
 			}
 			finally
 			{
@@ -288,6 +290,11 @@ namespace ValviNix.Tests
 				var visitor = new Site();
 				visitor.Text("ValviNixCheckUser.aspx?UserName=" + HttpUtility.UrlEncode("大坏人") + "&UserEmail=good%40example.com");
 				Assert.Contains("您输入的用户名包含系统禁止注册字符。", Message(visitor));
+				site.Post("admin/ValviNix_BadWords.aspx", "Submit", "TxtBadWords", "darn=d**n\r\n\r\nheck", "TxtRegSplit", "管理员|版主|系统|坏人|");
+				Assert.Equal("darn|heck,d**n|*", Site.Sql("select BBS_BadWords from ValviNixBBSInfo"));
+				Assert.Contains("可以正常注册", new Site().Text("ValviNixCheckUser.aspx?UserName=goodman&UserEmail=goodman%40example.com"));
+				MemberJobTests.Register(new Site(), "goodman");
+				Assert.Equal("1", Site.Sql("select count(*) from ValviNixUser where UserName='goodman'"));
 			}
 			finally
 			{

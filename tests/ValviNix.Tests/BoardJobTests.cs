@@ -50,6 +50,7 @@ namespace ValviNix.Tests
 			int rootPost = FirstPost(topicID);
 			string quote = reply + "&PostID=" + rootPost + "&Action=Quote";
 			Assert.Contains("[Quote][B]以下是引用[i]admin在", site.Text(quote));
+			Assert.Contains("value=\"Re:" + title + "\"", site.Text(reply + "&Action=Quote"));
 			Write(site, quote, "引用楼主", "[quote]楼主的话[/quote]我同意");
 
 			string shown = site.Text(topicPage);

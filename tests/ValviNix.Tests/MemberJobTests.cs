@@ -15,7 +15,7 @@ namespace ValviNix.Tests
 		static readonly string MailDir = Environment.GetEnvironmentVariable("VALVINIX_MAIL") ?? Path.Combine(Site.Root, "..", "mail");
 
 		/// <summary>Fills the register form as a visitor would, reading the verification code image.</summary>
-		static string Register(Site site, string name, string password = "secret123", string email = null, string answer = "kitty",
+		internal static string Register(Site site, string name, string password = "secret123", string email = null, string answer = "kitty",
 			string checkPassword = null, string code = null)
 		{
 			code = code ?? Code(site);
@@ -115,6 +115,27 @@ namespace ValviNix.Tests
 			Assert.Contains("激活密码成功", new Site().Text(link));
 			Assert.Contains("密码错误", new Site().LogIn("forgetful", "secret123"));
 			Assert.Contains("登陆成功", new Site().LogIn("forgetful", "recovered1"));
+		}
+
+		[Fact]
+		public void WithoutMailAForgottenPasswordIsChangedAtOnce()
+		{
+			Register(new Site(), "mailless", email: "mailless@example.com");
+			Site.Sql("update ValviNixUser set UserLastLogin=datetime('now','localtime','-2 days') where UserName='mailless'");
+			var admin = AdminJobTests.Admin();
+			admin.Post("admin/ValviNix_Setting.aspx", "Submit", "BBS_Setting18", "0");
+			try
+			{
+				var site = new Site();
+				string step = site.Submit(site.Text("ValviNixLostPass.aspx"), "Submit_Step1", "ActionInput", "mailless", "InputCode", Code(site));
+				step = site.Submit(step, "Submit_Step2", "ActionInput", "kitty", "InputCode", Code(site));
+				Assert.Contains("请记住你刚才修改的密码信息", site.Submit(step, "Submit_Step3", "ActionInput", "recovered2", "InputCode", Code(site)));
+				Assert.Contains("登陆成功", new Site().LogIn("mailless", "recovered2"));
+			}
+			finally
+			{
+				admin.Post("admin/ValviNix_Setting.aspx", "Submit", "BBS_Setting18", "1");
+			}
 		}
 
 		[Theory]
