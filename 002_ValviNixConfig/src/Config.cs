@@ -188,8 +188,7 @@ namespace ValviNix.Config
         /// <returns>随机4个数字</returns>
         public static string Random()
         {
-            string reslut = (1000 + SecureNext(8999)).ToString();
-            return reslut;
+            return (1000 + SecureNext(8999)).ToString();
         }
 
         /// <summary>
@@ -204,7 +203,7 @@ namespace ValviNix.Config
                 UserTrueIP = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
                 if (UserTrueIP != null && UserTrueIP != "")
                 {
-                    UserTrueIP = ((string)UserTrueIP).Split(',')[0].Trim();
+                    UserTrueIP = UserTrueIP.Split(',')[0].Trim();
                 }
             }
             if (UserTrueIP == "")
@@ -224,7 +223,7 @@ namespace ValviNix.Config
         /// <returns></returns>
         public static string CurrentPageName()
         {
-            return HttpContext.Current.Request.CurrentExecutionFilePath.ToString();
+            return HttpContext.Current.Request.CurrentExecutionFilePath;
         }
 
         /// <summary>

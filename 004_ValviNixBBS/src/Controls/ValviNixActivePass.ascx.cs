@@ -26,8 +26,8 @@ namespace ValviNix.BBS.Controls
 			//用户的参数
 			string UserName=ValviNix.Config.Config.CheckStr(Request.QueryString["UserName"]);
 			string UserPassword=ValviNix.Config.Config.CheckStr(Request.QueryString["UserPassword"].Trim());
-			string ReUserPassword=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["ReUserPassword"].Trim()),(byte)1,true); 
-			string UserAnswer=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["UserAnswer"].Trim()),(byte)1,true); 
+			string ReUserPassword=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["ReUserPassword"].Trim()),1,true); 
+			string UserAnswer=ValviNix.Config.Config.MD5(ValviNix.Config.Config.CheckStr(Request.QueryString["UserAnswer"].Trim()),1,true); 
 
 			if(UserPassword!=ReUserPassword)
 				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=请指定正确的参数！");

@@ -182,8 +182,7 @@ namespace ValviNix.BBS.Data
 		protected OleDbDataReader ExecuteReader(string SQL)
 		{
 			OleDbCommand CMD = new OleDbCommand(SQL,(OleDbConnection)Globals.ConnCollection[HttpContext.Current.Session.SessionID]);
-			OleDbDataReader DataReader =  CMD.ExecuteReader();
-			return DataReader;
+			return CMD.ExecuteReader();
 		}
 
 		/// <summary>
@@ -195,8 +194,7 @@ namespace ValviNix.BBS.Data
 		{
 			OleDbCommand CMD = new OleDbCommand(SQL,(OleDbConnection)Globals.ConnCollection[HttpContext.Current.Session.SessionID]);
 			CMD.Parameters.Clear();
-			OleDbDataReader DataReader =  CMD.ExecuteReader();
-			return DataReader;
+			return CMD.ExecuteReader();
 		}
 
 		/// <summary>
@@ -214,8 +212,7 @@ namespace ValviNix.BBS.Data
 			for(int i=0;i<Parameter.Length;i++)
 				CMD.Parameters.Add(Parameter[i]);
 
-			OleDbDataReader DataReader =  CMD.ExecuteReader();
-			return DataReader;
+			return CMD.ExecuteReader();
 		}
 
 		/// <summary>
@@ -232,8 +229,7 @@ namespace ValviNix.BBS.Data
 			CMD.Parameters.Clear();
 			CMD.Parameters.Add(Parameter);
 
-			OleDbDataReader DataReader =  CMD.ExecuteReader();
-			return DataReader;
+			return CMD.ExecuteReader();
 		}
 
 		/// <summary>

@@ -50,11 +50,10 @@ namespace ValviNix.BBS.Data
 				ValviNixBBSInfo tempValviNixBBSInfo=Globals.ValviNixBBSInfo;
 				ValviNix.ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
 				tempValviNixBBSInfo.BBS_Cookies=BBSVirtualPath;
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(tempValviNixBBSInfo,1,(byte)7,"GetDefaultInfo");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(tempValviNixBBSInfo,1,7,"GetDefaultInfo");
 				tempValviNixBBSInfo=null;
 			}		
 			Globals.SQLQuery++;
-			string[] Globals_UserSetting=Globals.ValviNixBBSInfo.BBS_UserSetting;
 			// UserID doubles as the result code: -3 not found, -2 locked, -1 wrong password, any
 			// positive value a signed-in member. The switch at the end maps these codes to
 			// LoginStatus, so any new code needs a case there.
@@ -372,7 +371,7 @@ namespace ValviNix.BBS.Data
 				}
 				LinkList.Close();
 
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(sb.ToString(),1,(byte)7,"ValviNixLinkCollection");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(sb.ToString(),1,7,"ValviNixLinkCollection");
 				sb=null;
 
 			}
@@ -405,7 +404,7 @@ namespace ValviNix.BBS.Data
 				}
 				LinkList.Close();
 
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(arrList,1,(byte)7,"ValviNixListCollection");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(arrList,1,7,"ValviNixListCollection");
 				TempList=null;
 				arrList=null;
 
@@ -738,7 +737,7 @@ namespace ValviNix.BBS.Data
 					if(!sReader.IsDBNull(19)) info.MaxPostCountDate=sReader.GetDateTime(19);
 				}
 				sReader.Close();
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(info,1,(byte)7,"GetDefaultInfo");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(info,1,7,"GetDefaultInfo");
 			}
 			return info;
 		}
@@ -792,7 +791,7 @@ namespace ValviNix.BBS.Data
 				}
 				sReader.Close();
 				forum=null;
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(forums,1,(byte)7,"LoadAllForum");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(forums,1,7,"LoadAllForum");
 			}
 			return forums;
 		}
@@ -817,7 +816,7 @@ namespace ValviNix.BBS.Data
 					skins[sReader.GetInt32(0)]=skin;
 				}
 				sReader.Close();
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,(byte)7,"LoadAllSkin");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,7,"LoadAllSkin");
 			}
 			return skins;
 		}
@@ -842,7 +841,7 @@ namespace ValviNix.BBS.Data
 					skins.Add(new string[3]{sReader.GetInt32(0).ToString(),Convert.ToString(sReader[1]),String.Join("|",styles)});
 				}
 				sReader.Close();
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,(byte)7,"DropDownSkin");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(skins,1,7,"DropDownSkin");
 			}
 			return skins;
 		}
@@ -886,7 +885,7 @@ namespace ValviNix.BBS.Data
 				while(sReader.Read())
 					groups[sReader.GetInt32(0)]=Convert.ToString(sReader[1]);
 				sReader.Close();
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(groups,1,(byte)7,"UserGroupCollection");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(groups,1,7,"UserGroupCollection");
 			}
 			return groups;
 		}
@@ -1654,7 +1653,7 @@ namespace ValviNix.BBS.Data
 				while(sReader.Read())
 					notices.Add(ReadNotice(sReader));
 				sReader.Close();
-				ValviNix.ValviNixCache.ValviNixCache.AddCache(notices,1,(byte)7,"LoadAllNotice");
+				ValviNix.ValviNixCache.ValviNixCache.AddCache(notices,1,7,"LoadAllNotice");
 			}
 			return notices;
 		}

@@ -69,7 +69,7 @@ namespace ValviNix.BBS.Globals
 				HttpRequest Request = HttpContext.Current.Request;
 				// Single quotes are stripped and the path lowercased before the menu lookup, so
 				// the lookup sees a normalised path.
-				string URL = Request.CurrentExecutionFilePath.ToString().Replace("'","").Trim().ToLower();
+				string URL = Request.CurrentExecutionFilePath.Replace("'","").Trim().ToLower();
 				string Action = Request.QueryString["Action"];
 				// A non-empty Action query value becomes part of the key, so "page.aspx?action=x"
 				// and "page.aspx" can match different menus.

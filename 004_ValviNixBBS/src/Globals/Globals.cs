@@ -42,7 +42,7 @@ namespace ValviNix.BBS.Globals
 			SQLQuery = 0;
 			IHDLabBBS = DataProvider.Instance();
 
-			string CurrURL = Request.FilePath.ToString().ToLower();
+			string CurrURL = Request.FilePath.ToLower();
 			// Pages whose URL contains "valvinix_" sit one folder deeper, so language and cache
 			// paths are resolved from "../"; their cookie name also drops "admin/".
 			if (CurrURL.IndexOf("valvinix_") > -1)
@@ -118,7 +118,6 @@ namespace ValviNix.BBS.Globals
 			byte ValviNixStarts = 0;
 			string[] Tmp_ValviNixHours = null;
 			
-			int Tmp_int = 0; //0表示全局设置
 			ForumContext forumcontext = new ForumContext();
 			ValviNixForum hdlabforum = forumcontext.ValviNixForum;
 			forumcontext = null;
@@ -129,13 +128,11 @@ namespace ValviNix.BBS.Globals
 				// Byte.Parse throws if the setting is not a number from 0 to 255.
 				ValviNixStarts = Byte.Parse(hdlabforum.Forum_Setting[7]);
 				Tmp_ValviNixHours = hdlabforum.Forum_Setting[8].Split('|');
-				Tmp_int = hdlabforum.ForumID;
 			}
 			else
 			{
 				ValviNixStarts = Byte.Parse(hdlabbbsinfo[2,1]);
 				Tmp_ValviNixHours = hdlabbbsinfo[3,1].Split('|');
-				Tmp_int = 0;
 			}
 			hdlabforum = null;
 			

@@ -189,7 +189,7 @@ namespace ValviNix.BBS.Data.Admin
 			string SqlText = "Select BBS_Setting From ValviNixBBSInfo";
 			Object o = ExecuteScalar(SqlText);
 			string bbs_setting = Convert.ToString(o);
-			bbsSeting = bbs_setting.Split(Convert.ToChar("#"));
+			bbsSeting = bbs_setting.Split('#');
 			bbsSeting[3] = RegSplitWords;
 			string aspSeting = String.Join("#",bbsSeting);
 			bbsSeting = null;

@@ -159,8 +159,7 @@ namespace ValviNix.BBS.Data.Admin
 		public ValviNixDataSet MenuList()
 		{
 			string SqlStr="Select MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrders,MenuKey,IsShow,ShowMode,MenuSetting From ValviNixMenu Order By ClassOrders,MenuOrders";
-			ValviNixDataSet ds=ValviNixDataSet(SqlStr,"TempMenuList");
-			return ds;
+			return ValviNixDataSet(SqlStr,"TempMenuList");
 		}
 		#endregion
 
@@ -197,8 +196,7 @@ namespace ValviNix.BBS.Data.Admin
 		public ValviNixDataSet MenuList(int ParentID)
 		{
 			string SqlStr="Select MenuID,ParentID,MenuName,MenuUrl,ClassOrders,MenuOrders,MenuKey,IsShow,ShowMode,MenuSetting From ValviNixMenu Where ParentID="+ParentID+" And IsShow=1 Order By ClassOrders,MenuOrders";
-			ValviNixDataSet ds=ValviNixDataSet(SqlStr,"TempMenuList");
-			return ds;
+			return ValviNixDataSet(SqlStr,"TempMenuList");
 		}
 		#endregion
 

@@ -167,8 +167,7 @@ namespace ValviNix.BBS.Data.Admin
 		internal int CountUserSms(string Incept)
 		{
 			string sqlStr="Select Count (*) From ValviNixSms Where Incept=@Incept And IsRead=0 And IsSend=1";
-			int countNo=(int)ExecuteScalar(MakeInParam("@Incept",OleDbType.VarChar,50,Incept),sqlStr,false);
-			return countNo;
+			return (int)ExecuteScalar(MakeInParam("@Incept",OleDbType.VarChar,50,Incept),sqlStr,false);
 		}
 		#endregion
 
