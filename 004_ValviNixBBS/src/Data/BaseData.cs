@@ -31,7 +31,7 @@ namespace ValviNix.BBS.Data
 				string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Config.MapPath(ValviNixXML.AppSettings("SystemRoot") + ValviNixXML.AppSettings("DataBase"));
 				ValviNixCache.AddCache((object)connStr,"ConnStr","web.config");
 			}			
-			return (string)ValviNixCache.ReadObject("ConnStr",0);
+			return (string)ValviNixCache.ReadObject("ConnStr",ReadObjectType.NoReload);
 		}
 
 		/// <summary>

@@ -1066,7 +1066,7 @@ namespace ValviNix.BBS.Data {
         return false;
       RunSql("Update ValviNixUser Set UserIsLocked=@UserIsLocked Where UserID=@UserID", IntArg("@UserIsLocked", isLocked), IntArg("@UserID", userID));
       Components.ValviNixUsers.UpdateCacheUser(userName, CacheUserMode.Add);
-      WriteEventLog(0, userName, (isLocked == 1 ? "锁定" : isLocked == 2 ? "屏蔽" : "解除锁定") + "用户[" + userName + "]", null);
+      WriteEventLog(0, userName, (isLocked == (int)LockSet.UserLock ? "锁定" : isLocked == (int)LockSet.SingleLock ? "屏蔽" : "解除锁定") + "用户[" + userName + "]", null);
       return true;
     }
     #endregion

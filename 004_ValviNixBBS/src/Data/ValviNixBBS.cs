@@ -375,7 +375,7 @@ namespace ValviNix.BBS.Data
 				sb=null;
 
 			}
-			return (string)ValviNix.ValviNixCache.ValviNixCache.ReadObject("ValviNixLinkCollection",0);
+			return (string)ValviNix.ValviNixCache.ValviNixCache.ReadObject("ValviNixLinkCollection",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 
 		}
 
@@ -409,7 +409,7 @@ namespace ValviNix.BBS.Data
 				arrList=null;
 
 			}
-			return (ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("ValviNixListCollection",0);
+			return (ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("ValviNixListCollection",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 		}//方法END 	
 
 		///	<summary>
@@ -705,7 +705,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public ValviNixBBSInfo GetDefaultInfo()
 		{
-			ValviNixBBSInfo info=(ValviNixBBSInfo)ValviNix.ValviNixCache.ValviNixCache.ReadObject("GetDefaultInfo",0);
+			ValviNixBBSInfo info=(ValviNixBBSInfo)ValviNix.ValviNixCache.ValviNixCache.ReadObject("GetDefaultInfo",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(info==null)
 			{
 				Globals.SQLQuery++;
@@ -747,7 +747,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public ValviNixForumCollection LoadAllForum()
 		{
-			ValviNixForumCollection forums=(ValviNixForumCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllForum",0);
+			ValviNixForumCollection forums=(ValviNixForumCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllForum",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(forums==null)
 			{
 				Globals.SQLQuery++;
@@ -801,7 +801,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public ValviNixSkinCollection LoadAllSkin()
 		{
-			ValviNixSkinCollection skins=(ValviNixSkinCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllSkin",0);
+			ValviNixSkinCollection skins=(ValviNixSkinCollection)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllSkin",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(skins==null)
 			{
 				Globals.SQLQuery++;
@@ -826,7 +826,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public ArrayList DropDownSkin()
 		{
-			ArrayList skins=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("DropDownSkin",0);
+			ArrayList skins=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("DropDownSkin",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(skins==null)
 			{
 				Globals.SQLQuery++;
@@ -876,7 +876,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public Hashtable UserGroupSetting()
 		{
-			Hashtable groups=(Hashtable)ValviNix.ValviNixCache.ValviNixCache.ReadObject("UserGroupCollection",0);
+			Hashtable groups=(Hashtable)ValviNix.ValviNixCache.ValviNixCache.ReadObject("UserGroupCollection",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(groups==null)
 			{
 				Globals.SQLQuery++;
@@ -1131,7 +1131,7 @@ namespace ValviNix.BBS.Data
 			for(int I=0;I < OnlineData.Tables["TempOnlineList"].Rows.Count;I++)
 			{
 				theRow=OnlineData.Tables["TempOnlineList"].Rows[I];
-				bool hidden=Convert.ToInt32(theRow[3])==1;
+				bool hidden=Convert.ToInt32(theRow[3])==(int)HiddenAction.Hidden;
 				if(I>0) sb.Append("|");
 				for(int x=0;x < theRow.ItemArray.Length;x++)
 				{
@@ -1162,8 +1162,8 @@ namespace ValviNix.BBS.Data
 			{
 				online=new ValviNixOnline();
 				online.UserHidden=(byte)theRow[10];
-				online.UserID=(online.UserHidden==1)?0:(int)theRow[0];
-				online.UserName=(online.UserHidden==1)?"隐身会员":Convert.ToString(theRow[1]);
+				online.UserID=(online.UserHidden==(int)HiddenAction.Hidden)?0:(int)theRow[0];
+				online.UserName=(online.UserHidden==(int)HiddenAction.Hidden)?"隐身会员":Convert.ToString(theRow[1]);
 				online.UserGroup=Convert.ToString(theRow[2]);
 				online.UserGroupPic=Convert.ToString(theRow[3]);
 				online.UserIP=Convert.ToString(theRow[4]);
@@ -1644,7 +1644,7 @@ namespace ValviNix.BBS.Data
 		///	</summary>
 		public ArrayList LoadAllNotice()
 		{
-			ArrayList notices=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllNotice",0);
+			ArrayList notices=(ArrayList)ValviNix.ValviNixCache.ValviNixCache.ReadObject("LoadAllNotice",ValviNix.ValviNixCache.ReadObjectType.NoReload);
 			if(notices==null)
 			{
 				Globals.SQLQuery++;

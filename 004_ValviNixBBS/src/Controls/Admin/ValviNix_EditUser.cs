@@ -292,9 +292,9 @@ namespace ValviNix.BBS.Controls.Admin
 
 			this.UserInfo14.Text = this.user.UserInfo[14];
 			this.UserSign.Text = this.user.UserSign;
-			if(this.user.UserIsLocked == 2)
+			if(this.user.UserIsLocked == (int)LockSet.SingleLock)
 				this.UserIsLocked.Items[2].Selected = true;
-			else if(this.user.UserIsLocked == 1)
+			else if(this.user.UserIsLocked == (int)LockSet.UserLock)
 				this.UserIsLocked.Items[1].Selected = true;
 			else
 				this.UserIsLocked.Items[0].Selected = true;

@@ -8,6 +8,7 @@ using ValviNix.BBS.Enum;
 using ValviNix.BBS.Globals;
 using ValviNix.BBS.Components;
 using ValviNix.BBS.Data.Admin;
+using ValviNix.BBS.Types;
 
 namespace ValviNix.BBS.Controls.Admin
 {
@@ -123,7 +124,7 @@ namespace ValviNix.BBS.Controls.Admin
 			else
 			{
 				Data.Admin.ValviNixAdmin			login			= new Data.Admin.ValviNixAdmin();
-				AdminLoginStatus	adminLoginInfo	= login.ValviNixAdmin_Login(Config.Config.CheckStr(UserName.Text.Trim()),Config.Config.MD5(UserPassword.Text.Trim(),0,true));
+				AdminLoginStatus	adminLoginInfo	= login.ValviNixAdmin_Login(Config.Config.CheckStr(UserName.Text.Trim()),Config.Config.MD5(UserPassword.Text.Trim(),MD5Type.Bit32,true));
 				login									= null;
 				switch(adminLoginInfo)
 				{

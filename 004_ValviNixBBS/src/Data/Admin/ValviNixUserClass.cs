@@ -173,7 +173,7 @@ namespace ValviNix.BBS.Data.Admin
 
 			// If the cache entry is evicted between the check and this read, the method can return
 			// null.
-			return (ArrayList)ValviNixCache.ValviNixCache.ReadObject("DropDownUserClass",0);
+			return (ArrayList)ValviNixCache.ValviNixCache.ReadObject("DropDownUserClass",ValviNixCache.ReadObjectType.NoReload);
 		}
 
 		/// <summary>
