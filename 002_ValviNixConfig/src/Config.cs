@@ -49,8 +49,8 @@ namespace ValviNix.Config
         public static bool CheckPost()
         {
             string Referer = HttpContext.Current.Request.ServerVariables["HTTP_REFERER"];
-            string SeverName = HttpContext.Current.Request.ServerVariables["SERVER_NAME"];
-            if (Referer == null || Referer == "" || Referer.Length < 7 + SeverName.Length || (Referer.Substring(7, SeverName.Length)) != SeverName)
+            string ServerName = HttpContext.Current.Request.ServerVariables["SERVER_NAME"];
+            if (Referer == null || Referer == "" || Referer.Length < 7 + ServerName.Length || (Referer.Substring(7, ServerName.Length)) != ServerName)
             {
                 return false;
             }
@@ -167,19 +167,19 @@ namespace ValviNix.Config
         {
             string ALL = "0,1,2,3,4,5,6,7,8,9,a,b,c,d,e,f,g,h,i,j,k,l,m,n,o,p,q,r,s,t,u,v,w,x,y,z";
             string[] Source = ALL.Split(',');
-            string RenNum = "";
-            int RandA = -1;
+            string Result = "";
+            int LastIndex = -1;
             for (int i = 1; i < Length + 1; i++)
             {
-                int RandB = SecureNext(Source.Length);
-                if (RandA != -1 && RandA == RandB)
+                int Index = SecureNext(Source.Length);
+                if (LastIndex != -1 && LastIndex == Index)
                 {
                     return Random(Length);
                 }
-                RandA = RandB;
-                RenNum += Source[RandB];
+                LastIndex = Index;
+                Result += Source[Index];
             }
-            return RenNum;
+            return Result;
         }
 
         /// <summary>

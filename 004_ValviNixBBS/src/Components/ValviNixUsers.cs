@@ -123,11 +123,11 @@ namespace ValviNix.BBS.Components
 			ValviNixForum forum = new ForumContext().ValviNixForum;
 			if (forum != null)
 			{
-				string specil = user.UserID > 0 ? Globals.Globals.IHDLabBBS.GetUserSpecil(user.UserID, forum.ForumID, SpecilType.User) : "";
-				if (specil == null || specil == "") specil = Globals.Globals.IHDLabBBS.GetUserSpecil(user.UserGroupID, forum.ForumID, SpecilType.Group);
-				if (specil != null && specil != "")
+				string specialSetting = user.UserID > 0 ? Globals.Globals.IHDLabBBS.GetUserSpecil(user.UserID, forum.ForumID, SpecilType.User) : "";
+				if (specialSetting == null || specialSetting == "") specialSetting = Globals.Globals.IHDLabBBS.GetUserSpecil(user.UserGroupID, forum.ForumID, SpecilType.Group);
+				if (specialSetting != null && specialSetting != "")
 				{
-					setting = specil;
+					setting = specialSetting;
 					user.FoundUserPer = true;
 				}
 				if (user.UserID > 0)

@@ -123,8 +123,8 @@ namespace ValviNix.BBS.Controls
 			during = new TimeSpan() ; //初始化 timeSpan实例
 			// 检查论坛总体数据的改变
 			during = DateTime.Now - Convert.ToDateTime(Globals.Globals.ValviNixBBSInfo.LastPostInfo[6]) ;
-			int cha = DateTime.Now.Day - Convert.ToDateTime(Globals.Globals.ValviNixBBSInfo.LastPostInfo[6]).Day;
-			if (during.Days > 0 || cha > 0)
+			int dayDiff = DateTime.Now.Day - Convert.ToDateTime(Globals.Globals.ValviNixBBSInfo.LastPostInfo[6]).Day;
+			if (during.Days > 0 || dayDiff > 0)
 				Globals.Globals.IHDLabBBS.ValviNixUpdateOneDay() ;
 
 			String sInfo = Globals.ValviNixSkin.GetTitle("--").Replace(Globals.Globals.ValviNixBBSInfo[0,0],"").Replace("'","");

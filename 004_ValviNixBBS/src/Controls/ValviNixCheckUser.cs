@@ -40,11 +40,11 @@ namespace ValviNix.BBS.Controls
 			}
 			else
 			{
-				string[] s1=Globals.Globals.ValviNixBBSInfo.BBS_Regwords.Split('|');
-				for(int i=0;i<s1.Length;i++)
+				string[] forbiddenNames=Globals.Globals.ValviNixBBSInfo.BBS_Regwords.Split('|');
+				for(int i=0;i<forbiddenNames.Length;i++)
 				{
-					if (s1[i]=="") continue;
-					if (Request["UserName"].Trim().IndexOf(s1[i])>-1) 
+					if (forbiddenNames[i]=="") continue;
+					if (Request["UserName"].Trim().IndexOf(forbiddenNames[i])>-1) 
 					{ 
 						CheckUserError=true;					
 						if (strErr=="") 
@@ -65,11 +65,11 @@ namespace ValviNix.BBS.Controls
 			}
 			else
 			{
-				string[] s2=Globals.Globals.ValviNixBBSInfo[17,1].Split('|');
-				for(int j=0;j<s2.Length;j++)
+				string[] forbiddenEmails=Globals.Globals.ValviNixBBSInfo[17,1].Split('|');
+				for(int j=0;j<forbiddenEmails.Length;j++)
 				{
-					if (s2[j]=="") continue;
-					if (Request["UserEmail"].Trim().ToLower().IndexOf(s2[j].ToLower())>-1)
+					if (forbiddenEmails[j]=="") continue;
+					if (Request["UserEmail"].Trim().ToLower().IndexOf(forbiddenEmails[j].ToLower())>-1)
 					{
 						CheckUserError=true;					
 						if (strErr=="") 

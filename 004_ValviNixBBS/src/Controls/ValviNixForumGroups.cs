@@ -128,8 +128,8 @@ namespace ValviNix.BBS.Controls
 			ArrayList al=new ArrayList();
 			ValviNixForumCollection MyValviNixForums=Globals.Globals.IHDLabBBS.LoadAllForum();
 			ValviNixForum childForum=null;
-			string MyPM=Convert.ToString(ValviNixSkins.GetSkin["skincss"]);
-			string[] SkinImage=MyPM.Split('@');
+			string skinCss=Convert.ToString(ValviNixSkins.GetSkin["skincss"]);
+			string[] SkinImage=skinCss.Split('@');
 			
 			foreach(ValviNixForum  item  in  MyValviNixForums)
 			{

@@ -883,13 +883,13 @@ namespace ValviNix.BBS.Controls
 
             //===========================================
             //7.跳转到成功地址
-            byte mt = 0;
-            byte rt = byte.Parse(valvinixForum.Forum_Setting[27]);
+            byte messageType = 0;
+            byte redirectMode = byte.Parse(valvinixForum.Forum_Setting[27]);
             //成功跳转
             if (ps.Success)
             {
-                mt = 1;
-                switch (rt)
+                messageType = 1;
+                switch (redirectMode)
                 {
                     case 1:
                         message = "你可以选择以下操作，否则系统将在3秒内自动转到论坛首页。";
@@ -917,17 +917,17 @@ namespace ValviNix.BBS.Controls
                     if (CurrentPage < 1)
                         CurrentPage = 1;
 
-                    HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + rt + "&MessageType=" + mt + "&Title=" + message + "&PostMode=1&Page=" + CurrentPage + "&PostID=" + ps.PostID);
+                    HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + redirectMode + "&MessageType=" + messageType + "&Title=" + message + "&PostMode=1&Page=" + CurrentPage + "&PostID=" + ps.PostID);
                 }
                 else
                 {
-                    HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + rt + "&MessageType=" + mt + "&Title=" + message);
+                    HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + redirectMode + "&MessageType=" + messageType + "&Title=" + message);
                 }
             }
             //保存失败
             else
             {
-                HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + rt + "&MessageType=" + mt + "&Messages=保存失败");
+                HttpContext.Current.Response.Redirect("ValviNixMessage.aspx?ForumID=" + valvinixForum.ForumID + "&TopicID=" + ps.TopicID + "&Redirect=" + redirectMode + "&MessageType=" + messageType + "&Messages=保存失败");
             }
         }
 

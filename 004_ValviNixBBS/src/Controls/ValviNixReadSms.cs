@@ -125,12 +125,12 @@ namespace ValviNix.BBS.Controls
 			// for received mail (Read, shows the author); the names are HTML-encoded before being
 			// substituted.
 			string showTitles = "在<b>{$SendTime$}</b>，您发送此消息给<b>{$Incept$}</b>！|在<b>{$SendTime$}</b>，<b>{$Author$}</b>给您发送的消息！";
-			string[] showTitless = showTitles.Split('|');
+			string[] titleFormats = showTitles.Split('|');
 
 			if(BBS.Globals.Action.ActionType() == Enum.ActionType.Read)
-				ShowTitle.Text = showTitless[1].Replace("{$SendTime$}",sms.SendTime.ToString()).Replace("{$Author$}",HttpUtility.HtmlEncode(sms.Author));
+				ShowTitle.Text = titleFormats[1].Replace("{$SendTime$}",sms.SendTime.ToString()).Replace("{$Author$}",HttpUtility.HtmlEncode(sms.Author));
 			else if(BBS.Globals.Action.ActionType() == Enum.ActionType.OutRead)
-				ShowTitle.Text = showTitless[0].Replace("{$SendTime$}",sms.SendTime.ToString()).Replace("{$Incept$}",HttpUtility.HtmlEncode(sms.Incept));
+				ShowTitle.Text = titleFormats[0].Replace("{$SendTime$}",sms.SendTime.ToString()).Replace("{$Incept$}",HttpUtility.HtmlEncode(sms.Incept));
 
 			SmsTitle.Text = HttpUtility.HtmlEncode(sms.SmsTitle);
 			UBB.ValviNixUBB thisUbb = new UBB.ValviNixUBB();

@@ -152,8 +152,8 @@ namespace ValviNix.BBS.Controls
 		{
 			CheckRequest();
 			
-			string strIncpet = Incept.Text.Trim().Replace("'","");
-			string[] incepts = strIncpet.Split(',');
+			string strIncept = Incept.Text.Trim().Replace("'","");
+			string[] incepts = strIncept.Split(',');
 			for(int i=0; i<incepts.Length; i++)
 			{
 				if(i >= int.Parse(user.UserGroupSetting[44])){
@@ -193,8 +193,8 @@ namespace ValviNix.BBS.Controls
 		{
 			CheckRequest();
 			
-			string strIncpet = Incept.Text.Trim().Replace("'","");
-			string[] incepts = strIncpet.Split(',');
+			string strIncept = Incept.Text.Trim().Replace("'","");
+			string[] incepts = strIncept.Split(',');
 			for(int i=0; i<incepts.Length; i++)
 			{
 				if(i >= int.Parse(user.UserGroupSetting[44])){

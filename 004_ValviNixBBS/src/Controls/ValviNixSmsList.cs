@@ -147,29 +147,29 @@ namespace ValviNix.BBS.Controls
 			Submit_DelAll = (Button)skin.FindControl("Submit_DelAll");
 			// These labels are indexed in the same order as the switch cases below: inbox, drafts,
 			// sent, recycle.
-			string[] del = "删除收件箱|删除草稿箱|删除已发送消息|删除垃圾箱".Split('|');
-			string[] dela = "清空收件箱|清空草稿箱|清空已发送消息|清空垃圾箱".Split('|');
+			string[] deleteLabels = "删除收件箱|删除草稿箱|删除已发送消息|删除垃圾箱".Split('|');
+			string[] clearLabels = "清空收件箱|清空草稿箱|清空已发送消息|清空垃圾箱".Split('|');
 			switch(mode)
 			{
 				case ReadSmsMode.InBox:
-					Submit_Del.Text = del[0];
-					Submit_DelAll.Text = dela[0];
+					Submit_Del.Text = deleteLabels[0];
+					Submit_DelAll.Text = clearLabels[0];
 					break;
 				case ReadSmsMode.OutBox:
-					Submit_Del.Text = del[1];
-					Submit_DelAll.Text = dela[1];
+					Submit_Del.Text = deleteLabels[1];
+					Submit_DelAll.Text = clearLabels[1];
 					break;
 				case ReadSmsMode.IsSend:
-					Submit_Del.Text = del[2];
-					Submit_DelAll.Text = dela[2];
+					Submit_Del.Text = deleteLabels[2];
+					Submit_DelAll.Text = clearLabels[2];
 					break;
 				case ReadSmsMode.Recycle:
-					Submit_Del.Text = del[3];
-					Submit_DelAll.Text = dela[3];
+					Submit_Del.Text = deleteLabels[3];
+					Submit_DelAll.Text = clearLabels[3];
 					break;
 				default:
-					Submit_Del.Text = del[0];
-					Submit_DelAll.Text = dela[0];
+					Submit_Del.Text = deleteLabels[0];
+					Submit_DelAll.Text = clearLabels[0];
 					break;
 			}
 			// Click handlers are wired after the skin is built, so the postback event can fire on

@@ -55,13 +55,13 @@ namespace ValviNix.BBS.Controls
 				Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages=你没有下载论坛附件的权限，请登陆后再执行此操作。");
 			string[] param = Forum.Forum_Setting[43].Split(new char[]{'|'});
 
-			bool Bl = false;
+			bool refused = false;
 			string Message = "";
 
 			//发帖数
 			if(user.UserPostNum < int.Parse(param[0]))
 			{
-				Bl=true;
+				refused=true;
 				Message = "你的发帖数达不到下载此附件的要求。";
 			}
 
@@ -70,12 +70,12 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的积分达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的积分达不到下载此附件的要求。";
 				}
 			}
@@ -85,12 +85,12 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的金钱达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的金钱达不到下载此附件的要求。";
 				}
 				
@@ -101,12 +101,12 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的魅力达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的魅力达不到下载此附件的要求。";
 				}
 			}
@@ -116,12 +116,12 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的威望达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的威望达不到下载此附件的要求。";
 				}
 			}
@@ -131,12 +131,12 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的精华帖达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的精华帖达不到下载此附件的要求。";
 				}
 			}
@@ -148,12 +148,12 @@ namespace ValviNix.BBS.Controls
 				{
 					if(Message == "")
 					{
-						Bl=true;
+						refused=true;
 						Message = "你的被删帖子数超过了下载此附件的要求。";
 					}
 					else
 					{
-						Bl=true;
+						refused=true;
 						Message += "你的被删帖子数超过了下载此附件的要求。";
 					}
 				}
@@ -166,17 +166,17 @@ namespace ValviNix.BBS.Controls
 			{
 				if(Message == "")
 				{
-					Bl=true;
+					refused=true;
 					Message = "你的注册时间达不到下载此附件的要求。";
 				}
 				else
 				{
-					Bl=true;
+					refused=true;
 					Message += "你的注册时间达不到下载此附件的要求。";
 				}				
 			}
 
-			if(Bl) Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages="+Message);
+			if(refused) Response.Redirect("ValviNixMessage.aspx?MessageType=0&Messages="+Message);
 			
 			//上传附件数
 			if(Globals.IHDLabBBS.CountUserUpLoad(user.UserID) < int.Parse(param[8]))

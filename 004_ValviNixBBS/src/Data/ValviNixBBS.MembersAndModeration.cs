@@ -383,7 +383,7 @@ namespace ValviNix.BBS.Data {
     public ValviNixVoters ValviNixTopList(byte orders,int currentPage,int pageSize) {
       Globals.SQLQuery++;
       ValviNixVoters voters = new ValviNixVoters();
-      ValviNixUserTopList voter = null;
+      ValviNixUserTopList topUser = null;
       string strSql = "";
       switch(orders) {
         case 1:
@@ -409,26 +409,26 @@ namespace ValviNix.BBS.Data {
       DataRow row = null;
       for (int i=0;i<ds.Tables["TempUserList"].Rows.Count;i++) {
         row = ds.Tables["TempUserList"].Rows[i];
-        voter = new ValviNixUserTopList(); 
-        voter.UserID = (int)row[0];
-        voter.UserName = (string)row[1];
-        voter.UserEmail = (string)row[2];
-        voter.UserSex = (byte)row[3];
-        voter.UserGroup = (string)row[4];
-        voter.UserGroupID = (int)row[5];
-        voter.UserGrade = (string)row[6];
-        voter.UserGradePic = (string)row[7];
-        voter.UserIM = Convert.ToString(row[8]).Split('|');
-        voter.UserRegTime = (DateTime)row[9];
-        voter.UserLastLogin = (DateTime)row[10];
+        topUser = new ValviNixUserTopList(); 
+        topUser.UserID = (int)row[0];
+        topUser.UserName = (string)row[1];
+        topUser.UserEmail = (string)row[2];
+        topUser.UserSex = (byte)row[3];
+        topUser.UserGroup = (string)row[4];
+        topUser.UserGroupID = (int)row[5];
+        topUser.UserGrade = (string)row[6];
+        topUser.UserGradePic = (string)row[7];
+        topUser.UserIM = Convert.ToString(row[8]).Split('|');
+        topUser.UserRegTime = (DateTime)row[9];
+        topUser.UserLastLogin = (DateTime)row[10];
         if (!row.IsNull(11))
-          voter.UserLastIP = (string)row[11];
-        voter.UserTopicNum = (int)row[12];
-        voter.UserPostNum = (int)row[13];
-        voter.UserMoney = (int)row[14];
-        voter.UserExperience = (int)row[15];
-        voter.UserCP = (int)row[16];
-        voters.Add(voter);
+          topUser.UserLastIP = (string)row[11];
+        topUser.UserTopicNum = (int)row[12];
+        topUser.UserPostNum = (int)row[13];
+        topUser.UserMoney = (int)row[14];
+        topUser.UserExperience = (int)row[15];
+        topUser.UserCP = (int)row[16];
+        voters.Add(topUser);
       }
       if (orders==4) {
         strSql = "Select Count(*) From ValviNixUser";

@@ -30,14 +30,14 @@ namespace ValviNix.BBS.Data
 			// empty text before the leading slash and the last is the page name, so both are
 			// skipped. "upload" and "admin" folders are dropped so pages in them give the same
 			// root. For example, "/bbs/admin/index.aspx" gives "/bbs/".
-			string TestVirtualPath=System.Web.HttpContext.Current.Request.ServerVariables["PATH_INFO"];
-			string[] TempVirtualPath=TestVirtualPath.Split('/');
+			string requestPath=System.Web.HttpContext.Current.Request.ServerVariables["PATH_INFO"];
+			string[] pathSegments=requestPath.Split('/');
 			string BBSVirtualPath="/";
-			for(int I=1;I < TempVirtualPath.Length-1;I++)
+			for(int I=1;I < pathSegments.Length-1;I++)
 			{
-				if(TempVirtualPath[I]!="upload" && TempVirtualPath[I]!="admin")
+				if(pathSegments[I]!="upload" && pathSegments[I]!="admin")
 				{
-					BBSVirtualPath +=TempVirtualPath[I]+"/";
+					BBSVirtualPath +=pathSegments[I]+"/";
 				}
 			}
 			// The stored path is written only when it differs, so most logins skip this update.
@@ -391,18 +391,18 @@ namespace ValviNix.BBS.Data
 				ArrayList arrList=new ArrayList();
 				ValviNixList TempList=null;
 				string sSQL="Select ListID,ValviNixName,ValviNixReadme,PostCount,IsDefault From ValviNixList Order By ListID Asc";
-				IDataReader LinkList=this.ExecuteReader(sSQL);
-				while (LinkList.Read())
+				IDataReader listReader=this.ExecuteReader(sSQL);
+				while (listReader.Read())
 				{
 					TempList=new ValviNixList();
-					TempList.ListID=LinkList.GetInt32(0);
-					TempList.ValviNixName=LinkList.GetString(1);
-					TempList.ValviNixReadme=LinkList.GetString(2);
-					TempList.PostCount=LinkList.GetInt32(3);
-					TempList.IsDefault=LinkList.GetByte(4);
+					TempList.ListID=listReader.GetInt32(0);
+					TempList.ValviNixName=listReader.GetString(1);
+					TempList.ValviNixReadme=listReader.GetString(2);
+					TempList.PostCount=listReader.GetInt32(3);
+					TempList.IsDefault=listReader.GetByte(4);
 					arrList.Add(TempList);
 				}
-				LinkList.Close();
+				listReader.Close();
 
 				ValviNix.ValviNixCache.ValviNixCache.AddCache(arrList,1,7,"ValviNixListCollection");
 				TempList=null;

@@ -45,29 +45,29 @@ namespace ValviNix.BBS.Controls.Admin
 			string Rep                   = "";
 			// Row 0 holds the words and row 1 their replacements, both joined by "|" and paired by
 			// index.
-			string[] RegExp              = Globals.Globals.ValviNixBBSInfo[0,3].Split('|');	
-			string[] RegRep              = Globals.Globals.ValviNixBBSInfo[1,3].Split('|');
-			for(int i=0;i<RegExp.Length;i++)
+			string[] badWords              = Globals.Globals.ValviNixBBSInfo[0,3].Split('|');	
+			string[] replaceWords              = Globals.Globals.ValviNixBBSInfo[1,3].Split('|');
+			for(int i=0;i<badWords.Length;i++)
 			{
 				// A word with no matching replacement is shown with "*".
-				if(i > RegRep.Length - 1)
+				if(i > replaceWords.Length - 1)
 				{
-					Rep              = Rep + RegExp[i] + "=*";
+					Rep              = Rep + badWords[i] + "=*";
 				}
 				else
 				{
-					Rep              = Rep + RegExp[i] + "=" + RegRep[i];
+					Rep              = Rep + badWords[i] + "=" + replaceWords[i];
 				}
 		
-				if(i < RegExp.Length - 1) 
+				if(i < badWords.Length - 1) 
 				{
 					Rep += "\r";
 				}
 			}
 			this.TxtBadWords.Text        = Rep;
 			this.TxtRegSplit.Text        = Globals.Globals.ValviNixBBSInfo.BBS_Regwords;
-			RegExp                       = null;
-			RegRep                       = null;
+			badWords                       = null;
+			replaceWords                       = null;
 			// This handler is wired on every load, unlike the postback-only wiring in the other
 			// pages.
 			this.Submit.Click            += new EventHandler(Submit_Click);
@@ -77,31 +77,31 @@ namespace ValviNix.BBS.Controls.Admin
 		{
 			//替换处理
 			string Regword               = this.TxtBadWords.Text.Trim().Replace(",","").Replace("\r\n","\r").Replace("\n","\r").Replace("\r","|");
-			string[] CransRep            = Regword.Split('|');			
-			string[] CransStr            = null;
+			string[] lines            = Regword.Split('|');			
+			string[] wordPair            = null;
 			Regword                      = "";
 			string Str                   = "";
 			//去处空格等,无效替换,重新赋值
-			for(int i=0;i<CransRep.Length;i++)
+			for(int i=0;i<lines.Length;i++)
 			{
-				if(CransRep[i].Trim() != "")
+				if(lines[i].Trim() != "")
 				{
-					CransStr             = CransRep[i].Split('=');
+					wordPair             = lines[i].Split('=');
 					if(Regword == "")
 					{
-						Regword      = CransStr[0];
+						Regword      = wordPair[0];
 						// A line without "=" has no second part, so "*" is used as its replacement.
-						Str = CransStr.Length > 1 ? CransStr[1] : "*";
+						Str = wordPair.Length > 1 ? wordPair[1] : "*";
 					}
 					else
 					{
-						Regword      = Regword + "|" + CransStr[0];
-						Str = Str + "|" + (CransStr.Length > 1 ? CransStr[1] : "*");
+						Regword      = Regword + "|" + wordPair[0];
+						Str = Str + "|" + (wordPair.Length > 1 ? wordPair[1] : "*");
 					}
 				}
 			}
-			CransRep                     = null;
-			CransStr                     = null;
+			lines                     = null;
+			wordPair                     = null;
 			// Words and replacements are stored together as one string split by a single comma.
 			Regword = (Regword + "," + Str).Replace("'",""); 
 			Str = this.TxtRegSplit.Text.Trim().Replace("'","");

@@ -74,7 +74,7 @@ namespace ValviNix.BBS.Controls.Admin
 		protected override void InitializeSkin(System.Web.UI.Control skin)
 		{
 			CheckRequest();
-			int AP=0;
+			int parentID=0;
 
 			Data.Admin.ValviNixMenu MenuList=new Data.Admin.ValviNixMenu();
 			ValviNix.BBS.Components.ValviNixDataSet myPage=null;
@@ -85,15 +85,15 @@ namespace ValviNix.BBS.Controls.Admin
 				|| !Config.Config.ValviNixIsInteger(Request.QueryString["ParentID"]))
 			{
 				myPage=MenuList.MenuList(currentPage,pageSize);
-				AP=0;
+				parentID=0;
 			}
 			else
 			{
-				AP=int.Parse(Request.QueryString["ParentID"]);
-				if(AP<1)
+				parentID=int.Parse(Request.QueryString["ParentID"]);
+				if(parentID<1)
 				{
 					myPage=MenuList.MenuList(currentPage,pageSize);
-					AP=0;
+					parentID=0;
 				}
 				else
 				{
@@ -112,7 +112,7 @@ namespace ValviNix.BBS.Controls.Admin
 			ctl.CurrentPage=currentPage;
 			ctl.PageSize=pageSize;
 			// Pager links keep the parent filter so paging stays inside the same parent.
-			ctl.FileUrl="ValviNix_Menu.aspx?ParentID="+AP;
+			ctl.FileUrl="ValviNix_Menu.aspx?ParentID="+parentID;
 		}
 
 		private void CheckRequest()

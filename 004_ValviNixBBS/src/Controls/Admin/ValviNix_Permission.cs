@@ -111,7 +111,7 @@ namespace ValviNix.BBS.Controls.Admin
 
         protected override void InitializeSkin(Control skin)
         {
-            bool boo=true;
+            bool showSettings=true;
 
             switch(permissionMode)
             {
@@ -126,19 +126,19 @@ namespace ValviNix.BBS.Controls.Admin
                     else if(ValviNix.BBS.Globals.Admin.ActionType()==Action.Add)
                     {
                         this.Visible=true;
-                        boo=true;
+                        showSettings=true;
                     }
                     else
                     {
                         this.Visible=false;
-                        boo=false;
+                        showSettings=false;
                     }
                     break;
                 case Per.Grade:
                     if(ValviNix.BBS.Globals.Admin.ActionType()!=Action.Edit)
                     {
                         this.Visible=false;
-                        boo=false;
+                        showSettings=false;
                     }
                     else
                     {
@@ -160,7 +160,7 @@ namespace ValviNix.BBS.Controls.Admin
                     else
                     {
                         this.Visible=false;
-                        boo=false;
+                        showSettings=false;
                     }
                     break;
                 case Per.User:
@@ -179,11 +179,11 @@ namespace ValviNix.BBS.Controls.Admin
                     else
                     {
                         this.Visible=false;
-                        boo=false;
+                        showSettings=false;
                     }
                     break;
             }
-            if(boo)
+            if(showSettings)
             {
                 UserGroupSetting0 = (RadioButtonList)skin.FindControl("UserGroupSetting0");
                 UserGroupSetting1 = (RadioButtonList)skin.FindControl("UserGroupSetting1");

@@ -117,19 +117,19 @@ namespace ValviNix.BBS.Controls.Admin
 			if (KeyWord.Text.Trim() == "")
 				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=" + LanguageString[3]);
 
-			// Keyword type "1" sets the flag; any other value clears it.
-			bool Boole = false;
+			// Keyword type "1" looks in the titles; any other value in the contents.
+			bool inTitle = false;
 			if (KeyType.SelectedValue == "1")
 			{
-				Boole = true;
+				inTitle = true;
 			}
 			else
 			{
-				Boole = false;
+				inTitle = false;
 			}
 
 			ValviNix.BBS.Data.Admin.ValviNixSms SmsData = new ValviNix.BBS.Data.Admin.ValviNixSms();
-			SmsData.Delete(ValviNix.Config.Config.CheckStr(KeyWord.Text.Trim()), Boole, 3);
+			SmsData.Delete(ValviNix.Config.Config.CheckStr(KeyWord.Text.Trim()), inTitle, 3);
 			SmsData = null;
 			Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=删除论坛短消息成功。");
 		}

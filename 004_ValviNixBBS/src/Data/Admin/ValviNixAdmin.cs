@@ -167,9 +167,9 @@ namespace ValviNix.BBS.Data.Admin
 			#endregion
 			
 			//插入管理员日志
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			ValviNixLog log = new ValviNixLog();
 			ValviNix.BBS.Components.ValviNixLog loginfo = new ValviNix.BBS.Components.ValviNixLog();
@@ -177,13 +177,13 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "添加论坛管理员" + valvinixAdmin.AdminName + "成功。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
-			users = null;
+			currentUser = null;
 		}
 
 		/// <summary>
@@ -203,9 +203,9 @@ namespace ValviNix.BBS.Data.Admin
 			ExecuteNonQuery(SqlText);
 
 			//插入管理员日志
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			ValviNixLog log = new ValviNixLog();
 			ValviNix.BBS.Components.ValviNixLog loginfo = new ValviNix.BBS.Components.ValviNixLog();
@@ -213,13 +213,13 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "编辑论坛管理员" + valvinixAdmin.AdminName + "成功。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
-			users = null;
+			currentUser = null;
 		}
 
 		/// <summary>
@@ -274,9 +274,9 @@ namespace ValviNix.BBS.Data.Admin
 			ValviNix.BBS.Components.ValviNixUsers.UpdateCacheUser(UserName,ValviNix.BBS.Enum.CacheUserMode.Add);
 
 			//插入管理员日志
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			ValviNixLog log = new ValviNixLog();
 			ValviNix.BBS.Components.ValviNixLog loginfo = new ValviNix.BBS.Components.ValviNixLog();
@@ -284,14 +284,14 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "删除第" + adminID.ToString() + "号论坛管理员。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
 
-			users = null;
+			currentUser = null;
 		}
 
 		/// <summary>
@@ -356,9 +356,9 @@ namespace ValviNix.BBS.Data.Admin
 			ExecuteNonQuery(SqlText);
 
 			//插入管理员日志
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			ValviNixLog log = new ValviNixLog();
 			ValviNix.BBS.Components.ValviNixLog loginfo = new ValviNix.BBS.Components.ValviNixLog();
@@ -366,17 +366,17 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "编辑管理员" + frontUser + "的权限成功。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
 
-			if(frontUser.ToLower() == users.UserName.ToLower())
+			if(frontUser.ToLower() == currentUser.UserName.ToLower())
 				HttpContext.Current.Session[ValviNixXML.AppSettings("AdminFlag")] = "," + adminFlag + ",";
 
-			users = null;
+			currentUser = null;
 		}
 	}
 }

@@ -43,9 +43,9 @@ namespace ValviNix.BBS.Data.Admin
 		public bool BBS_Setting(string bbs_Setting)
 		{
 			//当前操作人，记录日志用
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			string SqlText = "Update ValviNixBBSInfo Set BBS_Setting='" + SqlEscape(bbs_Setting) + "'";
 			ExecuteNonQuery(SqlText);
@@ -60,14 +60,14 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "更新论坛基本信息成功！";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
 
-			users = null;
+			currentUser = null;
 			return true;
 		}
 
@@ -79,9 +79,9 @@ namespace ValviNix.BBS.Data.Admin
 		public bool BBS_Ads(bool isDefault,string saveForums,string bbs_Ads)
 		{
 			//当前操作人，记录日志用
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			string SqlText = "";
 
@@ -110,14 +110,14 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "设置论坛广告成功";
 			log.InsertLog(loginfo);
 
 			loginfo = null;
 			log = null;
-			users = null;
+			currentUser = null;
 
 			return true;
 		}
@@ -130,9 +130,9 @@ namespace ValviNix.BBS.Data.Admin
 		public bool BBS_UserSetting(bool isDefault,string saveForums,string bbs_UserSetting)
 		{
 			//当前操作人，记录日志用
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
 			string SqlText = "";
 
@@ -160,14 +160,14 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "设置论坛用户积分成功。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
 
-			users = null;
+			currentUser = null;
 
 			return true;
 		}
@@ -180,21 +180,21 @@ namespace ValviNix.BBS.Data.Admin
 		public bool BBS_BadWords(string badWords,string RegSplitWords)
 		{
 			//当前操作人，记录日志用
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 
-			string[] bbsSeting = null;
+			string[] sections = null;
 
 			string SqlText = "Select BBS_Setting From ValviNixBBSInfo";
 			Object o = ExecuteScalar(SqlText);
 			string bbs_setting = Convert.ToString(o);
-			bbsSeting = bbs_setting.Split('#');
-			bbsSeting[3] = RegSplitWords;
-			string aspSeting = String.Join("#",bbsSeting);
-			bbsSeting = null;
+			sections = bbs_setting.Split('#');
+			sections[3] = RegSplitWords;
+			string newSetting = String.Join("#",sections);
+			sections = null;
 
-			SqlText = "Update ValviNixBBSInfo Set BBS_Setting='" + SqlEscape(aspSeting) + "',BBS_BadWords='" + SqlEscape(badWords) + "'";
+			SqlText = "Update ValviNixBBSInfo Set BBS_Setting='" + SqlEscape(newSetting) + "',BBS_BadWords='" + SqlEscape(badWords) + "'";
 			ExecuteNonQuery(SqlText);
 			ValviNixCache.ValviNixCache.RemoveObject("GetDefaultInfo");
 			Globals.Globals.IHDLabBBS.GetDefaultInfo();
@@ -206,7 +206,7 @@ namespace ValviNix.BBS.Data.Admin
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "设置论坛过滤字符成功。";
 			log.InsertLog(loginfo);
@@ -214,7 +214,7 @@ namespace ValviNix.BBS.Data.Admin
 			log = null;
 
 
-			users = null;
+			currentUser = null;
 
 			return true;
 		}
@@ -231,22 +231,22 @@ namespace ValviNix.BBS.Data.Admin
 			Globals.Globals.IHDLabBBS.GetDefaultInfo();
 
 			//成功则记录管理日志
-			ValviNix.BBS.Components.ValviNixUsers user = new ValviNix.BBS.Components.ValviNixUsers();
-			ValviNix.BBS.Components.ValviNixUser users = user.GetUser;
-			user = null;
+			ValviNix.BBS.Components.ValviNixUsers users = new ValviNix.BBS.Components.ValviNixUsers();
+			ValviNix.BBS.Components.ValviNixUser currentUser = users.GetUser;
+			users = null;
 			ValviNixLog log = new ValviNixLog();
 			ValviNix.BBS.Components.ValviNixLog loginfo = new ValviNix.BBS.Components.ValviNixLog();
 			loginfo.LogType = 1;
 			loginfo.PostID = 0;
 			loginfo.ForumID = 0;
 			loginfo.Oobject = Config.Config.CurrentPageName();
-			loginfo.Author = users.UserName;
+			loginfo.Author = currentUser.UserName;
 			loginfo.AuthorIP = Config.Config.UserTrueIP();
 			loginfo.Content = "添加限制IP论坛成功。";
 			log.InsertLog(loginfo);
 			loginfo = null;
 			log = null;
-			users = null;
+			currentUser = null;
 
 			return true;
 		}
