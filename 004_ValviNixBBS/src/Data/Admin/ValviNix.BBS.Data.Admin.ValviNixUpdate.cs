@@ -280,17 +280,17 @@ namespace ValviNix.BBS.Data.Admin {
 					dr=ds.Tables["AdminTempTopicList"].Rows[i];
 					string LastPostInfo="$0$0$$0$0$2004-7-4 20:31:00$";
 					strSql="Select Top 1 PostID,RootID,UserName,UserID,Topic,Content,PublicTime,ForumID From "+dr[1]+" Where RootID="+dr[0]+" Order By PostID Desc";
-					IDataReader xdr=ExecuteReader(strSql,false);
-					if (xdr.Read()) {
-						string str="";
-						if (xdr.IsDBNull(4) || xdr.GetString(4)=="") str=Config.Config.CheckStr(Config.Config.ValviNixCutStr(xdr.GetString(5),20)).Replace("$","");
-						else str=Config.Config.CheckStr(Config.Config.ValviNixCutStr(xdr.GetString(4),20)).Replace("$","");
-						LastPostInfo=xdr.GetString(2).Replace("'","''")+"$"+xdr.GetInt32(3).ToString()+"$"+xdr.GetInt32(7).ToString()+"$"+str+"$";
-						LastPostInfo=LastPostInfo+xdr.GetInt32(1)+"$"+xdr.GetInt32(0)+"$"+xdr.GetDateTime(6).ToString()+"$";
+					IDataReader lastPostReader=ExecuteReader(strSql,false);
+					if (lastPostReader.Read()) {
+						string lastTitle="";
+						if (lastPostReader.IsDBNull(4) || lastPostReader.GetString(4)=="") lastTitle=Config.Config.CheckStr(Config.Config.ValviNixCutStr(lastPostReader.GetString(5),20)).Replace("$","");
+						else lastTitle=Config.Config.CheckStr(Config.Config.ValviNixCutStr(lastPostReader.GetString(4),20)).Replace("$","");
+						LastPostInfo=lastPostReader.GetString(2).Replace("'","''")+"$"+lastPostReader.GetInt32(3).ToString()+"$"+lastPostReader.GetInt32(7).ToString()+"$"+lastTitle+"$";
+						LastPostInfo=LastPostInfo+lastPostReader.GetInt32(1)+"$"+lastPostReader.GetInt32(0)+"$"+lastPostReader.GetDateTime(6).ToString()+"$";
 					}else{
 						LastPostInfo="$0$"+dr[3]+"$$0$0$"+DateTime.Now.ToString()+"$";
 					}
-					xdr.Close();
+					lastPostReader.Close();
 
 					strSql="Update ValviNixTopic Set LastPostInfo='"+LastPostInfo+"' Where TopicID="+dr[0];
 					ExecuteNonQuery(strSql);
@@ -532,12 +532,12 @@ namespace ValviNix.BBS.Data.Admin {
 				strExec="Select ForumID,ForumName From ValviNixForum Order By ForumID Asc";
 				DataSet ds=DataSet(strExec,"AdminTempForumList");
 				
-				DataRow xdr=null;
+				DataRow forumRow=null;
 				
 				for (int i=0;i<ds.Tables["AdminTempForumList"].Rows.Count;i++) {
-					xdr=ds.Tables["AdminTempForumList"].Rows[i];
+					forumRow=ds.Tables["AdminTempForumList"].Rows[i];
 					string AreaTopList="";
-					strExec="Select TopicID From ValviNixTopic Where (IsTop=1 Or IsTop=2) And ForumID="+xdr[0];
+					strExec="Select TopicID From ValviNixTopic Where (IsTop=1 Or IsTop=2) And ForumID="+forumRow[0];
 					dr=ExecuteReader(strExec);
 					while (dr.Read()) {
 						if (AreaTopList=="") 
@@ -546,10 +546,10 @@ namespace ValviNix.BBS.Data.Admin {
 							AreaTopList=AreaTopList+","+dr.GetInt32(0);
 					}
 					dr.Close();
-					strExec="Update ValviNixForum Set AreaTopList='"+AreaTopList+"' Where ForumID="+xdr[0];
+					strExec="Update ValviNixForum Set AreaTopList='"+AreaTopList+"' Where ForumID="+forumRow[0];
 					ExecuteNonQuery(strExec);
 
-					ValviNix_Flush.MoveBar(BarID,TitleID,i+1,ds.Tables["AdminTempForumList"].Rows.Count,"正在更新版面["+xdr[1]+"]","正在更新版面["+xdr[1]+"]");
+					ValviNix_Flush.MoveBar(BarID,TitleID,i+1,ds.Tables["AdminTempForumList"].Rows.Count,"正在更新版面["+forumRow[1]+"]","正在更新版面["+forumRow[1]+"]");
 				}
 				ValviNix_Flush.MoveBar(BarID,TitleID,ds.Tables["AdminTempForumList"].Rows.Count,ds.Tables["AdminTempForumList"].Rows.Count,"所有操作已经成功完成","所有操作已经成功完成");
 

@@ -545,19 +545,19 @@ namespace ValviNix.BBS.Data.Admin
 			if(mode==DataMoveMode.topperent) sSQL+="Asc";
 			else sSQL+="Desc";
 			DataSet ds=DataSet(sSQL,"AdminTempTopicList");
-			DataRow do_table=null;
+			DataRow topicRow=null;
 			int count;
-			int ip;
+			int topicIndex;
 			int pages;
-			int ii;
-			DataSet ds1;
-			DataRow do_Table1=null;
-			int istrue;
+			int page;
+			DataSet postData;
+			DataRow postRow=null;
+			int postIndex;
 			int postid;
-			for(ip=0;ip<ds.Tables["AdminTempTopicList"].Rows.Count;ip++)
+			for(topicIndex=0;topicIndex<ds.Tables["AdminTempTopicList"].Rows.Count;topicIndex++)
 			{
-				do_table=ds.Tables["AdminTempTopicList"].Rows[ip];
-				sSQL="Select Count(*) From "+moveOutTable+" Where RootID="+do_table[0];
+				topicRow=ds.Tables["AdminTempTopicList"].Rows[topicIndex];
+				sSQL="Select Count(*) From "+moveOutTable+" Where RootID="+topicRow[0];
 				count=(int)ExecuteScalar(sSQL);
 				// Posts are read in pages of 20 rows. For example, count 45 gives 45/20+1 = 3
 				// pages, and count 40 gives exactly 2. A topic with no posts gives 0 pages and
@@ -565,45 +565,45 @@ namespace ValviNix.BBS.Data.Admin
 				pages=1;
 				if(count%20==0) pages=count/20;
 				else pages=count/20+1;
-				for(ii=1;ii<=pages;ii++)
+				for(page=1;page<=pages;page++)
 				{
-					sSQL="Select PostID,RootID,ParentID,ForumID,UserName,UserID,Topic,Content,PublicTime,Length,Orders,Layer,AuthorIP,Expression,IsSign,IsEmail,PostBuyUser,IsBest,IsLocked,IsUpLoad,UBBCodes From "+moveOutTable+" Where RootID="+do_table[0]+" Order By PostID Asc";
-					// This reads page ii of 20 rows from the query ordered by PostID, so the copy
+					sSQL="Select PostID,RootID,ParentID,ForumID,UserName,UserID,Topic,Content,PublicTime,Length,Orders,Layer,AuthorIP,Expression,IsSign,IsEmail,PostBuyUser,IsBest,IsLocked,IsUpLoad,UBBCodes From "+moveOutTable+" Where RootID="+topicRow[0]+" Order By PostID Asc";
+					// This reads the given page of 20 rows from the query ordered by PostID, so the copy
 					// keeps the original posting order.
-					ds1=DataSet(sSQL,"AdminTempPostList",ii,20);
-					do_Table1=null;
-					for(istrue=0;istrue<ds1.Tables["AdminTempPostList"].Rows.Count;istrue++)
+					postData=DataSet(sSQL,"AdminTempPostList",page,20);
+					postRow=null;
+					for(postIndex=0;postIndex<postData.Tables["AdminTempPostList"].Rows.Count;postIndex++)
 					{
-						do_Table1=ds1.Tables["AdminTempPostList"].Rows[istrue];
+						postRow=postData.Tables["AdminTempPostList"].Rows[postIndex];
 						// PostID is left out of the insert, so the target table gives each copied
 						// post a new PostID.
 						sSQL="Insert Into "+moveInTable;
 						sSQL+=" (RootID,ParentID,ForumID,UserName,UserID,Topic,Content,PublicTime,Length,Orders,Layer,AuthorIP,Expression,IsSign,IsEmail,PostBuyUser,IsBest,IsLocked,IsUpLoad,UBBCodes) ";
 						sSQL+="Values";
-						sSQL+=" ("+do_Table1[1]+","+do_Table1[2]+","+do_Table1[3]+",'"+do_Table1[4].ToString().Replace("'","''")+"',"+do_Table1[5]+",'"+ValviNix.Config.Config.CheckStr(do_Table1[6].ToString())+"','"+ValviNix.Config.Config.CheckStr(do_Table1[7].ToString())+"','"+do_Table1[8]+"',"+do_Table1[9]+","+do_Table1[10]+","+do_Table1[11]+",'"+ValviNix.Config.Config.CheckStr(do_Table1[12].ToString())+"','"+ValviNix.Config.Config.CheckStr(do_Table1[13].ToString())+"',"+do_Table1[14]+","+do_Table1[15]+",'"+do_Table1[16].ToString().Replace("'","''")+"',"+do_Table1[17]+","+do_Table1[18]+","+do_Table1[19]+",'"+do_Table1[20].ToString().Replace("'","''")+"')";
+						sSQL+=" ("+postRow[1]+","+postRow[2]+","+postRow[3]+",'"+postRow[4].ToString().Replace("'","''")+"',"+postRow[5]+",'"+ValviNix.Config.Config.CheckStr(postRow[6].ToString())+"','"+ValviNix.Config.Config.CheckStr(postRow[7].ToString())+"','"+postRow[8]+"',"+postRow[9]+","+postRow[10]+","+postRow[11]+",'"+ValviNix.Config.Config.CheckStr(postRow[12].ToString())+"','"+ValviNix.Config.Config.CheckStr(postRow[13].ToString())+"',"+postRow[14]+","+postRow[15]+",'"+postRow[16].ToString().Replace("'","''")+"',"+postRow[17]+","+postRow[18]+","+postRow[19]+",'"+postRow[20].ToString().Replace("'","''")+"')";
 						ExecuteNonQuery(sSQL);
 						// When a post is marked as best, its ValviNixBest row is moved to the new
 						// PostID. The new PostID is found as the highest PostID under the same
 						// RootID, which holds only because the row was inserted just before.
-						if((byte)do_Table1[17]==1)
+						if((byte)postRow[17]==1)
 						{
-							sSQL="Select Max(PostID) From "+moveInTable+" Where RootID="+do_table[0];
+							sSQL="Select Max(PostID) From "+moveInTable+" Where RootID="+topicRow[0];
 							postid=(int)ExecuteScalar(sSQL);
-							sSQL="Update ValviNixBest Set PostID="+postid+" Where PostID="+do_Table1[0]+" And RootID="+do_table[0];
+							sSQL="Update ValviNixBest Set PostID="+postid+" Where PostID="+postRow[0]+" And RootID="+topicRow[0];
 							ExecuteNonQuery(sSQL);
 						}
 					}
-					ds1.Clear();
-					ds1.Dispose();
-					ds1=null;
+					postData.Clear();
+					postData.Dispose();
+					postData=null;
 				}
 				//主题处理
-				sSQL="Delete From "+moveOutTable+" Where RootID="+do_table[0];
+				sSQL="Delete From "+moveOutTable+" Where RootID="+topicRow[0];
 				ExecuteNonQuery(sSQL);
-				sSQL="Update ValviNixTopic Set PostTable='"+(moveInTable==null?null:moveInTable.Replace("'","''"))+"' Where TopicID="+do_table[0];
+				sSQL="Update ValviNixTopic Set PostTable='"+(moveInTable==null?null:moveInTable.Replace("'","''"))+"' Where TopicID="+topicRow[0];
 				ExecuteNonQuery(sSQL);
 				// Progress is reported once per topic after that topic is finished.
-				ValviNix_Flush.MoveBar(BarID,TitleID,ip+1,ds.Tables["AdminTempTopicList"].Rows.Count,"正在移动ID为("+do_table[0]+")的主题数据","");
+				ValviNix_Flush.MoveBar(BarID,TitleID,topicIndex+1,ds.Tables["AdminTempTopicList"].Rows.Count,"正在移动ID为("+topicRow[0]+")的主题数据","");
 			}
 			// The final progress call reports the full topic count as both done and total.
 			ValviNix_Flush.MoveBar(BarID,TitleID,ds.Tables["AdminTempTopicList"].Rows.Count,ds.Tables["AdminTempTopicList"].Rows.Count,"所有操作已经成功完成","");
