@@ -66,19 +66,7 @@ namespace ValviNix.BBS.Data.Admin
 							// match inside 12: ",3,12," contains ",12," but not ",2,".
 							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")==-1)
 							{
-								string[] temp_arr=customSetting.Split('|');
-								customSetting=userGroupID.ToString();
-								for(int i=0;i<temp_arr.Length;i++)
-								{
-									if(temp_arr[i]!=userGroupID.ToString())
-									{
-										if(customSetting=="")
-											customSetting=temp_arr[i];
-										else
-											customSetting=customSetting+","+temp_arr[i];
-									}
-								}
-								temp_arr=null;
+								customSetting=userGroupID+","+customSetting;
 								SqlStr="Update ValviNixForum Set CustomSetting='"+SafeSql(customSetting)+"' Where ForumID="+forumID;
 								ExecuteNonQuery(SqlStr);
 								// The forum cache is refreshed, the group list evicted and forums
@@ -125,19 +113,7 @@ namespace ValviNix.BBS.Data.Admin
 							string customSetting=objSpecilID.ToString();
 							if((","+customSetting+",").IndexOf(","+userGroupID.ToString()+",")==-1)
 							{
-								string[] temp_arr=customSetting.Split('|');
-								customSetting=userGroupID.ToString();
-								for(int i=0;i<temp_arr.Length;i++)
-								{
-									if(temp_arr[i]!=userGroupID.ToString())
-									{
-										if(customSetting=="")
-											customSetting=temp_arr[i];
-										else
-											customSetting=customSetting+","+temp_arr[i];
-									}
-								}
-								temp_arr=null;
+								customSetting=userGroupID+","+customSetting;
 								SqlStr="Update ValviNixForum Set CustomSetting='"+SafeSql(customSetting)+"' Where ForumID="+forumID;
 								ExecuteNonQuery(SqlStr);
 								ForumContext.UpdateCache();
@@ -372,19 +348,7 @@ namespace ValviNix.BBS.Data.Admin
 							// do not match.
 							if((","+customSetting+",").IndexOf(",0,")==-1)
 							{
-								string[] temp_arr=customSetting.Split('|');
-								customSetting="0";
-								for(int i=0;i<temp_arr.Length;i++)
-								{
-									if(temp_arr[i]!="0")
-									{
-										if(customSetting=="")
-											customSetting=temp_arr[i];
-										else
-											customSetting=customSetting+","+temp_arr[i];
-									}
-								}
-								temp_arr=null;
+								customSetting="0,"+customSetting;
 								SqlStr="Update ValviNixForum Set CustomSetting='"+SafeSql(customSetting)+"' Where ForumID="+forumID;
 								ExecuteNonQuery(SqlStr);
 								ForumContext.UpdateCache();
@@ -427,19 +391,7 @@ namespace ValviNix.BBS.Data.Admin
 							string customSetting=objSpecilID.ToString();
 							if((","+customSetting+",").IndexOf(",0,")==-1)
 							{
-								string[] temp_arr=customSetting.Split('|');
-								customSetting="0";
-								for(int i=0;i<temp_arr.Length;i++)
-								{
-									if(temp_arr[i]!="0")
-									{
-										if(customSetting=="")
-											customSetting=temp_arr[i];
-										else
-											customSetting=customSetting+","+temp_arr[i];
-									}
-								}
-								temp_arr=null;
+								customSetting="0,"+customSetting;
 								SqlStr="Update ValviNixForum Set CustomSetting='"+SafeSql(customSetting)+"' Where ForumID="+forumID;
 								ExecuteNonQuery(SqlStr);
 								ForumContext.UpdateCache();
