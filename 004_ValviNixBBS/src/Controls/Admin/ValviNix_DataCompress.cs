@@ -48,29 +48,30 @@ namespace ValviNix.BBS.Controls.Admin
 		{
 			if(DataBase.Text.Trim() == "")
 				Response.Redirect("ValviNix_Message.aspx?MessageType=0&Messages=请指定正确的数据库路径。");
-			bool closed = false;
 			try
 			{				
 				string SystemRoot = XML.ValviNixXML.AppSettings("SystemRoot");
 				if(!SystemRoot.EndsWith("/"))
 					SystemRoot +="/";
 				BaseData.CloseDataBase();
-				closed = true;
-				string MdbFileName = Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + "iehigdcihsdghieg" + Config.Config.Random() + ".mdb");
-				string DstConnStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + MdbFileName;
-				string SrcConnStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Config.Config.MapPath(DataBase.Text.Trim());
-				JRO.JetEngineClass JEO = new JRO.JetEngineClass();
-				JEO.CompactDatabase(SrcConnStr,DstConnStr);
-				JEO = null;
-				File.Copy(MdbFileName,Config.Config.MapPath(DataBase.Text.Trim()),true);
-				BaseData.OpenDataBase();
-				closed = false;
+				try
+				{
+					string MdbFileName = Config.Config.MapPath(SystemRoot + XML.ValviNixXML.AppSettings("DataBackUp") + "iehigdcihsdghieg" + Config.Config.Random() + ".mdb");
+					string DstConnStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + MdbFileName;
+					string SrcConnStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Config.Config.MapPath(DataBase.Text.Trim());
+					JRO.JetEngineClass JEO = new JRO.JetEngineClass();
+					JEO.CompactDatabase(SrcConnStr,DstConnStr);
+					JEO = null;
+					File.Copy(MdbFileName,Config.Config.MapPath(DataBase.Text.Trim()),true);
+				}
+				finally
+				{
+					BaseData.OpenDataBase();
+				}
 				Response.Redirect("ValviNix_Message.aspx?MessageType=1&Messages=压缩系统数据库成功。");
 			}
 			catch(Exception err)
 			{
-				if(closed)
-					BaseData.OpenDataBase();
 				throw err;
 			}
 		}
