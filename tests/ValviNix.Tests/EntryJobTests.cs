@@ -41,6 +41,24 @@ namespace ValviNix.Tests
 		}
 
 		[Fact]
+		public void WithTheLoginCodeOnOnlyTheCodeShownLogsIn()
+		{
+			var admin = AdminJobTests.Admin();
+			admin.Post("admin/ValviNix_Setting.aspx", "Submit", "BBS_Setting56", "1");
+			try
+			{
+				var site = new Site();
+				Assert.Contains("请输入正确的验证码！", site.Post("ValviNixLogin.aspx", "Submit_Login", "UserName", "admin", "UserPassword", "admin", "InputCode", "zzzz"));
+				string code = Site.ReadCode(Site.Body(site.Get("ValviNixGetCode.aspx")));
+				Assert.Contains("登陆成功", site.Post("ValviNixLogin.aspx", "Submit_Login", "UserName", "admin", "UserPassword", "admin", "InputCode", code));
+			}
+			finally
+			{
+				admin.Post("admin/ValviNix_Setting.aspx", "Submit", "BBS_Setting56", "0");
+			}
+		}
+
+		[Fact]
 		public void HidingShowingAndLoggingOut()
 		{
 			var site = new Site();

@@ -154,7 +154,7 @@ namespace ValviNix.BBS.Controls
 			}
 			if(Globals.Globals.ValviNixBBSInfo[56,1]=="1")
 			{
-				if(InputCode.Text.Trim()=="" || InputCode.Text.Trim().Length!=4)
+				if(InputCode.Text.Trim()=="" || InputCode.Text.Trim()!=(string)HttpContext.Current.Session["GetCode"])
 				{
 					errorMessage=true;
 					if(messages=="")
@@ -162,6 +162,8 @@ namespace ValviNix.BBS.Controls
 					else
 						messages+="$请输入正确的验证码！";
 				}
+				else
+					HttpContext.Current.Session["GetCode"]=null;
 			}
 			
 
