@@ -34,6 +34,8 @@ namespace ValviNix.Tests
 			Assert.Equal(other + "|0|" + title + "(admin移动)", Topics(topicID, "ForumID||'|'||IsTop||'|'||Title"));
 			Assert.Contains(">" + title + "(admin移动)</a>", admin.Text("ValviNixTopicList.aspx?ForumID=" + other));
 			Assert.DoesNotContain(">" + title, admin.Text(Board));
+			admin.Post(Link(page, "移动"), "Submit", "Title", "整理版面", "NewForumID", other.ToString(), "TopicTitle", title + "'s");
+			Assert.Equal(title + "'s", Topics(topicID, "Title"));
 		}
 
 		[Theory]

@@ -147,19 +147,10 @@ namespace ValviNix.BBS.Components {
 			get { return userCP; }
 			set { userCP = value; }
 		}
-		//获取或设置帖子标题
+		//获取或设置帖子标题（数据层用参数保存，不转义单引号）
 		public string TopicTitle
 		{
-			get 
-			{
-				// Each read passes the stored title through CheckStr and writes the result back
-				// into the field. An already processed value is processed again on the next read.
-				// An empty title skips the call and stays empty.
-				if(topicTitle!="")
-					topicTitle=ValviNix.Config.Config.CheckStr(topicTitle);
-
-				return topicTitle; 
-			}
+			get { return topicTitle ?? ""; }
 			set { topicTitle = value; }
 		}
 		//获取或设置为帖子作者
