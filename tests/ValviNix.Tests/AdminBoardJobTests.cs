@@ -105,7 +105,9 @@ namespace ValviNix.Tests
 			var admin = AdminJobTests.Admin();
 			string name = Unique("版主");
 			AdminJobTests.Member(name);
-			int board = AddBoard(admin, Unique("版面"), AddBoard(admin, Unique("分类")));
+			int category = AddBoard(admin, Unique("分类")), board = AddBoard(admin, Unique("版面"), category);
+			// A longer name holding his moderates the category: it does not keep him among the moderators.
+			Site.Sql("update ValviNixForum set ForumMaster='" + name + "甲' where ForumID=" + category);
 			admin.Post("admin/ValviNix_Forum.aspx?ActionType=Edit&ForumID=" + board, "Submit", "ForumMaster", name);
 			Assert.Equal("3", Site.Sql("select UserGroupID from ValviNixUser where UserName='" + name + "'"));
 			admin.Post("admin/ValviNix_Forum.aspx?ActionType=Edit&ForumID=" + board, "Submit", "ForumMaster", "");

@@ -192,7 +192,10 @@ namespace ValviNix.Tests
 			second.Text("admin/ValviNix_Setting.aspx");
 			Assert.Contains("您没有查看本页的权限", Message(second));
 
+			// A longer name holding his moderates a board: he is no moderator and goes back to the members.
+			Site.Sql("update ValviNixForum set ForumMaster='helper123' where ForumID=2");
 			site.Text("admin/ValviNix_Admin.aspx?ActionType=Del&AdminID=" + id);
+			Site.Sql("update ValviNixForum set ForumMaster='' where ForumID=2");
 			Assert.Equal("0|4", Site.Sql("select count(*) from ValviNixAdmin where AdminName='second'") + "|" + Site.Sql("select UserGroupID from ValviNixUser where UserName='helper12'"));
 		}
 

@@ -139,6 +139,11 @@ namespace ValviNix.Tests
 			Assert.Equal(readme + "|" + name + "|3", Site.Sql("select ForumReadme||'|'||ForumMaster||'|'||(select UserGroupID from ValviNixUser where UserName='" + name + "') from ValviNixForum where ForumID=" + board));
 			Assert.Contains(readme, admin.Text("ValviNixTopicList.aspx?ForumID=" + board));
 			Assert.Contains(readme + "</textarea>", member.Text(edit));
+			// Taken off, he leaves the moderators, though a longer name holding his moderates another board.
+			Site.Sql("update ValviNixForum set ForumMaster='" + name + "甲' where ForumID=2");
+			admin.Post(edit, "Submit", "ForumMaster", "");
+			Site.Sql("update ValviNixForum set ForumMaster='' where ForumID=2");
+			Assert.Equal("4", Site.Sql("select UserGroupID from ValviNixUser where UserName='" + name + "'"));
 
 			string banner = BoardJobTests.Unique("版面横幅");
 			Assert.Contains("设置论坛广告成功", admin.Post("ValviNixManager.aspx?Action=Set&ForumID=" + board, "Submit", "BBS_Ads0", banner, "BBS_Ads2", "1",

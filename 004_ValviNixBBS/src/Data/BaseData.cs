@@ -469,5 +469,22 @@ namespace ValviNix.BBS.Data
 
 			return Ds;
 		}
+
+		/// <summary>
+		/// 用户是否担任某个版面的版主（ForumMaster 是以 | 或 , 分隔的用户名，须整名相同）
+
+		/// </summary>
+		/// <param name="UserName">用户名</param>
+		/// <returns></returns>
+		protected bool IsForumMaster(string UserName)
+		{
+			bool isMaster = false;
+			OleDbDataReader dr = ExecuteReader(MakeInParam("@ForumMaster", "%" + UserName + "%"), "Select ForumMaster From ValviNixForum Where ForumMaster Like @ForumMaster", false);
+			while(!isMaster && dr.Read())
+				foreach(string name in dr[0].ToString().Split('|', ','))
+					if(String.Compare(name.Trim(), UserName, true) == 0) isMaster = true;
+			dr.Close();
+			return isMaster;
+		}
 	}
 }

@@ -1017,7 +1017,7 @@ namespace ValviNix.BBS.Data {
         if (!oldMasters.Contains(name))
           ChangeMasterGroup(name, true);
       foreach (string name in oldMasters)
-        if (!newMasters.Contains(name) && ScalarInt("Select Count(*) From ValviNixForum Where ForumMaster Like @ForumMaster", TextArg("@ForumMaster", "%" + name + "%")) == 0)
+        if (!newMasters.Contains(name) && !IsForumMaster(name))
           ChangeMasterGroup(name, false);
       ForumContext.UpdateCache();
       this.LoadAllForum();

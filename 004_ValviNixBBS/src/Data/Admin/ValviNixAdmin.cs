@@ -238,13 +238,7 @@ namespace ValviNix.BBS.Data.Admin
 			if(pn != null && pn != DBNull.Value)
 				UserPostNum = Convert.ToInt32(pn);
 
-			SqlText = "Select ForumID From ValviNixForum Where ForumMaster Like '%" + SqlEscape(UserName) + "%'";
-			Object o = ExecuteScalar(SqlText);
-			bool ismaster = false;
-			if(o == null || o.ToString() == "" || !Config.Config.ValviNixIsInteger(o.ToString()))
-				ismaster = false;
-			else
-				ismaster = true;
+			bool ismaster = IsForumMaster(UserName);
 
 			if(ismaster)
 				SqlText = "Select UserGroupName,UserGradeName,UserGradePic,UserGroupID From ValviNixUserGroups Where UserGroupID=3";
